@@ -1,0 +1,8 @@
+namespace Mivilin.UtilMivilin.Email
+{
+    public enum TipoAnexo
+    {
+        CaminhoAnexo,
+        Bytes
+    }
+}

@@ -1,0 +1,18 @@
+using System.Threading.Tasks;
+using System.Windows.Forms;
+
+namespace Mivilin.UtilMivilin.Interfaces
+{
+    /// <summary>
+    /// Fills combo boxes with applications or SQL servers.
+    /// </summary>
+    public interface IComboBox
+    {
+        /// <summary>
+        /// By default the first row is left blank.
+        /// </summary>
+        Task MontaComboAplicativos(ComboBox Combo, bool primeiraLinhaEmBranco = true);
+
+        Task MontaComboServidorSQL(ComboBox Combo, bool primeiraLinhaEmBranco = true);
+    }
+}
