@@ -145,7 +145,7 @@ static class Program
         services.AddSingleton<IAplicativoManager, AplicativoManager>();
         // Each resolve creates a new repository over the same XML file. A singleton that depends
         // on one keeps the instance it was built with for the life of the process.
-        services.AddTransient<Infraestrutura.Repositorio.IGenericXmlRepository<Aplicativo>>(provider => new Infraestrutura.Repositorio.GenericXmlRepository<Aplicativo>(FilePaths.AplicativosXml, "ArrayOfAplicativo"));
+        services.AddTransient<Infraestrutura.Repositorio.IGenericXmlRepository<Entidades.Aplicativo>>(provider => new Infraestrutura.Repositorio.GenericXmlRepository<Entidades.Aplicativo>(FilePaths.AplicativosXml, "ArrayOfAplicativo"));
 
         services.AddSingleton<IAplicativoSenhaRemotaManager, AplicativoSenhaRemotaManager>();
         services.AddTransient<Infraestrutura.Repositorio.IGenericXmlRepository<AplicativoSenhaRemota>>(provider => new Infraestrutura.Repositorio.GenericXmlRepository<AplicativoSenhaRemota>(FilePaths.AplicativosSenhaRemotaXml, "ArrayOfAplicativoSenhaRemota"));

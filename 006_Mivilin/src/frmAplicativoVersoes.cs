@@ -1,6 +1,6 @@
 using Bunifu.Framework.UI;
-using Jalritor.Util.Forms;
-using Jalritor.Util.Forms.Menssagens;
+using Ren9ve.Util.Forms;
+using Ren9ve.Util.Forms.Menssagens;
 using Mivilin.Infraestrutura.ServicosExternos.Portal.AplicativoBuild.Model;
 using Mivilin.UtilMivilin;
 using System;

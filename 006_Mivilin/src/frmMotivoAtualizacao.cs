@@ -1,5 +1,5 @@
 using Bunifu.Framework.UI;
-using Jalritor.Util.Forms.Menssagens;
+using Ren9ve.Util.Forms.Menssagens;
 using Mivilin.UtilMivilin;
 using System;
 using System.Windows.Forms;

@@ -5,13 +5,13 @@ using System.Security.Cryptography.Xml;
 
 namespace Evvavex.Cryptography.Xml
 {
-    public class XmlHelper
+    public static class XmlHelper
     {
         //Chave para criptografia TripleDES
         static private byte[] Key_TripleDES = new byte[16];
         static private byte[] IV_TripleDES = new byte[8];
 
-        public static void EncryptXml(XmlDocument Doc, string ElementToEncrypt)
+        public static void EncryptXml(this XmlDocument Doc, string ElementToEncrypt)
         {
             //Verifica argumentos da classe
             if (Doc == null)
@@ -49,7 +49,7 @@ namespace Evvavex.Cryptography.Xml
             }
         }
 
-        public static void DecryptXml(XmlDocument Doc)
+        public static void DecryptXml(this XmlDocument Doc)
         {
             //Verifica argumentos da classe
             if (Doc == null)

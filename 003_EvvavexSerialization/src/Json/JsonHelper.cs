@@ -6,7 +6,7 @@ using Newtonsoft.Json.Linq;
 
 namespace Evvavex.Serialization.Json
 {
-    public class JsonHelper
+    public static class JsonHelper
     {
         public static string SerializeObject(object obj)
         {
@@ -102,13 +102,13 @@ namespace Evvavex.Serialization.Json
             }
         }
 
-        public static T DeserializeObject<T>(object value)
+        public static T DeserializeObject<T>(this object value)
         {
             // The value's ToString is what gets parsed, so a null value throws before parsing.
             return DeserializeObject<T>(value.ToString());
         }
 
-        public static T DeserializeObject<T>(string value)
+        public static T DeserializeObject<T>(this string value)
         {
             T t = JsonConvert.DeserializeObject<T>(value);
             return t;

@@ -7,7 +7,7 @@ namespace Evvavex.Serialization.Xml
 {
     public static class XmlHelper
     {
-        public static XmlDocument Serialize<T>(T entity, XmlSerializerNamespaces ns = null)
+        public static XmlDocument Serialize<T>(this T entity, XmlSerializerNamespaces ns = null)
         {
             XmlSerializer xml = new XmlSerializer(typeof(T));
             using (MemoryStream ms = new MemoryStream())
@@ -29,7 +29,7 @@ namespace Evvavex.Serialization.Xml
             }
         }
 
-        public static T Deserialize<T>(XmlDocument xmlDoc)
+        public static T Deserialize<T>(this XmlDocument xmlDoc)
         {
             XmlSerializer xml = new XmlSerializer(typeof(T));
             using (MemoryStream ms = new MemoryStream())

@@ -1,7 +1,6 @@
 using Microsoft.Extensions.DependencyInjection;
 using Mivilin.Entidades;
 using Mivilin.Infraestrutura.Repositorio;
-using Mivilin.RegrasDeNegocio.Entidades;
 using Mivilin.RegrasDeNegocio.Interfaces;
 using System;
 using System.Collections.Generic;
@@ -41,7 +40,7 @@ namespace Mivilin.RegrasDeNegocio
                 await _logService.SalvarArquivo($"Descompactando arquivo {arquivo}", ex).ConfigureAwait(false);
                 // The wrapped exception keeps only the inner exception of the original, not the
                 // original itself; the full detail is in the error log written above.
-                throw new Jalritor.Util.Forms.Menssagens.RegraDeNegocioException($"Descompactando arquivo {arquivo} {ex.Message}", ex.InnerException);
+                throw new Ren9ve.Util.Forms.Menssagens.RegraDeNegocioException($"Descompactando arquivo {arquivo} {ex.Message}", ex.InnerException);
             }
         }
 
@@ -60,7 +59,7 @@ namespace Mivilin.RegrasDeNegocio
             catch (Exception ex)
             {
                 await _logService.SalvarArquivo($"Compactando Arquivo {arquivoOrigem}", ex).ConfigureAwait(false);
-                throw new Jalritor.Util.Forms.Menssagens.RegraDeNegocioException($"Compactando Arquivo {arquivoOrigem} {ex.Message}", ex.InnerException);
+                throw new Ren9ve.Util.Forms.Menssagens.RegraDeNegocioException($"Compactando Arquivo {arquivoOrigem} {ex.Message}", ex.InnerException);
             }
         }
 
@@ -79,7 +78,7 @@ namespace Mivilin.RegrasDeNegocio
             catch (Exception ex)
             {
                 await _logService.SalvarArquivo($"Compactando Pasta {pastaOrigem}", ex).ConfigureAwait(false);
-                throw new Jalritor.Util.Forms.Menssagens.RegraDeNegocioException($"Compactando Pasta {pastaOrigem} {ex.Message}", ex.InnerException);
+                throw new Ren9ve.Util.Forms.Menssagens.RegraDeNegocioException($"Compactando Pasta {pastaOrigem} {ex.Message}", ex.InnerException);
             }
         }
 
@@ -137,7 +136,7 @@ namespace Mivilin.RegrasDeNegocio
             }
             catch (Exception ex)
             {
-                throw new Jalritor.Util.Forms.Menssagens.RegraDeNegocioException("Erro copiando arquivos da versão: " + ex.Message, ex);
+                throw new Ren9ve.Util.Forms.Menssagens.RegraDeNegocioException("Erro copiando arquivos da versão: " + ex.Message, ex);
             }
         }
 

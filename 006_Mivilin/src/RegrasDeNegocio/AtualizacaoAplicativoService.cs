@@ -2,7 +2,7 @@
   using System.Collections.Generic;
   using System.Linq;
   using System.Text.RegularExpressions;
-  using Jalritor.Util.Forms.Menssagens;
+  using Ren9ve.Util.Forms.Menssagens;
   using Mivilin.WS_Atualizacao;
   using System.IO;
   using System.ServiceModel;
@@ -10,7 +10,6 @@
   using System.Windows.Forms;
   using Mivilin.RegrasDeNegocio.Interfaces;
   using Mivilin.UtilMivilin;
-  using Mivilin.WS_AtualizacaoAppPortal;
   using Evvavex.Http.Services;
   using Evvavex.Http.Models;
   using Mivilin.Infraestrutura.Repositorio;

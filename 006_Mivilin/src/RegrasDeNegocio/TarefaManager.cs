@@ -1,7 +1,3 @@
-using Evvavex.Cryptography;
-using Evvavex.Http.XHttp.Utils;
-using Evvavex.Http.XHttp.Xml;
-using Evvavex.Serialization.Model;
 using Evvavex.Util;
 using Evvavex.Util.IO;
 using Microsoft.Extensions.DependencyInjection;
@@ -14,7 +10,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using static Mivilin.UtilMivilin;
 
 namespace Mivilin.RegrasDeNegocio
 {

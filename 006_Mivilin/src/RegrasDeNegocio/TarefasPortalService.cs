@@ -6,7 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using static Mivilin.UtilMivilin;
+using MotivoAtualizacao = Mivilin.UtilMivilin.MotivoAtualizacao;
 
 
 namespace Mivilin.RegrasDeNegocio

@@ -1,6 +1,6 @@
 using System.Linq;
 using System.Threading.Tasks;
-using Jalritor.Util.Forms;
+using Ren9ve.Util.Forms;
 using Mivilin.Entidades;
 using Mivilin.RegrasDeNegocio;
 using Mivilin.UtilMivilin.Interfaces;

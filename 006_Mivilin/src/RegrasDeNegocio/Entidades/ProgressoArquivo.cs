@@ -1,6 +1,6 @@
 using System;
 
-namespace Mivilin.RegrasDeNegocio.Entidades
+namespace Mivilin.Entidades
 {
     public class ProgressoArquivo
     {

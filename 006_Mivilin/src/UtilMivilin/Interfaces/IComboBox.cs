@@ -11,8 +11,8 @@ namespace Mivilin.UtilMivilin.Interfaces
         /// <summary>
         /// By default the first row is left blank.
         /// </summary>
-        Task MontaComboAplicativos(ComboBox Combo, bool primeiraLinhaEmBranco = true);
+        Task MontaComboAplicativos(System.Windows.Forms.ComboBox Combo, bool primeiraLinhaEmBranco = true);
 
-        Task MontaComboServidorSQL(ComboBox Combo, bool primeiraLinhaEmBranco = true);
+        Task MontaComboServidorSQL(System.Windows.Forms.ComboBox Combo, bool primeiraLinhaEmBranco = true);
     }
 }

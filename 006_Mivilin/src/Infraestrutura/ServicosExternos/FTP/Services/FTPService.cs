@@ -1,6 +1,6 @@
 using Ren9ve.Util.Forms.Menssagens;
 using Mivilin.Infraestrutura.ServicosExternos.FTP.Interfaces;
-using Mivilin.RegrasDeNegocio.Entidades;
+using Mivilin.Entidades;
 using Mivilin.RegrasDeNegocio.Interfaces;
 using System;
 using System.Net;

@@ -1,4 +1,3 @@
-using Evvavex.Util.Conversion.Json;
 using System.Collections.Generic;
 
 namespace Mivilin.Infraestrutura.ServicosExternos.Portal.Models

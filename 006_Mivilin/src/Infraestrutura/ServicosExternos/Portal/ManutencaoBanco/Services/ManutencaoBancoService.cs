@@ -1,4 +1,3 @@
-using Evvavex.Http.Content;
 using Evvavex.Http.Models;
 using Evvavex.Http.Services;
 using Evvavex.Serialization.Json;

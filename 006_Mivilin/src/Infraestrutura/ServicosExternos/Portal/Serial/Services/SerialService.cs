@@ -2,7 +2,6 @@ using Evvavex.Cryptography.Aes;
 using Evvavex.Http.Models;
 using Evvavex.Http.Services;
 using Evvavex.Serialization.Json;
-using Evvavex.Util.Conversion.Json;
 using Ren9ve.Util.Forms.Menssagens;
 using Mivilin.Infraestrutura.ServicosExternos.Portal;
 using Mivilin.Infraestrutura.ServicosExternos.Portal.Models;

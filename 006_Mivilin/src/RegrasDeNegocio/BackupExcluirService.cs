@@ -1,39 +1,34 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Windows.Forms;
-using Jalritor.Util;
-using Jalritor.Util.Forms.Menssagens;
-using Mivilin.Repositorio;
-using Mivilin.RegrasDeNegocio.Servicos;
+using System.Threading.Tasks;
+using Mivilin.Infraestrutura.ServicosExternos.Portal.Backup.Intefaces;
+using Mivilin.Infraestrutura.ServicosExternos.Portal.Backup.Model;
+using Mivilin.RegrasDeNegocio.Interfaces;
 
 namespace Mivilin.RegrasDeNegocio
 {
     /// <summary>
     /// Deletes expired backups from the main and copy folders and reports each deletion.
     /// </summary>
-    public class MonitoraBackupExcluir
+    public class BackupExcluirService : IBackupExcluirService
     {
-        private Label msn = null;
+        private readonly ILogService _logService;
+        private readonly IBackupService _backupService;
 
-        public MonitoraBackupExcluir(ref Label msn)
+        public BackupExcluirService(ILogService logService, IBackupService backupService)
         {
-            if (msn != null) this.msn = msn;
-            else this.msn = new Label();
+            _logService = logService;
+            _backupService = backupService;
         } //Construtor
 
-        public void Monitorar()
+        public async Task ProcessarExclusaoBackupsAsync()
         {
             try
             {
-                // Does nothing unless backup monitoring is switched on.
-                if (!Configuracao.MonitoraBackupServidorFTP) return;
-
-                msn.Text = "Verificando Backups a Serem Excluidos no FTP...";
-                Application.DoEvents();
-                Backup objR9 = new Backup();
+                _logService.MostrarLog("Verificando Backups a Serem Excluidos no FTP...");
                 List<BackupExcluir> lstBackupExcluir;
-                lstBackupExcluir = objR9.BackupExcluir();
+                lstBackupExcluir = await _backupService.BackupExcluir();
                 
                 if (lstBackupExcluir != null)
                 {
@@ -42,8 +37,7 @@ namespace Mivilin.RegrasDeNegocio
                         String arquivo;
                         foreach (BackupExcluir itemBkpExcluir in lstBackupExcluir)
                         {
-                            msn.Text = "Excluindo Backup Clientes FTP. " + itemBkpExcluir.NomeArquivo;
-                            Application.DoEvents();
+                            _logService.MostrarLog("Excluindo Backup Clientes FTP. " + itemBkpExcluir.NomeArquivo);
 
                             // Diretorio
                             arquivo = string.Format("{0}\\{1}", itemBkpExcluir.DiretorioBackup, itemBkpExcluir.NomeArquivo).Trim();
@@ -59,20 +53,18 @@ namespace Mivilin.RegrasDeNegocio
                             }
 
                             // Marca que excluiu
-                            objR9.ArquivoExcluido(itemBkpExcluir.CodClienteAplicativoBackup);
+                            await _backupService.ArquivoExcluido(itemBkpExcluir.CodClienteAplicativoBackup);
                         }
                     }
                 }
-                msn.Text = "";
-                Application.DoEvents();
+                _logService.MostrarLog("");
             }
             catch (Exception ex)
             {
                 // Errors are logged and shown but not rethrown, unlike the data monitors.
-                msn.Text = "Erro ao excluir arquivos de backup FTP: " + ex.Message;
-                Application.DoEvents();
-                LogHelper.Salvar("Erro ao excluir arquivos de backup FTP", ex);
+                _logService.MostrarLog("Erro ao excluir arquivos de backup FTP: " + ex.Message);
+                await _logService.SalvarArquivo("Erro ao excluir arquivos de backup FTP", ex).ConfigureAwait(false);
             } //Fim
-        } //Monitorar
+        } //ProcessarExclusaoBackupsAsync
     }
 }

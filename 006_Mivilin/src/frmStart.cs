@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace Mivilin
+{
+    public partial class frmStart : Form
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace Mivilin
+{
+    public partial class ucServidorLiberacaoRemota : UserControl
+    {
+    }
+}

@@ -1,0 +1,103 @@
+using Evvavex.Compression;
+using Evvavex.Cryptography.Aes;
+using Evvavex.Http.Helpers;
+using Evvavex.Serialization.Json;
+using Evvavex.Serialization.Xml;
+using Mivilin.Entidades;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Xunit;
+
+namespace Mivilin.Tests
+{
+    public class EvvavexTests
+    {
+        [Fact]
+        public void Aes_RoundTrip_DoPortalToken_E_DaSenhaSql()
+        {
+            var cifrado = AesHelper.EncryptText("P#15#13/12/2026 10:00:00#D3M2");
+            Assert.NotEqual("P#15#13/12/2026 10:00:00#D3M2", cifrado);
+            Assert.Equal("P#15#13/12/2026 10:00:00#D3M2", AesHelper.DecryptText(cifrado));
+
+            // The stored SQL password goes through the same helper in ConfiguracaoServicoBanco.
+            var config = new ConfiguracaoServicoBanco("/tmp", "127.0.0.1,1433", "sa", "s3nh@");
+            Assert.Equal("s3nh@", config.SenhaSQL);
+        }
+
+        [Fact]
+        public void Zip_CompactaPastaComExcecoes_E_Descompacta()
+        {
+            var raiz = Path.Combine(Path.GetTempPath(), "zip-" + System.Guid.NewGuid().ToString("N"));
+            var origem = Path.Combine(raiz, "origem");
+            Directory.CreateDirectory(Path.Combine(origem, "logs"));
+            Directory.CreateDirectory(Path.Combine(origem, "bin"));
+            File.WriteAllText(Path.Combine(origem, "app.dll"), "dll");
+            File.WriteAllText(Path.Combine(origem, "dados.bak"), "bak");
+            File.WriteAllText(Path.Combine(origem, "web.config"), "cfg");
+            File.WriteAllText(Path.Combine(origem, "logs", "hoje.txt"), "log");
+            File.WriteAllText(Path.Combine(origem, "bin", "lib.dll"), "lib");
+
+            var zip = new ZipFile_Ionic();
+            var progresso = new List<string>();
+            zip.ProgressChanged += (texto, feitos, total, faltam) => progresso.Add(texto);
+            var arquivoZip = Path.Combine(raiz, "versao.zip");
+            zip.CompressDirectory(origem, arquivoZip, "*.bak;web.config;logs");
+
+            var destino = Path.Combine(raiz, "destino");
+            zip.DecompressFile(arquivoZip, destino);
+
+            var extraidos = Directory.GetFiles(destino, "*", SearchOption.AllDirectories)
+                .Select(f => f.Substring(destino.Length + 1).Replace('\\', '/')).OrderBy(f => f).ToArray();
+            Assert.Equal(new[] { "app.dll", "bin/lib.dll" }, extraidos);
+            Assert.Contains("100%", progresso);
+
+            // One file, then extraction over an existing copy replaces it.
+            zip.CompressFile(Path.Combine(origem, "dados.bak"), Path.Combine(raiz, "dados.zip"));
+            File.WriteAllText(Path.Combine(destino, "dados.bak"), "antigo");
+            zip.DecompressFile(Path.Combine(raiz, "dados.zip"), destino);
+            Assert.Equal("bak", File.ReadAllText(Path.Combine(destino, "dados.bak")));
+            Directory.Delete(raiz, true);
+        }
+
+        [Fact]
+        public async System.Threading.Tasks.Task HttpContentHelper_FormatosDoCorpo()
+        {
+            var corpo = new { Serial = "15-1", Dropbox = true };
+
+            var json = HttpContentHelper.ToHttpContent(corpo, "application/json", Encoding.UTF8);
+            Assert.Equal("{\"Serial\":\"15-1\",\"Dropbox\":true}", await json.ReadAsStringAsync());
+            Assert.Equal("application/json", json.Headers.ContentType.MediaType);
+
+            var texto = HttpContentHelper.ToHttpContent("15-1", "text/plain", Encoding.UTF8);
+            Assert.Equal("15-1", await texto.ReadAsStringAsync());
+
+            var form = HttpContentHelper.ToHttpContent(corpo, "application/x-www-form-urlencoded", Encoding.UTF8);
+            Assert.Equal("Serial=15-1&Dropbox=True", await form.ReadAsStringAsync());
+
+            var xml = HttpContentHelper.ToHttpContent(new Log("13/12/2026", "Acao", "Msg", null, null), "application/xml", Encoding.UTF8);
+            Assert.Contains("<Acao>Acao</Acao>", await xml.ReadAsStringAsync());
+
+            Assert.Null(HttpContentHelper.ToHttpContent(null, "application/json", Encoding.UTF8));
+        }
+
+        [Fact]
+        public void JsonEXml_RoundTrip()
+        {
+            var log = new Log("13/12/2026 10:00:00", "Backup", "falhou", "inner", "stack");
+
+            var json = JsonHelper.SerializeObject(log);
+            var deJson = json.DeserializeObject<Log>();
+            Assert.Equal("falhou", deJson.Message);
+            // The portal's Objeto arrives as an object and is read through its text.
+            object objeto = Newtonsoft.Json.Linq.JObject.Parse(json);
+            Assert.Equal("Backup", objeto.DeserializeObject<Log>().Acao);
+
+            var xml = log.Serialize();
+            var deXml = xml.Deserialize<Log>();
+            Assert.Equal("stack", deXml.StackTrace);
+            Assert.Equal("13/12/2026 10:00:00", deXml.Data);
+        }
+    }
+}
