@@ -447,6 +447,7 @@ namespace Mivilin
             this.fblAtualizarServidorSenhaRemota.Textcolor = System.Drawing.Color.White;
             this.fblAtualizarServidorSenhaRemota.TextFont = new System.Drawing.Font("Microsoft Sans Serif", 10F);
             this.fblAtualizarServidorSenhaRemota.Visible = false;
+            this.fblAtualizarServidorSenhaRemota.Click += new System.EventHandler(this.fblAtualizarServidorSenhaRemota_Click);
             // 
             // ucPrincipal
             // 

@@ -6,7 +6,11 @@ namespace Mivilin.Infraestrutura.ServicosExternos.Portal
 {
     public class PortalEndpoints
     {
-        public readonly string UrlApiPortal = "https://portal.example/Portal";
+        /// <summary>
+        /// The setting MIVILIN_PORTAL_URL (an environment variable) points the program at another
+        /// portal, such as the stand-in on this machine.
+        /// </summary>
+        public readonly string UrlApiPortal = Environment.GetEnvironmentVariable("MIVILIN_PORTAL_URL") ?? "https://portal.example/Portal";
 
         public string UrlPortal_BackupArquivoCopiado => UrlApiPortal + $"/api/v2/Backup/ArquivoCopiado";
 

@@ -1,0 +1,18 @@
+#!/usr/bin/env bash
+# Starts Mivilin the way the README says: builds it, starts the stand-ins of stubs/ on this
+# machine, points the program at them and runs it under Mono, on Xvfb when there is no display.
+set -euo pipefail
+top="$(cd "$(dirname "$0")/.." && pwd)"
+cd "$top"
+
+dotnet build Mivilin.sln -v q -nologo >/dev/null
+
+export MONO_IOMAP=all
+export MIVILIN_PORTAL_URL="${MIVILIN_PORTAL_URL:-http://127.0.0.1:${PORTAL_PORT:-8085}/Portal}"
+
+cd 006_Mivilin/bin/Debug/net48
+if [[ -n "${DISPLAY:-}" ]]; then
+  exec mono Mivilin.exe
+else
+  exec xvfb-run -a -s "-screen 0 1600x1000x24" mono Mivilin.exe
+fi

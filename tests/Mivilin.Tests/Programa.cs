@@ -1,0 +1,94 @@
+using Microsoft.Extensions.DependencyInjection;
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Mivilin.Tests
+{
+    /// <summary>
+    /// Joins the program's classes with Program.ConfigureServices, as Main does, over the data
+    /// files beside the test assembly (the program's own folder rule).
+    /// </summary>
+    public static class Programa
+    {
+        public static string Pasta => AppDomain.CurrentDomain.BaseDirectory;
+
+        private static readonly string[] ArquivosDados =
+        {
+            "Config.xml", "Configuracao.xml", "ConfigServicoBanco.xml", "ConfiguracaoServicoBanco.xml", "Aplicativos.xml",
+            "AplicativosSenhaRemota.xml", "Tarefas.xml", "Log.xml"
+        };
+
+        /// <summary>Empties the data files and builds the container.</summary>
+        public static ServiceProvider Novo()
+        {
+            foreach (var arquivo in ArquivosDados)
+                File.Delete(Path.Combine(Pasta, arquivo));
+            if (Directory.Exists(Path.Combine(Pasta, "Backup_Migracao")))
+                Directory.Delete(Path.Combine(Pasta, "Backup_Migracao"), true);
+
+            var services = new ServiceCollection();
+            typeof(frmPrincipal).Assembly.GetType("Mivilin.Program")
+                .GetMethod("ConfigureServices", BindingFlags.NonPublic | BindingFlags.Static)
+                .Invoke(null, new object[] { services });
+            return services.BuildServiceProvider();
+        }
+
+        /// <summary>Stops ucPrincipal's timers so no background cycle runs into the next test.</summary>
+        public static void PararTimers(ucPrincipal uc)
+        {
+            foreach (var nome in new[] { "ServerTimer_Backup", "ServerTimer_Taredas", "ServerTimer_FireAndForget" })
+                ((System.Timers.Timer)typeof(ucPrincipal).GetField(nome, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(uc)).Enabled = false;
+        }
+
+        /// <summary>
+        /// Runs a screen test on its own UI thread, with the Windows Forms synchronization context
+        /// and a message pump, as the program's message loop does.
+        /// </summary>
+        public static void NaTela(Func<Task> corpo)
+        {
+            Exception erro = null;
+            var thread = new Thread(() =>
+            {
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                var tarefa = corpo();
+                while (!tarefa.IsCompleted)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(10);
+                }
+                erro = tarefa.Exception?.InnerException;
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            thread.Join();
+            if (erro != null)
+                ExceptionDispatchInfo.Capture(erro).Throw();
+        }
+
+        /// <summary>Waits, with the UI pumping, until the condition holds or the time runs out.</summary>
+        public static void Esperar(Func<bool> condicao, int segundos = 10)
+        {
+            var relogio = Stopwatch.StartNew();
+            while (!condicao() && relogio.Elapsed.TotalSeconds < segundos)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            Assert.True(condicao());
+        }
+
+        /// <summary>Calls from a pool thread, as the timers and the jobs do.</summary>
+        public static void EmOutraThread(Action acao) => Task.Run(acao).Wait();
+
+        public static T Controle<T>(Control pai, string nome) where T : Control => (T)pai.Controls.Find(nome, true)[0];
+    }
+}
