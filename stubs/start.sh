@@ -6,9 +6,10 @@ top="$(cd "$(dirname "$0")/.." && pwd)"
 cd "$top"
 
 dotnet build Mivilin.sln -v q -nologo >/dev/null
+source stubs/servers.sh
 
 export MONO_IOMAP=all
-export MIVILIN_PORTAL_URL="${MIVILIN_PORTAL_URL:-http://127.0.0.1:${PORTAL_PORT:-8085}/Portal}"
+export MIVILIN_PORTAL_URL="${MIVILIN_PORTAL_URL:-http://127.0.0.1:$PORTAL_PORT/Portal}"
 
 cd 006_Mivilin/bin/Debug/net48
 if [[ -n "${DISPLAY:-}" ]]; then

@@ -3,7 +3,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -27,9 +26,13 @@ namespace Mivilin.Tests
             "AplicativosSenhaRemota.xml", "Tarefas.xml", "Log.xml"
         };
 
-        /// <summary>Empties the data files and builds the container.</summary>
+        /// <summary>The stand-ins' data folder (stubs/servers.sh).</summary>
+        public static string DadosStubs => Environment.GetEnvironmentVariable("STUBS_DADOS") ?? "/tmp/mivilin-stubs";
+
+        /// <summary>Empties the data files and builds the container, pointed at the portal stand-in.</summary>
         public static ServiceProvider Novo()
         {
+            Environment.SetEnvironmentVariable("MIVILIN_PORTAL_URL", $"http://127.0.0.1:{Environment.GetEnvironmentVariable("PORTAL_PORT") ?? "8085"}/Portal");
             foreach (var arquivo in ArquivosDados)
                 File.Delete(Path.Combine(Pasta, arquivo));
             if (Directory.Exists(Path.Combine(Pasta, "Backup_Migracao")))
@@ -50,28 +53,44 @@ namespace Mivilin.Tests
         }
 
         /// <summary>
-        /// Runs a screen test on its own UI thread, with the Windows Forms synchronization context
-        /// and a message pump, as the program's message loop does.
+        /// One UI thread for every screen test, with its message loop, as the program has: Mono's
+        /// Windows Forms keeps to the first thread that pumps.
         /// </summary>
-        public static void NaTela(Func<Task> corpo)
+        private static readonly Lazy<Control> _threadTela = new Lazy<Control>(() =>
         {
-            Exception erro = null;
+            Control controle = null;
+            var pronto = new ManualResetEventSlim();
             var thread = new Thread(() =>
             {
-                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-                var tarefa = corpo();
-                while (!tarefa.IsCompleted)
-                {
-                    Application.DoEvents();
-                    Thread.Sleep(10);
-                }
-                erro = tarefa.Exception?.InnerException;
+                controle = new Control();
+                controle.CreateControl();
+                pronto.Set();
+                Application.Run();
             });
+            thread.IsBackground = true;
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
-            thread.Join();
-            if (erro != null)
-                ExceptionDispatchInfo.Capture(erro).Throw();
+            pronto.Wait();
+            return controle;
+        });
+
+        /// <summary>Runs a screen test on the UI thread and waits for it.</summary>
+        public static void NaTela(Func<Task> corpo)
+        {
+            var fim = new TaskCompletionSource<bool>();
+            _threadTela.Value.BeginInvoke(new Action(async () =>
+            {
+                try
+                {
+                    await corpo();
+                    fim.SetResult(true);
+                }
+                catch (Exception ex)
+                {
+                    fim.SetException(ex);
+                }
+            }));
+            fim.Task.GetAwaiter().GetResult();
         }
 
         /// <summary>Waits, with the UI pumping, until the condition holds or the time runs out.</summary>

@@ -1,22 +1,28 @@
 using System.CodeDom.Compiler;
 using System.ComponentModel;
 using System.Diagnostics;
+using System.Runtime.Serialization;
 using System.ServiceModel;
 using System.Xml.Serialization;
 
 namespace Mivilin.WS_Atualizacao
 {
     /// <summary>
-    /// SOAP header with the credentials the update web service checks.
+    /// SOAP header with the credentials the update web service checks. The DataContract
+    /// attributes give the same XML where WCF writes headers with the DataContractSerializer
+    /// (Mono).
     /// </summary>
     [GeneratedCode("System.Xml", "4.0.0.0")]
     [XmlType(Namespace = "http://tempuri.org/")]
+    [DataContract(Namespace = "http://tempuri.org/")]
     public class Authentication
     {
         [XmlElement(Order = 0)]
+        [DataMember(Order = 0)]
         public string UserName { get; set; }
 
         [XmlElement(Order = 1)]
+        [DataMember(Order = 1)]
         public string Password { get; set; }
     }
 

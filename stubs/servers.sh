@@ -1,0 +1,38 @@
+#!/usr/bin/env bash
+# Starts the stand-in servers of stubs/ on 127.0.0.1, in the background, with sample data:
+#   the portal and update web service stand-in (stubs/Portal) on PORTAL_PORT (8085), and
+#   an FTP server (Debian's python3-pyftpdlib) on FTP_PORT (2121), user mivilin / mivilin.
+# Their state lives in STUBS_DADOS (default /tmp/mivilin-stubs): portal/ (copied from
+# stubs/Portal/dados the first time) and ftp/. A server already listening is left as it is.
+set -euo pipefail
+top="$(cd "$(dirname "$0")/.." && pwd)"
+export STUBS_DADOS="${STUBS_DADOS:-/tmp/mivilin-stubs}"
+export PORTAL_PORT="${PORTAL_PORT:-8085}"
+FTP_PORT="${FTP_PORT:-2121}"
+
+ouvindo() { (exec 3<>"/dev/tcp/127.0.0.1/$1") 2>/dev/null; }
+esperar() { for _ in $(seq 1 100); do ouvindo "$1" && return 0; sleep 0.2; done; echo "servidor na porta $1 não iniciou" >&2; return 1; }
+
+mkdir -p "$STUBS_DADOS/ftp"
+if [[ ! -d "$STUBS_DADOS/portal" ]]; then
+  cp -r "$top/stubs/Portal/dados" "$STUBS_DADOS/portal"
+  # A sample version of the ERP (application code 1) and of Mivilin itself (code 11).
+  mkdir -p "$STUBS_DADOS/portal/versoes/1" "$STUBS_DADOS/portal/versoes/11"
+  /usr/bin/python3 - "$STUBS_DADOS/portal/versoes" <<'PY'
+import sys, zipfile
+with zipfile.ZipFile(sys.argv[1] + "/1/[2.1.0]ERP.zip", "w") as z:
+    z.writestr("bin/ERP.dll", "ERP 2.1.0")
+    z.writestr("Web.config", "<configuration />")
+PY
+fi
+
+if ! ouvindo "$PORTAL_PORT"; then
+  dotnet build "$top/stubs/Portal/Portal.csproj" -v q -nologo >/dev/null
+  MONO_IOMAP=all nohup mono "$top/stubs/Portal/bin/Debug/net48/PortalStub.exe" "$STUBS_DADOS/portal" > "$STUBS_DADOS/portal.log" 2>&1 &
+  esperar "$PORTAL_PORT"
+fi
+
+if ! ouvindo "$FTP_PORT"; then
+  nohup /usr/bin/python3 -m pyftpdlib -i 127.0.0.1 -p "$FTP_PORT" -u mivilin -P mivilin -d "$STUBS_DADOS/ftp" -w > "$STUBS_DADOS/ftp.log" 2>&1 &
+  esperar "$FTP_PORT"
+fi
