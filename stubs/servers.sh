@@ -1,14 +1,17 @@
 #!/usr/bin/env bash
 # Starts the stand-in servers of stubs/ on 127.0.0.1, in the background, with sample data:
 #   the portal and update web service stand-in (stubs/Portal) on PORTAL_PORT (8085), and
-#   an FTP server (Debian's python3-pyftpdlib) on FTP_PORT (2121), user mivilin / mivilin.
+#   an FTP server (Debian's python3-pyftpdlib) on FTP_PORT (2121), user mivilin / mivilin, and
+#   the SQL Server stand-in (stubs/SqlServer) on SQLSERVER_PORT (14330), login sa / Mivilin@123,
+#   with a sample database ERP.
 # Their state lives in STUBS_DADOS (default /tmp/mivilin-stubs): portal/ (copied from
-# stubs/Portal/dados the first time) and ftp/. A server already listening is left as it is.
+# stubs/Portal/dados the first time), ftp/ and sqlserver/ (one SQLite file per database). A server already listening is left as it is.
 set -euo pipefail
 top="$(cd "$(dirname "$0")/.." && pwd)"
 export STUBS_DADOS="${STUBS_DADOS:-/tmp/mivilin-stubs}"
 export PORTAL_PORT="${PORTAL_PORT:-8085}"
 FTP_PORT="${FTP_PORT:-2121}"
+export SQLSERVER_PORT="${SQLSERVER_PORT:-14330}"
 
 ouvindo() { (exec 3<>"/dev/tcp/127.0.0.1/$1") 2>/dev/null; }
 esperar() { for _ in $(seq 1 100); do ouvindo "$1" && return 0; sleep 0.2; done; echo "servidor na porta $1 não iniciou" >&2; return 1; }
@@ -24,6 +27,27 @@ with zipfile.ZipFile(sys.argv[1] + "/1/[2.1.0]ERP.zip", "w") as z:
     z.writestr("bin/ERP.dll", "ERP 2.1.0")
     z.writestr("Web.config", "<configuration />")
 PY
+fi
+
+if [[ ! -d "$STUBS_DADOS/sqlserver" ]]; then
+  cp -r "$top/stubs/SqlServer/dados" "$STUBS_DADOS/sqlserver"
+  /usr/bin/python3 - "$STUBS_DADOS/sqlserver/ERP.db" <<'PY'
+import sys, sqlite3
+db = sqlite3.connect(sys.argv[1])
+db.executescript("""
+CREATE TABLE TAB_ConfiguradorGeral (Cod INTEGER PRIMARY KEY, VersaoAtual NVARCHAR(20), Serial NVARCHAR(50), UsarControleSenhaLiberacao INT);
+INSERT INTO TAB_ConfiguradorGeral VALUES (1, '2.0.0', '15-1', 0);
+CREATE TABLE TAB_Versao (Cod INTEGER PRIMARY KEY, DataAtualizacao DATETIME, Versao NVARCHAR(20));
+CREATE INDEX IX_TAB_Versao_Versao ON TAB_Versao (Versao);
+""")
+db.commit()
+PY
+fi
+
+if ! ouvindo "$SQLSERVER_PORT"; then
+  dotnet build "$top/stubs/SqlServer/SqlServer.csproj" -v q -nologo >/dev/null
+  MONO_IOMAP=all nohup mono "$top/stubs/SqlServer/bin/Debug/net48/SqlServerStub.exe" "$STUBS_DADOS/sqlserver" > "$STUBS_DADOS/sqlserver.log" 2>&1 &
+  esperar "$SQLSERVER_PORT"
 fi
 
 if ! ouvindo "$PORTAL_PORT"; then

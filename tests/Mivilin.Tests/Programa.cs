@@ -29,6 +29,11 @@ namespace Mivilin.Tests
         /// <summary>The stand-ins' data folder (stubs/servers.sh).</summary>
         public static string DadosStubs => Environment.GetEnvironmentVariable("STUBS_DADOS") ?? "/tmp/mivilin-stubs";
 
+        /// <summary>The SQL Server stand-in's address and login (stubs/servers.sh).</summary>
+        public static string ServidorSql => $"127.0.0.1,{Environment.GetEnvironmentVariable("SQLSERVER_PORT") ?? "14330"}";
+        public const string UsuarioSql = "sa";
+        public const string SenhaSql = "Mivilin@123";
+
         /// <summary>Empties the data files and builds the container, pointed at the portal stand-in.</summary>
         public static ServiceProvider Novo()
         {
