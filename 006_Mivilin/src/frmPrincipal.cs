@@ -104,6 +104,8 @@ namespace Mivilin
                 if (tela == _ucPrincipal) await _ucPrincipal.Load();
                 else if (tela == _ucManutencao) await _ucManutencao.Load();
                 else if (tela == _ucLogs) await _ucLogs.Load();
+                else if (tela == _ucAplicativos) await _ucAplicativos.Load();
+                else if (tela == _ucConfiguracao) await _ucConfiguracao.Load();
             }
             catch (RegraDeNegocioException ex)
             {
