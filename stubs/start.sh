@@ -10,6 +10,7 @@ source stubs/servers.sh
 
 export MONO_IOMAP=all
 export MIVILIN_PORTAL_URL="${MIVILIN_PORTAL_URL:-http://127.0.0.1:$PORTAL_PORT/Portal}"
+export MIVILIN_DROPBOX_URL="${MIVILIN_DROPBOX_URL:-http://127.0.0.1:$PORTAL_PORT/dropbox}"
 
 cd 006_Mivilin/bin/Debug/net48
 if [[ -n "${DISPLAY:-}" ]]; then

@@ -35,11 +35,11 @@ namespace Evvavex.Compression
         }
 
         ///<summary>
-        /// Compacta O Arquivo Passado como Parametro
+        /// Compacta O Arquivo Passado como Parametro; an existing zip of that name is replaced.
         ///</summary>
         public void CompressFile(string arquivoOrigem, string arquivoDestino)
         {
-            using (ZipFile zip = new ZipFile(arquivoDestino))
+            using (ZipFile zip = new ZipFile())
             {
                 zip.CompressionLevel = CompressionLevel.Level3;
                 // Minus one turns off parallel deflate so the file is compressed on a single

@@ -8,6 +8,9 @@
 //   backup_fila.json, backup_excluir.json, aplicativo_build.json   lists the program reads
 //   recebido/<rota>.jsonl   every body the program sent, one JSON line a call
 //   email/                  each mail sent through /api/Email/Enviar
+// It also stands in for Dropbox's HTTP API v2 under /dropbox (MIVILIN_DROPBOX_URL points the
+// program there): the files live in dropbox/, the access and refresh tokens are those of
+// portal.json's "Dropbox", and a shared link /dropbox/s/<path> serves the stored file.
 using Evvavex.Cryptography.Aes;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -58,10 +61,16 @@ namespace PortalStub
             var req = contexto.Request;
             var caminho = req.Url.AbsolutePath.TrimEnd('/');
             var rota = caminho.ToLowerInvariant();
-            string corpo;
-            using (var leitor = new StreamReader(req.InputStream, Encoding.UTF8))
-                corpo = leitor.ReadToEnd();
+            var bytes = new MemoryStream();
+            req.InputStream.CopyTo(bytes);
+            var corpo = Encoding.UTF8.GetString(bytes.ToArray());
             Console.WriteLine($"{req.HttpMethod} {req.Url.PathAndQuery}");
+
+            if (rota.StartsWith("/dropbox/"))
+            {
+                Dropbox(contexto, caminho.Substring("/dropbox".Length), bytes.ToArray(), corpo);
+                return;
+            }
 
             // The installation's update web service and its REST check.
             if (rota.EndsWith(".asmx"))
@@ -256,6 +265,131 @@ namespace PortalStub
                     tarefa["Mensagem"] = alterada["Mensagem"];
                 File.WriteAllText(Path.Combine(_dados, "tarefas.json"), tarefas.ToString());
             }
+        }
+
+        #endregion
+
+        #region Dropbox
+
+        private static void Dropbox(HttpListenerContext contexto, string rota, byte[] bytes, string corpo)
+        {
+            var credencial = Configuracao()["Dropbox"] as JObject ?? new JObject();
+            var pasta = Path.Combine(_dados, "dropbox");
+            Directory.CreateDirectory(pasta);
+            string Local(string caminho) => Path.Combine(pasta, caminho.TrimStart('/'));
+
+            if (rota.StartsWith("/s/"))
+            {
+                var arquivo = Local(Uri.UnescapeDataString(rota.Substring(2)));
+                if (File.Exists(arquivo))
+                    Responder(contexto, 200, "application/octet-stream", File.ReadAllBytes(arquivo));
+                else
+                    Responder(contexto, 404, "text/plain", "não encontrado");
+                return;
+            }
+
+            if (rota == "/oauth2/token")
+            {
+                var form = System.Web.HttpUtility.ParseQueryString(corpo);
+                if (form["refresh_token"] == (string)credencial["DropboxRefreshToken"] && form["client_id"] == (string)credencial["DropboxAppKey"])
+                    Json(contexto, new { access_token = (string)credencial["DropboxAccessToken"], token_type = "bearer", expires_in = 14400 });
+                else
+                    Responder(contexto, 400, "application/json", "{\"error\": \"invalid_grant\"}");
+                return;
+            }
+
+            if (contexto.Request.Headers["Authorization"] != "Bearer " + (string)credencial["DropboxAccessToken"])
+            {
+                Responder(contexto, 401, "application/json", "{\"error_summary\": \"expired_access_token/\"}");
+                return;
+            }
+
+            var argumento = JObject.Parse(contexto.Request.Headers["Dropbox-API-Arg"] ?? (corpo.Length > 0 ? corpo : "{}"));
+            var caminho = (string)argumento["path"];
+            object NaoEncontrado() => new { error_summary = "path/not_found/", error = new { tag = "path" } };
+            object Metadados(string c) => new { tag = "file", name = Path.GetFileName(c), path_display = c, size = new FileInfo(Local(c)).Length };
+            var links = Path.Combine(pasta, "_links.txt");
+            var compartilhados = File.Exists(links) ? File.ReadAllLines(links).ToList() : new List<string>();
+            string Link(string c) => $"http://127.0.0.1:{_porta}/dropbox/s{string.Join("/", c.Split('/').Select(Uri.EscapeDataString))}";
+            // A link belongs to the file: replacing, moving or deleting it drops the link.
+            void SemLink(params string[] caminhos) => File.WriteAllLines(links, compartilhados.Except(caminhos).ToArray());
+
+            switch (rota)
+            {
+                case "/2/files/upload":
+                    Directory.CreateDirectory(Path.GetDirectoryName(Local(caminho)));
+                    File.WriteAllBytes(Local(caminho), bytes);
+                    SemLink(caminho);
+                    Registrar("dropbox", JsonConvert.SerializeObject(new { Operacao = "upload", Caminho = caminho, Bytes = bytes.Length }));
+                    Json(contexto, Metadados(caminho));
+                    return;
+                case "/2/files/get_metadata":
+                    if (File.Exists(Local(caminho))) Json(contexto, Metadados(caminho));
+                    else Responder(contexto, 409, "application/json", JsonConvert.SerializeObject(NaoEncontrado()));
+                    return;
+                case "/2/files/move_v2":
+                    var de = (string)argumento["from_path"];
+                    var para = (string)argumento["to_path"];
+                    if (!File.Exists(Local(de)))
+                    {
+                        Responder(contexto, 409, "application/json", JsonConvert.SerializeObject(NaoEncontrado()));
+                        return;
+                    }
+                    Directory.CreateDirectory(Path.GetDirectoryName(Local(para)));
+                    File.Delete(Local(para));
+                    File.Move(Local(de), Local(para));
+                    SemLink(de, para);
+                    Registrar("dropbox", JsonConvert.SerializeObject(new { Operacao = "move", De = de, Para = para }));
+                    Json(contexto, new { metadata = Metadados(para) });
+                    return;
+                case "/2/files/delete_v2":
+                    if (!File.Exists(Local(caminho)))
+                    {
+                        Responder(contexto, 409, "application/json", JsonConvert.SerializeObject(NaoEncontrado()));
+                        return;
+                    }
+                    var metadados = Metadados(caminho);
+                    File.Delete(Local(caminho));
+                    SemLink(caminho);
+                    Registrar("dropbox", JsonConvert.SerializeObject(new { Operacao = "delete", Caminho = caminho }));
+                    Json(contexto, new { metadata = metadados });
+                    return;
+                case "/2/files/download":
+                    if (!File.Exists(Local(caminho)))
+                    {
+                        Responder(contexto, 409, "application/json", JsonConvert.SerializeObject(NaoEncontrado()));
+                        return;
+                    }
+                    var conteudo = File.ReadAllBytes(Local(caminho));
+                    var faixa = Regex.Match(contexto.Request.Headers["Range"] ?? "", @"bytes=(\d+)-(\d*)");
+                    if (faixa.Success)
+                    {
+                        var inicio = (int)Math.Min(long.Parse(faixa.Groups[1].Value), conteudo.Length);
+                        var fim = faixa.Groups[2].Value.Length > 0 ? (int)Math.Min(long.Parse(faixa.Groups[2].Value), conteudo.Length - 1) : conteudo.Length - 1;
+                        contexto.Response.Headers["Content-Range"] = $"bytes {inicio}-{fim}/{conteudo.Length}";
+                        Responder(contexto, 206, "application/octet-stream", conteudo.Skip(inicio).Take(Math.Max(0, fim - inicio + 1)).ToArray());
+                    }
+                    else
+                    {
+                        Responder(contexto, 200, "application/octet-stream", conteudo);
+                    }
+                    return;
+                case "/2/sharing/create_shared_link_with_settings":
+                    if (!File.Exists(Local(caminho)))
+                        Responder(contexto, 409, "application/json", JsonConvert.SerializeObject(NaoEncontrado()));
+                    else if (compartilhados.Contains(caminho))
+                        Responder(contexto, 409, "application/json", "{\"error_summary\": \"shared_link_already_exists/\"}");
+                    else
+                    {
+                        File.AppendAllLines(links, new[] { caminho });
+                        Json(contexto, new { url = Link(caminho), name = Path.GetFileName(caminho), path_lower = caminho.ToLowerInvariant() });
+                    }
+                    return;
+                case "/2/sharing/list_shared_links":
+                    Json(contexto, new { links = compartilhados.Where(c => c == caminho).Select(c => new { url = Link(c) }).ToArray(), has_more = false });
+                    return;
+            }
+            Responder(contexto, 404, "text/plain", "não encontrado");
         }
 
         #endregion

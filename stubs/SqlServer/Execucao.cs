@@ -281,7 +281,10 @@ namespace SqlServerStub
             var pasta = Path.GetDirectoryName(destino);
             if (string.IsNullOrEmpty(pasta) || !Directory.Exists(pasta))
                 throw new ErroSql(3271, $"A nonrecoverable I/O error occurred on file \"{destino}:\" 3(The system cannot find the path specified.).");
-            if (new DriveInfo(Path.GetPathRoot(Path.GetFullPath(pasta))).AvailableFreeSpace < new FileInfo(_catalogo.Arquivo(banco)).Length)
+            // espaco_livre.txt in the data folder, when present, gives the disk's free bytes.
+            var espacoLivre = Path.Combine(_catalogo.Pasta, "espaco_livre.txt");
+            var livre = File.Exists(espacoLivre) ? long.Parse(File.ReadAllText(espacoLivre).Trim()) : new DriveInfo(Path.GetPathRoot(Path.GetFullPath(pasta))).AvailableFreeSpace;
+            if (livre < new FileInfo(_catalogo.Arquivo(banco)).Length)
                 throw new ErroSql(112, "There is not enough space on the disk.");
             using (var origem = new SqliteConnection($"Data Source={_catalogo.Arquivo(banco)}"))
             {

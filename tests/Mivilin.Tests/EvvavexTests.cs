@@ -53,7 +53,9 @@ namespace Mivilin.Tests
             Assert.Equal(new[] { "app.dll", "bin/lib.dll" }, extraidos);
             Assert.Contains("100%", progresso);
 
-            // One file, then extraction over an existing copy replaces it.
+            // One file (twice: the second zip replaces the first), then extraction over an
+            // existing copy replaces it.
+            zip.CompressFile(Path.Combine(origem, "dados.bak"), Path.Combine(raiz, "dados.zip"));
             zip.CompressFile(Path.Combine(origem, "dados.bak"), Path.Combine(raiz, "dados.zip"));
             File.WriteAllText(Path.Combine(destino, "dados.bak"), "antigo");
             zip.DecompressFile(Path.Combine(raiz, "dados.zip"), destino);

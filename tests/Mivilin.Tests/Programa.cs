@@ -2,6 +2,7 @@ using Microsoft.Extensions.DependencyInjection;
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
@@ -38,8 +39,11 @@ namespace Mivilin.Tests
         public static ServiceProvider Novo()
         {
             Environment.SetEnvironmentVariable("MIVILIN_PORTAL_URL", $"http://127.0.0.1:{Environment.GetEnvironmentVariable("PORTAL_PORT") ?? "8085"}/Portal");
+            Environment.SetEnvironmentVariable("MIVILIN_DROPBOX_URL", $"http://127.0.0.1:{Environment.GetEnvironmentVariable("PORTAL_PORT") ?? "8085"}/dropbox");
             foreach (var arquivo in ArquivosDados)
                 File.Delete(Path.Combine(Pasta, arquivo));
+            // The portal stand-in's settings start from the sample each time.
+            File.Copy(Path.Combine(Pasta, "..", "..", "..", "..", "..", "stubs", "Portal", "dados", "portal.json"), Path.Combine(DadosStubs, "portal", "portal.json"), true);
             if (Directory.Exists(Path.Combine(Pasta, "Backup_Migracao")))
                 Directory.Delete(Path.Combine(Pasta, "Backup_Migracao"), true);
 
@@ -48,6 +52,38 @@ namespace Mivilin.Tests
                 .GetMethod("ConfigureServices", BindingFlags.NonPublic | BindingFlags.Static)
                 .Invoke(null, new object[] { services });
             return services.BuildServiceProvider();
+        }
+
+        /// <summary>
+        /// A SQL server entry on the stand-in, backing up into a new folder, and the ERP
+        /// installation on the sample database ERP.
+        /// </summary>
+        public static async Task<Entidades.Aplicativo> InstalacaoErp(ServiceProvider provider, string serial = "15-1")
+        {
+            var pasta = Path.Combine(Path.GetTempPath(), "backups-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(pasta);
+            await provider.GetRequiredService<RegrasDeNegocio.IConfiguracaoServicoBancoManager>().SalvarConfiguracaoBancoAsync(0, pasta, ServidorSql, UsuarioSql, SenhaSql);
+            var aplicativos = provider.GetRequiredService<RegrasDeNegocio.IAplicativoManager>();
+            await aplicativos.SalvarAplicativoAsync(0, serial, "ERP Loja", "2.0.0", pasta, 1, "ERP", "ERP", "08:00|20:00", "");
+            return (await aplicativos.BuscarTodosAsync()).Single();
+        }
+
+        /// <summary>Edits the portal stand-in's portal.json for the test and puts it back after.</summary>
+        public static IDisposable Portal(Action<Newtonsoft.Json.Linq.JObject> alterar)
+        {
+            var arquivo = Path.Combine(DadosStubs, "portal", "portal.json");
+            var original = File.ReadAllText(arquivo);
+            var configuracao = Newtonsoft.Json.Linq.JObject.Parse(original);
+            alterar(configuracao);
+            File.WriteAllText(arquivo, configuracao.ToString());
+            return new Desfazer(() => File.WriteAllText(arquivo, original));
+        }
+
+        private sealed class Desfazer : IDisposable
+        {
+            private readonly Action _acao;
+            public Desfazer(Action acao) => _acao = acao;
+            public void Dispose() => _acao();
         }
 
         /// <summary>Stops ucPrincipal's timers so no background cycle runs into the next test.</summary>
@@ -95,6 +131,8 @@ namespace Mivilin.Tests
                     fim.SetException(ex);
                 }
             }));
+            if (!fim.Task.Wait(TimeSpan.FromMinutes(2)))
+                throw new TimeoutException("A tela não terminou (uma mensagem aberta?)");
             fim.Task.GetAwaiter().GetResult();
         }
 
