@@ -148,6 +148,19 @@ namespace Mivilin.Tests
             Assert.True(condicao());
         }
 
+        /// <summary>A data file's text, or "" while it is missing or being written.</summary>
+        public static string Ler(string arquivo)
+        {
+            try
+            {
+                return File.ReadAllText(Path.Combine(Pasta, arquivo));
+            }
+            catch (IOException)
+            {
+                return "";
+            }
+        }
+
         /// <summary>Calls from a pool thread, as the timers and the jobs do.</summary>
         public static void EmOutraThread(Action acao) => Task.Run(acao).Wait();
 

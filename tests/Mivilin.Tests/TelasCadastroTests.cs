@@ -31,12 +31,11 @@ namespace Mivilin.Tests
             Digitar(tela, "txtHorasManutencao", "22:00|02:00");
             Programa.Controle<CheckBox>(tela, "chkMonitoraBackupServidorFTP").Checked = true;
             Programa.Controle<Button>(tela, "fblSalvarConfiguracao").PerformClick();
-            Programa.Esperar(() => File.Exists(Path.Combine(Programa.Pasta, "Configuracao.xml")));
+            Programa.Esperar(() => Programa.Ler("Configuracao.xml").Contains("<HorasManutencalBancoDados>22:00|02:00<"));
             var configuracao = provider.GetRequiredService<IConfiguracaoManager>().ConfiguracaoAtual;
             Assert.Equal(3, configuracao.NumeroBackupBancoDados);
             Assert.Equal("22:00|02:00", configuracao.HorasManutencalBancoDados);
             Assert.True(configuracao.MonitoraBackupServidorFTP);
-            Assert.Contains("<HorasManutencalBancoDados>22:00|02:00<", File.ReadAllText(Path.Combine(Programa.Pasta, "Configuracao.xml")));
 
             Digitar(tela, "txtLocalBackup", "/tmp/backups");
             Digitar(tela, "txtServidorSQL", Programa.ServidorSql);
