@@ -39,7 +39,25 @@ CREATE TABLE TAB_ConfiguradorGeral (Cod INTEGER PRIMARY KEY, VersaoAtual NVARCHA
 INSERT INTO TAB_ConfiguradorGeral VALUES (1, '2.0.0', '15-1', 0);
 CREATE TABLE TAB_Versao (Cod INTEGER PRIMARY KEY, DataAtualizacao DATETIME, Versao NVARCHAR(20));
 CREATE INDEX IX_TAB_Versao_Versao ON TAB_Versao (Versao);
+CREATE TABLE TAB_Cidades (Cod INT PRIMARY KEY, CodCidadeIBGE INT, Estado NVARCHAR(2), Descricao NVARCHAR(100));
+INSERT INTO TAB_Cidades VALUES (1, 4106902, 'PR', 'Curitiba');
+CREATE TABLE TAB_Clientes (Cod INT PRIMARY KEY, Descricao NVARCHAR(100), NomeFantasia NVARCHAR(100), CNPJ NVARCHAR(20), CPF NVARCHAR(20), RG NVARCHAR(20),
+  InscricaoEstadual NVARCHAR(20), CodCidades INT, Endereco NVARCHAR(100), EnderecoNumero NVARCHAR(10), EnderecoComplemento NVARCHAR(50), Bairro NVARCHAR(50),
+  CEP NVARCHAR(10), Email NVARCHAR(100), OptantePeloSimples BIT, EvraLixEnvioContatos BIT);
+CREATE TABLE TAB_ClientesInscricoes (CodClientes INT, Inscricao NVARCHAR(20));
+CREATE TABLE TAB_Telefones (Tabela NVARCHAR(50), codCadastro INT, Descricao NVARCHAR(20));
+CREATE TABLE TAB_NaturezaOperacaoGraos (CodNaturezaOperacao INT, Venda BIT, ComplementoDePreco BIT, DevolucaoVenda BIT);
+CREATE TABLE TAB_Notas (Cod INT PRIMARY KEY, CodEmpresas INT, DataEmissao DATETIME, Valor DECIMAL(18,2), ValorDevolucao DECIMAL(18,2), VendaMercadorias BIT,
+  PrestacaoServicos BIT, DevolucaoNotaOrigem BIT, Tipo INT, Situacao NVARCHAR(1), CodNaturezaOperacao INT);
 """)
+for i in range(1, 36):
+    db.execute("INSERT INTO TAB_Clientes VALUES (?, ?, ?, ?, '', '', ?, 1, 'Rua A', ?, '', 'Centro', '80000-000', ?, ?, NULL)",
+               (i, f"Cliente {i} Ltda", f"Cliente {i}", f"{i:014d}", "" if i % 2 else f"IE{i}", str(i), f"cliente{i}@exemplo.example", i % 2))
+    db.execute("INSERT INTO TAB_ClientesInscricoes VALUES (?, ?)", (i, f"INS{i}"))
+    db.execute("INSERT INTO TAB_Telefones VALUES ('TAB_Clientes', ?, ?)", (i, f"41 3000-{i:04d}"))
+notas = [(1, 1, "2026-01-10 10:00:00", 100.0, 0.0, 1, 0, 0, 1, "N", 0), (2, 1, "2026-01-20 10:00:00", 50.0, 10.0, 1, 0, 0, 1, "N", 0),
+         (3, 2, "2026-02-05 10:00:00", 70.0, 0.0, 0, 1, 0, 1, "N", 0), (4, 1, "2026-02-06 10:00:00", 999.0, 0.0, 1, 0, 0, 1, "C", 0)]
+db.executemany("INSERT INTO TAB_Notas VALUES (?,?,?,?,?,?,?,?,?,?,?)", notas)
 db.commit()
 PY
 fi

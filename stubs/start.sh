@@ -9,6 +9,8 @@ dotnet build Mivilin.sln -v q -nologo >/dev/null
 source stubs/servers.sh
 
 export MONO_IOMAP=all
+# The program is written for Brazilian Portuguese Windows: dates such as dd/MM/yyyy follow the culture.
+export LANG=pt_BR.UTF-8
 export MIVILIN_PORTAL_URL="${MIVILIN_PORTAL_URL:-http://127.0.0.1:$PORTAL_PORT/Portal}"
 export MIVILIN_DROPBOX_URL="${MIVILIN_DROPBOX_URL:-http://127.0.0.1:$PORTAL_PORT/dropbox}"
 

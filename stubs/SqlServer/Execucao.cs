@@ -243,8 +243,10 @@ namespace SqlServerStub
         /// <summary>The T-SQL forms the program sends, in SQLite's dialect.</summary>
         public static string Traduzir(string sql)
         {
-            sql = Regex.Replace(sql, @"\bN'", "'");
+            sql = SemPrefixoN(sql);
             sql = Regex.Replace(sql, @"\bsys\.(databases|procedures)\b", "sys_$1", Opcoes);
+            sql = Regex.Replace(sql, @"\bINFORMATION_SCHEMA\.COLUMNS\b",
+                "(SELECT m.name AS TABLE_NAME, p.name AS COLUMN_NAME, 'dbo' AS TABLE_SCHEMA, p.type AS DATA_TYPE FROM sqlite_master m, pragma_table_info(m.name) p WHERE m.type = 'table')", Opcoes);
             sql = Regex.Replace(sql, @"\b(dbo|est|build)\.(?=\[?\w)", "", Opcoes);
             sql = Regex.Replace(sql, @"\bGETDATE\s*\(\s*\)", "datetime('now','localtime')", Opcoes);
             sql = Regex.Replace(sql, @"\bISNULL\s*\(", "IFNULL(", Opcoes);
@@ -255,14 +257,37 @@ namespace SqlServerStub
                 DateTime.TryParseExact(m.Groups[2].Value.Trim(), new[] { "dd/MM/yyyy", "dd/MM/yyyy HH:mm", "dd/MM/yyyy HH:mm:ss" }, CultureInfo.InvariantCulture, DateTimeStyles.None, out var data)
                     ? $"'{data:yyyy-MM-dd HH:mm:ss}'" : m.Value, Opcoes);
 
-            // SELECT TOP n … becomes SELECT … LIMIT n (one statement).
-            var top = Regex.Match(sql, @"\bSELECT\s+(DISTINCT\s+)?TOP\s*\(?\s*(\d+)\s*\)?", Opcoes);
-            if (top.Success)
+            // SELECT TOP n … becomes SELECT … LIMIT n, at the end of its statement or subquery.
+            foreach (Match top in Regex.Matches(sql, @"\bSELECT\s+(DISTINCT\s+)?TOP\s*\(?\s*(\d+)\s*\)?", Opcoes).Cast<Match>().Reverse())
             {
+                int fim = top.Index + top.Length, nivel = 0;
+                for (; fim < sql.Length; fim++)
+                {
+                    if (sql[fim] == '(') nivel++;
+                    else if (sql[fim] == ')' && nivel-- == 0) break;
+                    else if (sql[fim] == ';' && nivel == 0) break;
+                }
+                sql = sql.Insert(fim, " LIMIT " + top.Groups[2].Value + " ");
                 sql = sql.Remove(top.Index, top.Length).Insert(top.Index, "SELECT " + top.Groups[1].Value);
-                sql = sql.TrimEnd().TrimEnd(';') + " LIMIT " + top.Groups[2].Value;
             }
             return sql;
+        }
+
+        /// <summary>N'texto' becomes 'texto'; an N inside a literal is kept.</summary>
+        private static string SemPrefixoN(string sql)
+        {
+            var saida = new System.Text.StringBuilder(sql.Length);
+            bool literal = false;
+            for (int i = 0; i < sql.Length; i++)
+            {
+                char c = sql[i];
+                if (!literal && (c == 'N' || c == 'n') && i + 1 < sql.Length && sql[i + 1] == '\'' && (i == 0 || !char.IsLetterOrDigit(sql[i - 1]) && sql[i - 1] != '_'))
+                    continue;
+                if (c == '\'')
+                    literal = !literal;
+                saida.Append(c);
+            }
+            return saida.ToString();
         }
 
         private void AlterarBanco(string banco, string coluna, object valor)

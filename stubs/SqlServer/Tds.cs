@@ -250,7 +250,11 @@ namespace SqlServerStub
             switch (c.Tipo)
             {
                 case Coluna.IntN:
-                    _w.Write(Convert.ToInt64(valor));
+                    var inteiro = Convert.ToInt64(valor);
+                    if (c.Tamanho == 1) _w.Write((byte)inteiro);
+                    else if (c.Tamanho == 2) _w.Write((short)inteiro);
+                    else if (c.Tamanho == 4) _w.Write((int)inteiro);
+                    else _w.Write(inteiro);
                     break;
                 case Coluna.BitN:
                     _w.Write((byte)(Convert.ToBoolean(valor) ? 1 : 0));
@@ -282,7 +286,10 @@ namespace SqlServerStub
             var t = (tipoDeclarado ?? "").ToLowerInvariant();
             if (t.Contains("bit") || t.Contains("bool")) return new Coluna { Nome = nome, Tipo = BitN, Tamanho = 1 };
             if (t.Contains("date") || t.Contains("time")) return new Coluna { Nome = nome, Tipo = DateTimeN, Tamanho = 8 };
-            if (t.Contains("int")) return new Coluna { Nome = nome, Tipo = IntN, Tamanho = 8 };
+            if (t.Contains("bigint")) return new Coluna { Nome = nome, Tipo = IntN, Tamanho = 8 };
+            if (t.Contains("smallint")) return new Coluna { Nome = nome, Tipo = IntN, Tamanho = 2 };
+            if (t.Contains("tinyint")) return new Coluna { Nome = nome, Tipo = IntN, Tamanho = 1 };
+            if (t.Contains("int")) return new Coluna { Nome = nome, Tipo = IntN, Tamanho = 4 };
             if (t.Contains("real") || t.Contains("floa") || t.Contains("doub") || t.Contains("dec") || t.Contains("num") || t.Contains("money"))
                 return new Coluna { Nome = nome, Tipo = FltN, Tamanho = 8 };
             if (t.Contains("char") || t.Contains("text")) return new Coluna { Nome = nome, Tipo = NVarChar };
