@@ -1,5 +1,6 @@
 using Ren9ve.Util.Forms;
-using Mivilin.RegrasDeNegocio;
+using Mivilin.RegrasDeNegocio.Interfaces;
+using Mivilin.UtilMivilin;
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -18,14 +19,19 @@ namespace Mivilin
         private string UserProxy;
         private string SenhaProxy;
         private string DominioProxy;
+        private string nomeArquivo;
+        private ILogService logService;
 
         public string MensagemRetorno { get; private set; }
 
-        public frmDownloadFile(string arquivo, string ServidorProxy = "", string PortaProxy = "", string UserProxy = "", string SenhaProxy = "", string DominioProxy = "")
+        /// <param name="nomeArquivo">name of the file in the Download folder; the URL's file name when empty</param>
+        public frmDownloadFile(string arquivo, string nomeArquivo, ILogService logService, string ServidorProxy = "", string PortaProxy = "", string UserProxy = "", string SenhaProxy = "", string DominioProxy = "")
         {
             InitializeComponent();
 
             this.arquivo = arquivo;
+            this.nomeArquivo = string.IsNullOrEmpty(nomeArquivo) ? Path.GetFileName(arquivo) : nomeArquivo;
+            this.logService = logService;
             this.ServidorProxy = ServidorProxy;
             this.PortaProxy = PortaProxy;
             this.UserProxy = UserProxy;
@@ -72,13 +78,13 @@ namespace Mivilin
         public void DownloadViaHTTP()
         {
             string destPath = null;
-            destPath = string.Format(@"{0}\Download", Configuracao._diretorioMivilin);
+            destPath = FilePaths.DiretorioDownload;
             if (!Directory.Exists(destPath))
             { 
                 Directory.CreateDirectory(destPath);
             }
             
-            destPath = Path.Combine(destPath, Path.GetFileName(arquivo));
+            destPath = Path.Combine(destPath, nomeArquivo);
 
             try
             {
@@ -107,15 +113,14 @@ namespace Mivilin
             catch (Exception ex)
             {
                 DownloadEmProcesso = false;
-                LogHelper.Salvar("Download de Arquivo", ex);
+                logService.SalvarArquivo("Download de Arquivo", ex);
                 MensagemRetorno =string.Format("Erro durante a realização do Download: {0}", ex.Message);
                 this.DialogResult = System.Windows.Forms.DialogResult.Abort;
                 this.Close();
                 return;
             }
 
-            // Keeps the form responsive and waits for completion. It exits only once completion
-            // has followed at least one progress report.
+            // Keeps the form responsive and waits for completion.
             while (true)
             {
                 Application.DoEvents();
@@ -123,6 +128,15 @@ namespace Mivilin
                 {
                     break;
                 }
+            }
+
+            if (erroDownload != null)
+            {
+                logService.SalvarArquivo("Download de Arquivo", erroDownload);
+                MensagemRetorno = string.Format("Erro durante a realização do Download: {0}", erroDownload.Message);
+                this.DialogResult = System.Windows.Forms.DialogResult.Abort;
+                this.Close();
+                return;
             }
 
             this.DialogResult = System.Windows.Forms.DialogResult.OK;
@@ -157,12 +171,12 @@ namespace Mivilin
         {
             wc.DownloadProgressChanged -= Wc_DownloadProgressChanged;
             wc.DownloadFileCompleted -= Wc_DownloadFileCompleted;
-            // A completion counts only if progress was reported first.
-            if (DownloadEmProcesso == true)
-            {
-                DownloadConcluido = true;
-            }
+            // A failed download (an error status, a refused connection) also ends the wait.
+            erroDownload = e.Error;
+            DownloadConcluido = true;
         }
+
+        private Exception erroDownload;
 
     }
 }

@@ -119,3 +119,62 @@ namespace Ren9ve.Util.Forms
         public void Dispose() => _sombra?.Dispose();
     }
 }
+
+namespace Ren9ve.Util.Forms
+{
+    public static class BorderHelper
+    {
+        /// <summary>Gives the form rounded corners of the given radius.</summary>
+        public static void BorderRadius(Form form, int raio, int largura, int altura)
+        {
+            var caminho = new System.Drawing.Drawing2D.GraphicsPath();
+            caminho.AddArc(0, 0, raio * 2, raio * 2, 180, 90);
+            caminho.AddArc(largura - raio * 2, 0, raio * 2, raio * 2, 270, 90);
+            caminho.AddArc(largura - raio * 2, altura - raio * 2, raio * 2, raio * 2, 0, 90);
+            caminho.AddArc(0, altura - raio * 2, raio * 2, raio * 2, 90, 90);
+            caminho.CloseFigure();
+            form.Region = new Region(caminho);
+        }
+    }
+
+    /// <summary>
+    /// A shadow behind a borderless form: a translucent form of the shadow's color, larger by
+    /// the blur and spread, kept under the form while it is shown.
+    /// </summary>
+    public class Dropshadow
+    {
+        private readonly Form _form;
+        private Form _sombra;
+
+        public Dropshadow(Form form)
+        {
+            _form = form;
+            _form.FormClosed += (s, e) => _sombra?.Dispose();
+        }
+
+        public int ShadowBlur { get; set; }
+        public int ShadowSpread { get; set; }
+        public Color ShadowColor { get; set; } = Color.Black;
+
+        public void RefreshShadow(bool visivel)
+        {
+            _sombra?.Dispose();
+            _sombra = null;
+            if (!visivel)
+                return;
+
+            var margem = Math.Max(0, ShadowBlur + ShadowSpread);
+            _sombra = new Form
+            {
+                FormBorderStyle = FormBorderStyle.None,
+                StartPosition = FormStartPosition.Manual,
+                ShowInTaskbar = false,
+                BackColor = ShadowColor,
+                Opacity = 0.3,
+                Bounds = Rectangle.Inflate(_form.Bounds, margem, margem)
+            };
+            _sombra.Show();
+            _form.BringToFront();
+        }
+    }
+}

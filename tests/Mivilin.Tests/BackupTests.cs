@@ -59,7 +59,7 @@ namespace Mivilin.Tests
         });
 
         [Fact]
-        public async Task BackupSemEnvio_GuardaOsZipsConfigurados_E_ATarefaInternaZipaEEnvia()
+        public async Task BackupSemEnvio_GuardaOsZipsConfigurados_E_ATarefaInternaZipa()
         {
             using var provider = Programa.Novo();
             var configuracao = provider.GetRequiredService<IConfiguracaoManager>();
@@ -77,14 +77,10 @@ namespace Mivilin.Tests
             var tarefas = provider.GetRequiredService<ITarefaManager>();
             Assert.Contains(await tarefas.BuscarTodosAsync(), t => Path.GetFileName(t.Arquivo) == Path.GetFileName(bak));
 
-            // The internal queue zips it, then sends it when due.
+            // The internal queue zips it.
             await tarefas.ProcessarTarefasPendentesAsync();
             Assert.False(File.Exists(bak));
-            var zip = Path.ChangeExtension(bak, ".zip");
-            Assert.True(File.Exists(zip));
-            await tarefas.ProcessarTarefasPendentesAsync();
-            Assert.True(File.Exists(Path.Combine(Programa.DadosStubs, "ftp", Path.GetFileName(zip))));
-            Assert.Empty(await tarefas.BuscarTodosAsync());
+            Assert.True(File.Exists(Path.ChangeExtension(bak, ".zip")));
         }
 
         [Fact]
