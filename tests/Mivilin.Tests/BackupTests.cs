@@ -59,7 +59,7 @@ namespace Mivilin.Tests
         });
 
         [Fact]
-        public async Task BackupSemEnvio_GuardaOsZipsConfigurados_E_ATarefaInternaZipa()
+        public async Task BackupSemEnvio_GuardaOsZipsConfigurados_E_ATarefaInternaZipaEEnvia()
         {
             using var provider = Programa.Novo();
             var configuracao = provider.GetRequiredService<IConfiguracaoManager>();
@@ -77,10 +77,15 @@ namespace Mivilin.Tests
             var tarefas = provider.GetRequiredService<ITarefaManager>();
             Assert.Contains(await tarefas.BuscarTodosAsync(), t => Path.GetFileName(t.Arquivo) == Path.GetFileName(bak));
 
-            // The internal queue zips it.
+            // The internal queue zips it, then sends it when due.
             await tarefas.ProcessarTarefasPendentesAsync();
             Assert.False(File.Exists(bak));
-            Assert.True(File.Exists(Path.ChangeExtension(bak, ".zip")));
+            var zip = Path.ChangeExtension(bak, ".zip");
+            Assert.True(File.Exists(zip));
+            Assert.Contains(await tarefas.BuscarTodosAsync(), t => t.Funcao == "EnviarBackupBancoDadosSuporte");
+            await tarefas.ProcessarTarefasPendentesAsync();
+            Assert.True(File.Exists(Path.Combine(Programa.DadosStubs, "ftp", Path.GetFileName(zip))));
+            Assert.Empty(await tarefas.BuscarTodosAsync());
         }
 
         [Fact]

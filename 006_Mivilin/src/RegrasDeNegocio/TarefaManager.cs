@@ -168,7 +168,10 @@ namespace Mivilin.RegrasDeNegocio
                         if (concluido)
                         {
                             tarefas.RemoveAt(i);
-                            await _repository.SalvarAsync(tarefas);
+                            // Re-read, so a task that this one queued (zip, then send) is kept.
+                            var atuais = await _repository.BuscarTodosAsync();
+                            atuais.RemoveAll(t => t.Funcao == tarefa.Funcao && t.Cod == tarefa.Cod && t.Arquivo == tarefa.Arquivo);
+                            await _repository.SalvarAsync(atuais);
                         }
                     }
                     catch (Exception ex)
@@ -212,10 +215,8 @@ namespace Mivilin.RegrasDeNegocio
 
                     if (aplicativo.CodAplicativo != 0 && aplicativo.CodCliente != 1000)
                     {
-                        // Queued in the background without awaiting, so the zip job completes now
-                        // and the send job is picked up on a later pass; errors in this task are
-                        // not observed.
-                        _ = Task.Run(() => AdicionarTarefaEnviarBackupSuporteAsync(aplicativo, arquivoZip, DateTime.Now, false));
+                        // The send job is queued now and picked up on a later pass.
+                        await AdicionarTarefaEnviarBackupSuporteAsync(aplicativo, arquivoZip, DateTime.Now, false);
                     }
                     // Clears the progress line on screen.
                     _logService.MostrarLog(string.Empty);
