@@ -14,6 +14,41 @@ namespace Mivilin.Tests
     public class AtualizacaoTests
     {
         [Fact]
+        public async Task AtualizarBanco_SoAOperacaoAntigaResponde_OProgramaGravaAVersao()
+        {
+            using var provider = Programa.Novo();
+            var aplicativo = await Programa.InstalacaoErp(provider);
+            aplicativo.URLWebServiceAtualizacao = $"http://127.0.0.1:{Environment.GetEnvironmentVariable("PORTAL_PORT") ?? "8085"}/ws/WS_Atualizacao.asmx";
+            var versao = "3." + DateTime.Now.Ticks % 1000;
+            var servico = provider.GetRequiredService<IAtualizacaoAplicativoService>();
+
+            using (Programa.Portal(p => p["SoapSomenteAntigo"] = true))
+                await servico.AtualizarBancoDados(aplicativo, versao, false);
+
+            var chamadas = File.ReadLines(Path.Combine(Programa.DadosStubs, "portal", "recebido", "ws_atualizacao.jsonl")).Reverse().Take(2).Select(JObject.Parse).ToList();
+            Assert.Equal(new[] { "Atualizar", "AtualizarNew" }, chamadas.Select(c => (string)c["Operacao"]));
+            var erp = new Infraestrutura.Repositorio.MOD_DB(Programa.ServidorSql, Programa.UsuarioSql, Programa.SenhaSql, "ERP");
+            Assert.Equal(versao, await erp.PegaCampoAsync("TAB_ConfiguradorGeral", "VersaoAtual", "1"));
+
+            aplicativo.URLWebServiceAtualizacao = "";
+            var erro = await Assert.ThrowsAsync<Ren9ve.Util.Forms.Menssagens.RegraDeNegocioException>(() => servico.AtualizarBancoDados(aplicativo, versao, false));
+            Assert.Equal("WebService de Atualização não configurado.", erro.Message);
+        }
+
+        [Fact]
+        public async Task AtualizacaoPorArquivo_SemVersaoNoNome_DaAMensagem()
+        {
+            using var provider = Programa.Novo();
+            var aplicativo = await Programa.InstalacaoErp(provider);
+            File.WriteAllText(Path.Combine(aplicativo.LocalSistema, "Web.config"), "c");
+            var arquivo = Path.Combine(Path.GetTempPath(), "ERP-sem-versao.zip");
+            File.WriteAllText(arquivo, "");
+            var erro = await Assert.ThrowsAnyAsync<Exception>(() => provider.GetRequiredService<IAtualizacaoAplicativoService>()
+                .AtualizarAplicativo(aplicativo.Cod, null, false, UtilMivilin.MotivoAtualizacao.AtualizacaoPorDemanda, arquivo));
+            Assert.Contains("Não foi possível identificar a versão do arquivo local.", erro.Message);
+        }
+
+        [Fact]
         public void AtualizacaoOnline_BaixaDescompactaInstalaEInformaOPortal() => Programa.NaTela(async () =>
         {
             using var provider = Programa.Novo();
