@@ -69,7 +69,7 @@ namespace Mivilin.Tests
             Programa.Controle<Button>(frm, "fblAplicativos").PerformClick();
             Programa.Esperar(() => tela.Visible && Programa.Controle<ComboBox>(tela, "cmbServidorSQL").Items.Count == 2);
 
-            var serial = "15-" + (System.DateTime.Now.Ticks % 100 + 1);
+            var serial = "15-" + (System.DateTime.Now.Ticks % 100 + 2);
             Digitar(tela, "txtSerial", serial);
             Digitar(tela, "txtDescricao", "Loja Virtual");
             Digitar(tela, "txtVersao", "1.0.0");
