@@ -59,6 +59,18 @@ notas = [(1, 1, "2026-01-10 10:00:00", 100.0, 0.0, 1, 0, 0, 1, "N", 0), (2, 1, "
          (3, 2, "2026-02-05 10:00:00", 70.0, 0.0, 0, 1, 0, 1, "N", 0), (4, 1, "2026-02-06 10:00:00", 999.0, 0.0, 1, 0, 0, 1, "C", 0)]
 db.executemany("INSERT INTO TAB_Notas VALUES (?,?,?,?,?,?,?,?,?,?,?)", notas)
 db.commit()
+# The build database of the DevOps job (schema build. in SQL Server).
+tfs = sqlite3.connect(sys.argv[1].replace("ERP.db", "TFS_Jalritor.db"))
+tfs.executescript("""
+CREATE TABLE tbl_definition (DefinitionId INT PRIMARY KEY, DefinitionName NVARCHAR(100), Deleted BIT);
+CREATE TABLE tbl_Build (BuildId INT PRIMARY KEY, DefinitionId INT, BuildNumber NVARCHAR(50), FinishTime DATETIME, Status INT);
+INSERT INTO tbl_definition VALUES (1, 'ERP_CI', 0);
+INSERT INTO tbl_Build VALUES (40, 1, '\\20261201.1', '2026-12-01 10:00:00', 2);
+INSERT INTO tbl_Build VALUES (41, 1, '\\20261213.1', '2026-12-13 10:00:00', 2);
+INSERT INTO tbl_Build VALUES (42, 1, '\\20261213.2', NULL, 1);
+""")
+tfs.commit()
+db.commit()
 PY
 fi
 

@@ -47,6 +47,55 @@ namespace Mivilin.Tests
         }
 
         [Fact]
+        public async Task DevOps_BuildMaisNovoViraVersaoPublicada_E_InformadaAoPortal()
+        {
+            using var provider = Programa.Novo();
+            await Programa.InstalacaoErp(provider);
+            var drop = "/srv/DropBuilds/ERP_CI/20261213.1/publicado";
+            Directory.CreateDirectory(Path.Combine(drop, "bin"));
+            File.WriteAllText(Path.Combine(drop, "bin", "ERP.dll"), "build 41");
+            File.WriteAllText(Path.Combine(drop, "conn.xml"), "segredo");
+            File.WriteAllText(Path.Combine(drop, "ERP.pdb"), "simbolos");
+            var compartilhada = Path.Combine(Path.GetTempPath(), "versoes-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(compartilhada);
+            var builds = Path.Combine(Programa.DadosStubs, "portal", "aplicativo_build.json");
+            JArray Build(string versaoAtual) => new JArray(new JObject
+            {
+                ["CodAplicativo"] = 1, ["Aplicativo"] = "ERP", ["CodAplicativoBuild"] = 5, ["VersaoAtual"] = versaoAtual,
+                ["BuildName"] = "ERP_CI", ["FolderPublished"] = "\\publicado", ["ExcecaoCompactarVersao"] = "*.pdb"
+            });
+            var servico = provider.GetRequiredService<IDevOpsService>();
+            try
+            {
+                File.WriteAllText(builds, Build("2026.12.01.10.00.00.00040").ToString());
+                using (Programa.Portal(p => p["ConfiguradorGeral"]["DiretorioVersaoCompartilhada"] = compartilhada))
+                    await servico.MonitorarDevOpsAsync();
+
+                var zip = Directory.GetFiles(compartilhada, "*ERP.zip").Single();
+                Assert.EndsWith(".00041]ERP.zip", zip);
+                using (var arquivo = Ionic.Zip.ZipFile.Read(zip))
+                    Assert.Equal(new[] { "bin/ERP.dll" }, arquivo.Entries.Where(e => !e.IsDirectory).Select(e => e.FileName).ToArray());
+                var informado = JObject.Parse(File.ReadLines(Path.Combine(Programa.DadosStubs, "portal", "recebido", "aplicativobuild.jsonl")).Last());
+                Assert.Equal(5, (int)informado["CodAplicativoBuild"]);
+                Assert.Equal(41, (int)informado["Build"]);
+                Assert.False(Directory.Exists("/srv/DropBuilds/ERP_CI"));
+
+                // A build not newer than the published one makes nothing.
+                Directory.CreateDirectory(drop);
+                File.Delete(zip);
+                File.WriteAllText(builds, Build("2026.12.13.11.00.00.00041").ToString());
+                using (Programa.Portal(p => p["ConfiguradorGeral"]["DiretorioVersaoCompartilhada"] = compartilhada))
+                    await servico.MonitorarDevOpsAsync();
+                Assert.Empty(Directory.GetFiles(compartilhada));
+            }
+            finally
+            {
+                File.WriteAllText(builds, "[]");
+                if (Directory.Exists("/srv/DropBuilds")) Directory.Delete("/srv/DropBuilds", true);
+            }
+        }
+
+        [Fact]
         public async Task MovimentoMensal_PrimeiroEnvioCompleto_E_Intervalo15Dias()
         {
             using var provider = Programa.Novo();
