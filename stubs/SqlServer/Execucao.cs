@@ -197,13 +197,7 @@ namespace SqlServerStub
                 {
                     if (leitor.FieldCount > 0)
                     {
-                        var linhas = new List<object[]>();
-                        while (leitor.Read())
-                        {
-                            var linha = new object[leitor.FieldCount];
-                            leitor.GetValues(linha);
-                            linhas.Add(linha);
-                        }
+                        var linhas = Linhas(leitor);
                         var colunas = Enumerable.Range(0, leitor.FieldCount)
                             .Select(i => Coluna.Para(leitor.GetName(i), leitor.GetDataTypeName(i), linhas.Select(l => l[i]).FirstOrDefault(v => v != null && !(v is DBNull))))
                             .ToList();
@@ -222,16 +216,20 @@ namespace SqlServerStub
             var traduzido = Traduzir(sql);
             using (var comando = new SqliteCommand(traduzido, _conexao).ComParametros(Usados(traduzido, parametros)))
             using (var leitor = comando.ExecuteReader())
+                return Tuple.Create(Enumerable.Range(0, leitor.FieldCount).Select(leitor.GetName).ToList(), Linhas(leitor));
+        }
+
+        /// <summary>The rows of the reader's current result set.</summary>
+        private static List<object[]> Linhas(SqliteDataReader leitor)
+        {
+            var linhas = new List<object[]>();
+            while (leitor.Read())
             {
-                var linhas = new List<object[]>();
-                while (leitor.Read())
-                {
-                    var linha = new object[leitor.FieldCount];
-                    leitor.GetValues(linha);
-                    linhas.Add(linha);
-                }
-                return Tuple.Create(Enumerable.Range(0, leitor.FieldCount).Select(leitor.GetName).ToList(), linhas);
+                var linha = new object[leitor.FieldCount];
+                leitor.GetValues(linha);
+                linhas.Add(linha);
             }
+            return linhas;
         }
 
         private static IEnumerable<KeyValuePair<string, object>> Usados(string sql, IDictionary<string, object> parametros)

@@ -177,28 +177,12 @@ namespace SqlServerStub
                     var maximo = l.UShort();
                     l.Bytes(5);
                     var unicode = tipo == 0xE7 || tipo == 0xEF;
-                    byte[] bytes;
-                    if (maximo == 0xFFFF)
-                        bytes = l.Plp();
-                    else
-                    {
-                        var tamanho = l.UShort();
-                        bytes = tamanho == 0xFFFF ? null : l.Bytes(tamanho);
-                    }
+                    var bytes = LerVariavel(l, maximo);
                     return bytes == null ? (object)DBNull.Value : (unicode ? Encoding.Unicode.GetString(bytes) : Encoding.UTF8.GetString(bytes));
                 }
                 case 0xA5: case 0xAD:
                 {
-                    var maximo = l.UShort();
-                    byte[] bytes;
-                    if (maximo == 0xFFFF)
-                        bytes = l.Plp();
-                    else
-                    {
-                        var tamanho = l.UShort();
-                        bytes = tamanho == 0xFFFF ? null : l.Bytes(tamanho);
-                    }
-                    return (object)bytes ?? DBNull.Value;
+                    return (object)LerVariavel(l, l.UShort()) ?? DBNull.Value;
                 }
                 case 0x6A: case 0x6C:
                 {
@@ -251,6 +235,15 @@ namespace SqlServerStub
                     }
                 }
             }
+        }
+
+        /// <summary>A variable-length value: PLP chunks for the max types, else a USHORT length; null for NULL.</summary>
+        private static byte[] LerVariavel(TdsLeitor l, ushort maximo)
+        {
+            if (maximo == 0xFFFF)
+                return l.Plp();
+            var tamanho = l.UShort();
+            return tamanho == 0xFFFF ? null : l.Bytes(tamanho);
         }
 
         /// <summary>Transaction manager requests: begin (5), commit (7), rollback (8).</summary>
