@@ -25,7 +25,7 @@ namespace Mivilin.Tests
             using (Programa.Portal(p => p["SoapSomenteAntigo"] = true))
                 await servico.AtualizarBancoDados(aplicativo, versao, false);
 
-            var chamadas = File.ReadLines(Path.Combine(Programa.DadosStubs, "portal", "recebido", "ws_atualizacao.jsonl")).Reverse().Take(2).Select(JObject.Parse).ToList();
+            var chamadas = Programa.Recebidos("ws_atualizacao").Reverse().Take(2).Select(JObject.Parse).ToList();
             Assert.Equal(new[] { "Atualizar", "AtualizarNew" }, chamadas.Select(c => (string)c["Operacao"]));
             var erp = new Infraestrutura.Repositorio.MOD_DB(Programa.ServidorSql, Programa.UsuarioSql, Programa.SenhaSql, "ERP");
             Assert.Equal(versao, await erp.PegaCampoAsync("TAB_ConfiguradorGeral", "VersaoAtual", "1"));
@@ -71,7 +71,7 @@ namespace Mivilin.Tests
 
             Assert.Equal("ERP 2.1.0", File.ReadAllText(Path.Combine(sistema, "bin", "ERP.dll")));
             Assert.Equal("2.1.0", (await aplicativos.BuscarPorCodAsync(aplicativo.Cod)).VersaoSistema);
-            var informado = JArray.Parse(File.ReadLines(Path.Combine(Programa.DadosStubs, "portal", "recebido", "versao.jsonl")).Last())[0];
+            var informado = JArray.Parse(Programa.Recebido("versao"))[0];
             Assert.Equal("15-1", (string)informado["Serial"]);
             Assert.Equal("2.1.0", (string)informado["Versao"]);
             Directory.Delete(sistema, true);

@@ -16,8 +16,6 @@ namespace Mivilin.Tests
 {
     public class BackupTests
     {
-        private static string Recebido(string nome) => File.ReadLines(Path.Combine(Programa.DadosStubs, "portal", "recebido", nome + ".jsonl")).Last();
-
         [Fact]
         public void BackupManual_EnviaAoSuportePorFtpOuDropbox() => Programa.NaTela(async () =>
         {
@@ -45,8 +43,8 @@ namespace Mivilin.Tests
             var zip = Directory.GetFiles(aplicativo.LocalSistema, "15_DB_ERP_Backup_*.zip").Single();
             Assert.Empty(Directory.GetFiles(aplicativo.LocalSistema, "*.bak"));
             Assert.True(File.Exists(Path.Combine(Programa.DadosStubs, "ftp", Path.GetFileName(zip))));
-            Assert.Contains(Path.GetFileName(zip), Recebido("backup_iniciar"));
-            Assert.Equal(false, (bool)JObject.Parse(Recebido("backup_fim"))["Dropbox"]);
+            Assert.Contains(Path.GetFileName(zip), Programa.Recebido("backup_iniciar"));
+            Assert.Equal(false, (bool)JObject.Parse(Programa.Recebido("backup_fim"))["Dropbox"]);
             Programa.Esperar(() => Programa.Controle<Label>(ucPrincipal, "lblDataBackupDB").Text.StartsWith(DateTime.Now.ToString("dd/MM/yyyy")));
 
             using (Programa.Portal(p => p["Dropbox"]["DropboxEnviarBackupClientes"] = true))
@@ -54,7 +52,7 @@ namespace Mivilin.Tests
                 Backup();
                 zip = Directory.GetFiles(aplicativo.LocalSistema, "15_DB_ERP_Backup_*.zip").Single();
                 Assert.True(File.Exists(Path.Combine(Programa.DadosStubs, "portal", "dropbox", "BackupsFila", Path.GetFileName(zip))));
-                Assert.Equal(true, (bool)JObject.Parse(Recebido("backup_fim"))["Dropbox"]);
+                Assert.Equal(true, (bool)JObject.Parse(Programa.Recebido("backup_fim"))["Dropbox"]);
             }
         });
 
@@ -179,14 +177,14 @@ namespace Mivilin.Tests
                 await provider.GetRequiredService<IMonitoramentoWorker>().MonitorarFilaBackupClientesWorkerAsync();
 
             Assert.True(File.Exists(Path.Combine(portal, "dropbox", "Backups", "7_DB.zip")));
-            var copiados = File.ReadLines(Path.Combine(portal, "recebido", "backup_arquivo_copiado.jsonl")).Reverse().Take(2).Select(JObject.Parse).ToList();
+            var copiados = Programa.Recebidos("backup_arquivo_copiado").Reverse().Take(2).Select(JObject.Parse).ToList();
             var copiado = copiados.Single(c => (int)c["Cod"] == 7);
             Assert.Equal("", (string)copiados.Single(c => (int)c["Cod"] == 8)["DropboxSharedLink"]);
             Assert.Equal("dropbox", await new System.Net.Http.HttpClient().GetStringAsync((string)copiado["DropboxSharedLink"]));
             Assert.True(File.Exists(Path.Combine(pasta, "backup", "8_DB.zip")) && File.Exists(Path.Combine(pasta, "copia", "8_DB.zip")));
             Assert.False(File.Exists(Path.Combine(pasta, "recebido", "8_DB.zip")));
             Assert.False(File.Exists(Path.Combine(pasta, "backup", "9_DB.zip")));
-            Assert.Equal("9", Recebido("backup_arquivo_excluido").Trim('"'));
+            Assert.Equal("9", Programa.Recebido("backup_arquivo_excluido").Trim('"'));
             Assert.Equal("[]", File.ReadAllText(Path.Combine(portal, "backup_fila.json")).Replace("\n", "").Replace(" ", ""));
         }
     }

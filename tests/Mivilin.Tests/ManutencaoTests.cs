@@ -17,8 +17,6 @@ namespace Mivilin.Tests
     {
         private static MOD_DB Erp => new MOD_DB(Programa.ServidorSql, Programa.UsuarioSql, Programa.SenhaSql, "ERP");
 
-        private static string UltimoRecebido(string nome) => File.ReadLines(Path.Combine(Programa.DadosStubs, "portal", "recebido", nome + ".jsonl")).Last();
-
         [Fact]
         public void TelaDeManutencao_DesligaAutoClose_RecriaIndices_ReduzLog_E_AvisaOPortal() => Programa.NaTela(async () =>
         {
@@ -41,7 +39,7 @@ namespace Mivilin.Tests
             Assert.Equal(0, (await Erp.GeraTabelaAsync("SELECT name, is_auto_close_on FROM sys.databases WHERE is_auto_close_on = 1 AND name = @BancoNome", new { BancoNome = "ERP" })).Rows.Count);
             var indices = await Erp.GeraTabelaAsync("SELECT * FROM sys.dm_db_index_physical_stats(DB_ID(), NULL, NULL, NULL, 'LIMITED')");
             Assert.All(indices.Rows.Cast<System.Data.DataRow>(), r => Assert.Equal(0.0, Convert.ToDouble(r["avg_fragmentation_in_percent"])));
-            Assert.Equal("15-1", UltimoRecebido("manutencaobanco"));
+            Assert.Equal("15-1", Programa.Recebido("manutencaobanco"));
             Assert.Equal(DateTime.Today, (await provider.GetRequiredService<IAplicativoManager>().BuscarPorCodAsync(aplicativo.Cod)).DataManutencaoDB.Date);
 
             Programa.Controle<Button>(tela, "fblLimpar").PerformClick();
@@ -60,7 +58,7 @@ namespace Mivilin.Tests
 
             await worker.MonitorarIndicesWorkerAsync();
             Assert.Equal(DateTime.Today, (await provider.GetRequiredService<IAplicativoManager>().BuscarPorCodAsync(aplicativo.Cod)).DataManutencaoDB.Date);
-            Assert.Equal("15-1", UltimoRecebido("manutencaobanco"));
+            Assert.Equal("15-1", Programa.Recebido("manutencaobanco"));
 
             await worker.MonitorarIdentityCacheWorkerAsync();
             var master = new MOD_DB(Programa.ServidorSql, Programa.UsuarioSql, Programa.SenhaSql, "master");

@@ -68,7 +68,7 @@ namespace Mivilin.Tests
 
             await provider.GetRequiredService<IAtualizacaoAplicativoService>().AtualizarBancoDados(aplicativo, "2.1.0", false);
 
-            var chamada = JObject.Parse(File.ReadLines(Path.Combine(Programa.DadosStubs, "portal", "recebido", "ws_atualizacao.jsonl")).Last());
+            var chamada = JObject.Parse(Programa.Recebido("ws_atualizacao"));
             Assert.Equal("AtualizarNew", (string)chamada["Operacao"]);
             Assert.Equal("2.1.0", (string)chamada["Parametros"]["VersaoAplicacao"]);
             Assert.Equal("<USUARIO_WS_ATUALIZACAO>", (string)chamada["UserName"]);

@@ -148,6 +148,12 @@ namespace Mivilin.Tests
             Assert.True(condicao());
         }
 
+        /// <summary>What the program sent to the portal stand-in on that route, one JSON text a call.</summary>
+        public static System.Collections.Generic.IEnumerable<string> Recebidos(string nome) => File.ReadLines(Path.Combine(DadosStubs, "portal", "recebido", nome + ".jsonl"));
+
+        /// <summary>The last body the program sent on that route.</summary>
+        public static string Recebido(string nome) => Recebidos(nome).Last();
+
         /// <summary>A data file's text, or "" while it is missing or being written.</summary>
         public static string Ler(string arquivo)
         {

@@ -17,7 +17,7 @@ namespace Mivilin.Tests
     {
         private static MOD_DB Erp => new MOD_DB(Programa.ServidorSql, Programa.UsuarioSql, Programa.SenhaSql, "ERP");
 
-        private static JArray UltimoEnvio(string nome) => JArray.Parse(File.ReadLines(Path.Combine(Programa.DadosStubs, "portal", "recebido", nome + ".jsonl")).Last());
+        private static JArray UltimoEnvio(string nome) => JArray.Parse(Programa.Recebido(nome));
 
         [Fact]
         public async Task Contatos_TrintaPorVez_MarcadosComoEnviados()
@@ -75,7 +75,7 @@ namespace Mivilin.Tests
                 Assert.EndsWith(".00041]ERP.zip", zip);
                 using (var arquivo = Ionic.Zip.ZipFile.Read(zip))
                     Assert.Equal(new[] { "bin/ERP.dll" }, arquivo.Entries.Where(e => !e.IsDirectory).Select(e => e.FileName).ToArray());
-                var informado = JObject.Parse(File.ReadLines(Path.Combine(Programa.DadosStubs, "portal", "recebido", "aplicativobuild.jsonl")).Last());
+                var informado = JObject.Parse(Programa.Recebido("aplicativobuild"));
                 Assert.Equal(5, (int)informado["CodAplicativoBuild"]);
                 Assert.Equal(41, (int)informado["Build"]);
                 Assert.False(Directory.Exists("/srv/DropBuilds/ERP_CI"));

@@ -86,7 +86,7 @@ namespace Mivilin.Tests
             var salvo = (await aplicativos.BuscarTodosAsync()).Single();
             Assert.Equal("", salvo.BancoDadosAuditoria);
             Assert.Contains($"\"Serial\":\"{serial}\",\"HorasBakcupLocal\":\"08:00|20:00\"",
-                File.ReadLines(Path.Combine(Programa.DadosStubs, "portal", "recebido", "horasbackuplocal.jsonl")).Last());
+                Programa.Recebido("horasbackuplocal"));
 
             // Edit the one chosen in the list.
             lista.SelectedIndex = 0;
