@@ -132,7 +132,19 @@ namespace Mivilin.Tests
                 }
             }));
             if (!fim.Task.Wait(TimeSpan.FromMinutes(2)))
-                throw new TimeoutException("A tela não terminou (uma mensagem aberta?)");
+            {
+                // Names and closes the windows still open (a message box, say), so the next test runs.
+                var abertas = "";
+                _threadTela.Value.BeginInvoke(new Action(() =>
+                {
+                    foreach (var form in Application.OpenForms.Cast<Form>().ToList())
+                    {
+                        abertas += $" [{form.GetType().Name}: {form.Text} {string.Join(" ", form.Controls.Cast<Control>().Select(c => c.Text))}]";
+                        form.Close();
+                    }
+                })).AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(10));
+                throw new TimeoutException("A tela não terminou:" + abertas);
+            }
             fim.Task.GetAwaiter().GetResult();
         }
 
