@@ -21,6 +21,7 @@ using System.Linq;
 using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Xml.Linq;
 
 namespace PortalStub
@@ -30,6 +31,7 @@ namespace PortalStub
         private static string _dados;
         private static int _porta;
         private static readonly object _trava = new object();
+        private static readonly object _atendimento = new object();
 
         public static void Main(string[] args)
         {
@@ -44,25 +46,30 @@ namespace PortalStub
             while (true)
             {
                 var contexto = listener.GetContext();
-                try
+                // Each request on its own thread, handled one at a time once its body is in: a slow client holds up no other.
+                new Thread(() =>
                 {
-                    Atender(contexto);
-                }
-                catch (Exception ex)
-                {
-                    Console.WriteLine(ex);
-                    Responder(contexto, 500, "text/plain", ex.Message);
-                }
+                    try
+                    {
+                        var bytes = new MemoryStream();
+                        contexto.Request.InputStream.CopyTo(bytes);
+                        lock (_atendimento)
+                            Atender(contexto, bytes);
+                    }
+                    catch (Exception ex)
+                    {
+                        Console.WriteLine(ex);
+                        Responder(contexto, 500, "text/plain", ex.Message);
+                    }
+                }) { IsBackground = true }.Start();
             }
         }
 
-        private static void Atender(HttpListenerContext contexto)
+        private static void Atender(HttpListenerContext contexto, MemoryStream bytes)
         {
             var req = contexto.Request;
             var caminho = req.Url.AbsolutePath.TrimEnd('/');
             var rota = caminho.ToLowerInvariant();
-            var bytes = new MemoryStream();
-            req.InputStream.CopyTo(bytes);
             var corpo = Encoding.UTF8.GetString(bytes.ToArray());
             Console.WriteLine($"{req.HttpMethod} {req.Url.PathAndQuery}");
 

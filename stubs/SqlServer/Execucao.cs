@@ -245,6 +245,7 @@ namespace SqlServerStub
             sql = Regex.Replace(sql, @"\bsys\.(databases|procedures)\b", "sys_$1", Opcoes);
             sql = Regex.Replace(sql, @"\bINFORMATION_SCHEMA\.COLUMNS\b",
                 "(SELECT m.name AS TABLE_NAME, p.name AS COLUMN_NAME, 'dbo' AS TABLE_SCHEMA, p.type AS DATA_TYPE FROM sqlite_master m, pragma_table_info(m.name) p WHERE m.type = 'table')", Opcoes);
+            sql = Regex.Replace(sql, @"\bINFORMATION_SCHEMA\.TABLES\b", "(SELECT name AS TABLE_NAME, 'dbo' AS TABLE_SCHEMA FROM sqlite_master WHERE type = 'table')", Opcoes);
             sql = Regex.Replace(sql, @"\b(FROM|JOIN|UPDATE|INTO)\s+\[?(dbo|est|build)\]?\.", "$1 ", Opcoes);
             sql = Regex.Replace(sql, @"\bGETDATE\s*\(\s*\)", "datetime('now','localtime')", Opcoes);
             sql = Regex.Replace(sql, @"\bISNULL\s*\(", "IFNULL(", Opcoes);

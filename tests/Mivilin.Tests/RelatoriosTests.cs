@@ -124,5 +124,39 @@ namespace Mivilin.Tests
             await servico.MonitorarMovimentoAsync();
             Assert.Equal(new[] { 2 }, UltimoEnvio("empresasclientemovimento").Select(m => ((DateTime)m["Data"]).Month).Distinct());
         }
+
+        [Fact]
+        public async Task AvisoRegrasAtualizacaoPreco_EmailAoSuporteSoComRegras_E_UmaVezSo()
+        {
+            using var provider = Programa.Novo();
+            var configuracao = provider.GetRequiredService<IConfiguracaoManager>();
+            await configuracao.InitializeCacheAsync();
+            await Programa.InstalacaoErp(provider);
+            var worker = provider.GetRequiredService<IMonitoramentoWorker>();
+            var caixa = Path.Combine(Programa.DadosStubs, "portal", "email");
+            string[] Emails() => Directory.Exists(caixa) ? Directory.GetFiles(caixa) : new string[0];
+            var antes = Emails();
+
+            // Without the rules table the pass sends nothing, and the flag ends the monitor.
+            await worker.MonitorarClientesUtilizamRegrasAtualizacaoTempAsync();
+            Assert.Equal(antes.Length, Emails().Length);
+            Assert.True(configuracao.ConfiguracaoAtual.EnviouAvisoRegrasAtualizacaoPreco);
+
+            configuracao.ConfiguracaoAtual.AtualizaFlagAvisoRegrasAtualizacaoPreco(false);
+            await Erp.ExecutaSQLAsync("CREATE TABLE TAB_RegrasAtualizacaoPreco (Cod INT PRIMARY KEY, Descricao NVARCHAR(50)); INSERT INTO TAB_RegrasAtualizacaoPreco VALUES (1, 'Custo + 10%')");
+            try
+            {
+                await worker.MonitorarClientesUtilizamRegrasAtualizacaoTempAsync();
+                await worker.MonitorarClientesUtilizamRegrasAtualizacaoTempAsync();
+            }
+            finally
+            {
+                await Erp.ExecutaSQLAsync("DROP TABLE TAB_RegrasAtualizacaoPreco");
+            }
+            var email = JObject.Parse(File.ReadAllText(Emails().Except(antes).Single()));
+            Assert.Equal("15-1", (string)email["SerialAplicativo"]);
+            Assert.Contains("utiliza 1 regra(s) de atualização de preço no banco ERP", (string)email["Texto"]);
+            Assert.Contains("EnviouAvisoRegrasAtualizacaoPreco>true", Programa.Ler("Configuracao.xml"));
+        }
     }
 }

@@ -458,27 +458,31 @@
                       credencial.UserName = "<USUARIO_WS_ATUALIZACAO>";
                       credencial.Password = "<SENHA_WS_ATUALIZACAO>";
   
-                      string mensagem;
-                      if (criarBancoDados)
+                      string mensagem = null;
+                      // Mono's WCF can wait forever when a blocking call is made on the UI thread, so the calls run on a pool thread.
+                      await Task.Run(() =>
                       {
-                          try {
-                              mensagem = ws.CriarBancoDadosNew(credencial, aplicativo.BancoDados, versao);
-                              gravarVersaoBanco = false;
-                          } catch (Exception ex) {
-                              gravarVersaoBanco = true;
-                              mensagem = ws.CriarBancoDados(credencial, aplicativo.BancoDados);
+                          if (criarBancoDados)
+                          {
+                              try {
+                                  mensagem = ws.CriarBancoDadosNew(credencial, aplicativo.BancoDados, versao);
+                                  gravarVersaoBanco = false;
+                              } catch (Exception ex) {
+                                  gravarVersaoBanco = true;
+                                  mensagem = ws.CriarBancoDados(credencial, aplicativo.BancoDados);
+                              }
                           }
-                      }
-                      else
-                      {
-                          try {
-                              mensagem = ws.AtualizarNew(credencial, versao);
-                              gravarVersaoBanco = false;
-                          } catch (Exception ex) {
-                              gravarVersaoBanco = true;
-                              mensagem = ws.Atualizar(credencial);
+                          else
+                          {
+                              try {
+                                  mensagem = ws.AtualizarNew(credencial, versao);
+                                  gravarVersaoBanco = false;
+                              } catch (Exception ex) {
+                                  gravarVersaoBanco = true;
+                                  mensagem = ws.Atualizar(credencial);
+                              }
                           }
-                      }
+                      });
   
   
                       if (mensagem.Contains("Erro:"))
