@@ -19,12 +19,16 @@ esperar() { for _ in $(seq 1 100); do ouvindo "$1" && return 0; sleep 0.2; done;
 mkdir -p "$STUBS_DADOS/ftp"
 if [[ ! -d "$STUBS_DADOS/portal" ]]; then
   cp -r "$top/stubs/Portal/dados" "$STUBS_DADOS/portal"
-  # A sample version of the ERP (application code 1) and of Mivilin itself (code 11).
-  mkdir -p "$STUBS_DADOS/portal/versoes/1" "$STUBS_DADOS/portal/versoes/11"
+  # A sample version of the ERP (application code 1), of Mivilin itself (code 11) and of the
+  # remote password-release server (code 31).
+  mkdir -p "$STUBS_DADOS/portal/versoes/1" "$STUBS_DADOS/portal/versoes/11" "$STUBS_DADOS/portal/versoes/31"
   /usr/bin/python3 - "$STUBS_DADOS/portal/versoes" <<'PY'
 import sys, zipfile
 with zipfile.ZipFile(sys.argv[1] + "/1/[2.1.0]ERP.zip", "w") as z:
     z.writestr("bin/ERP.dll", "ERP 2.1.0")
+    z.writestr("Web.config", "<configuration />")
+with zipfile.ZipFile(sys.argv[1] + "/31/[1.1.0]ServidorLiberacaoRemota.zip", "w") as z:
+    z.writestr("ServidorLiberacaoRemota.exe", "servidor 1.1.0")
     z.writestr("Web.config", "<configuration />")
 PY
 fi

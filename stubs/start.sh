@@ -13,6 +13,8 @@ export MONO_IOMAP=all
 export LANG=pt_BR.UTF-8
 export MIVILIN_PORTAL_URL="${MIVILIN_PORTAL_URL:-http://127.0.0.1:$PORTAL_PORT/Portal}"
 export MIVILIN_DROPBOX_URL="${MIVILIN_DROPBOX_URL:-http://127.0.0.1:$PORTAL_PORT/dropbox}"
+# The service manager's command sc (stubs/sc) for the remote password-release server.
+export PATH="$top/stubs/sc:$PATH"
 
 cd 006_Mivilin/bin/Debug/net48
 if [[ -n "${DISPLAY:-}" ]]; then

@@ -106,6 +106,7 @@ namespace Mivilin
                 else if (tela == _ucLogs) await _ucLogs.Load();
                 else if (tela == _ucAplicativos) await _ucAplicativos.Load();
                 else if (tela == _ucConfiguracao) await _ucConfiguracao.Load();
+                else if (tela == _ucServidorLiberacaoRemota) await _ucServidorLiberacaoRemota.Load();
             }
             catch (RegraDeNegocioException ex)
             {

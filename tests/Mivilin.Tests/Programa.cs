@@ -40,6 +40,10 @@ namespace Mivilin.Tests
         {
             Environment.SetEnvironmentVariable("MIVILIN_PORTAL_URL", $"http://127.0.0.1:{Environment.GetEnvironmentVariable("PORTAL_PORT") ?? "8085"}/Portal");
             Environment.SetEnvironmentVariable("MIVILIN_DROPBOX_URL", $"http://127.0.0.1:{Environment.GetEnvironmentVariable("PORTAL_PORT") ?? "8085"}/dropbox");
+            // The service manager's command sc is the stand-in in stubs/sc.
+            var sc = Path.GetFullPath(Path.Combine(Pasta, "..", "..", "..", "..", "..", "stubs", "sc"));
+            if (!Environment.GetEnvironmentVariable("PATH").StartsWith(sc))
+                Environment.SetEnvironmentVariable("PATH", sc + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));
             foreach (var arquivo in ArquivosDados)
                 File.Delete(Path.Combine(Pasta, arquivo));
             // The portal stand-in's settings start from the sample each time.
