@@ -7,6 +7,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Windows.Forms;
 using Xunit;
 
 namespace Mivilin.Tests
@@ -36,20 +37,39 @@ namespace Mivilin.Tests
         }
 
         [Fact]
-        public async Task AtualizacaoPorArquivo_SemVersaoNoNome_DaAMensagem()
+        public async Task AtualizacaoPorArquivo_VersaoDoNome_E_DataNovaSemOWebServiceDoBanco()
         {
             using var provider = Programa.Novo();
             var aplicativo = await Programa.InstalacaoErp(provider);
-            File.WriteAllText(Path.Combine(aplicativo.LocalSistema, "Web.config"), "c");
-            var arquivo = Path.Combine(Path.GetTempPath(), "ERP-sem-versao.zip");
-            File.WriteAllText(arquivo, "");
-            var erro = await Assert.ThrowsAnyAsync<Exception>(() => provider.GetRequiredService<IAtualizacaoAplicativoService>()
-                .AtualizarAplicativo(aplicativo.Cod, null, false, UtilMivilin.MotivoAtualizacao.AtualizacaoPorDemanda, arquivo));
+            var aplicativos = provider.GetRequiredService<IAplicativoManager>();
+            var sistema = Path.Combine(Path.GetTempPath(), "erp-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(sistema);
+            File.WriteAllText(Path.Combine(sistema, "Web.config"), "antigo");
+            await aplicativos.SalvarAplicativoAsync(aplicativo.Cod, "15-1", "ERP Loja", "2.0.0", sistema, aplicativo.CodConfiguracaoServicoBanco, "ERP", "ERP", "08:00",
+                $"http://127.0.0.1:{Environment.GetEnvironmentVariable("PORTAL_PORT") ?? "8085"}/ws/WS_Atualizacao.asmx");
+            var servico = provider.GetRequiredService<IAtualizacaoAplicativoService>();
+
+            var semVersao = Path.Combine(Path.GetTempPath(), "ERP-sem-versao.zip");
+            File.Copy(Path.Combine(Programa.DadosStubs, "portal", "versoes", "1", "[2.1.0]ERP.zip"), semVersao, true);
+            var erro = await Assert.ThrowsAnyAsync<Exception>(() => servico.AtualizarAplicativo(aplicativo.Cod, null, false, UtilMivilin.MotivoAtualizacao.AtualizacaoPorDemanda, semVersao));
             Assert.Contains("Não foi possível identificar a versão do arquivo local.", erro.Message);
+
+            // A seven-part version dated after 2023-06-06 14:00: the files are copied and the system
+            // updates its own database, so the update web service is not called.
+            var arquivo = Path.Combine(Path.GetTempPath(), "[2024.01.10.10.00.00.00001]ERP.zip");
+            File.Copy(semVersao, arquivo, true);
+            int ChamadasWebService() => File.Exists(Path.Combine(Programa.DadosStubs, "portal", "recebido", "ws_atualizacao.jsonl")) ? Programa.Recebidos("ws_atualizacao").Count() : 0;
+            var chamadas = ChamadasWebService();
+            await servico.AtualizarAplicativo(aplicativo.Cod, null, false, UtilMivilin.MotivoAtualizacao.AtualizacaoPorDemanda, arquivo);
+
+            Assert.Equal("ERP 2.1.0", File.ReadAllText(Path.Combine(sistema, "bin", "ERP.dll")));
+            Assert.Equal("2024.01.10.10.00.00.00001", (await aplicativos.BuscarPorCodAsync(aplicativo.Cod)).VersaoSistema);
+            Assert.Equal(chamadas, ChamadasWebService());
+            Directory.Delete(sistema, true);
         }
 
         [Fact]
-        public void AtualizacaoOnline_BaixaDescompactaInstalaEInformaOPortal() => Programa.NaTela(async () =>
+        public void AtualizacaoOnline_PelaTela_EscolheVersaoEMotivo_BaixaDescompactaInstalaEInformaOPortal() => Programa.NaTela(async () =>
         {
             using var provider = Programa.Novo();
             await provider.GetRequiredService<IConfiguracaoManager>().InitializeCacheAsync();
@@ -60,14 +80,37 @@ namespace Mivilin.Tests
             File.WriteAllText(Path.Combine(sistema, "Web.config"), "antigo");
             await aplicativos.SalvarAplicativoAsync(aplicativo.Cod, "15-1", "ERP Loja", "2.0.0", sistema, aplicativo.CodConfiguracaoServicoBanco, "ERP", "ERP", "08:00",
                 $"http://127.0.0.1:{Environment.GetEnvironmentVariable("PORTAL_PORT") ?? "8085"}/ws/WS_Atualizacao.asmx");
-            Programa.PararTimers(provider.GetRequiredService<ucPrincipal>());
+            var principal = provider.GetRequiredService<ucPrincipal>();
+            Programa.PararTimers(principal);
             using var frm = provider.GetRequiredService<frmPrincipal>();
             frm.Show();
-            File.Delete(Path.Combine(UtilMivilin.FilePaths.DiretorioDownload, "[2.1.0]ERP.zip"));
+            if (File.Exists(Path.Combine(UtilMivilin.FilePaths.DiretorioDownload, "[2.1.0]ERP.zip")))
+                File.Delete(Path.Combine(UtilMivilin.FilePaths.DiretorioDownload, "[2.1.0]ERP.zip"));
+            Programa.Esperar(() => Programa.Controle<ComboBox>(principal, "cmbAplicativo").Items.Count == 2);
+            Programa.Controle<ComboBox>(principal, "cmbAplicativo").SelectedValue = aplicativo.Cod.ToString();
 
-            var versao = await provider.GetRequiredService<IVerificaVersaoService>().VersaoAtualizar(15, UtilMivilin.Aplicativo._ERP, "", "2.0.0");
-            Assert.Equal("2.1.0", versao.Versao);
-            await provider.GetRequiredService<IAtualizacaoAplicativoService>().AtualizarAplicativo(aplicativo.Cod, versao, false, UtilMivilin.MotivoAtualizacao.AtualizacaoPorDemanda);
+            // The user picks the offered version, gives the reason and does not back up again.
+            using (Programa.Responder(tela =>
+            {
+                if (tela is frmAplicativoVersoes versoes)
+                {
+                    var grade = Programa.Controle<DataGridView>(versoes, "dgdVersoes");
+                    Assert.Equal("2.1.0", grade.Rows.Cast<DataGridViewRow>().Single().Cells[0].Value);
+                    grade.Rows[0].Selected = true;
+                    Programa.Controle<Button>(versoes, "fblAtualizar").PerformClick();
+                }
+                else if (tela is frmMotivoAtualizacao motivo)
+                {
+                    Programa.Controle<RadioButton>(motivo, "rblAtualizacaoDemanda").Checked = true;
+                    Programa.Controle<Button>(motivo, "fblOK").PerformClick();
+                }
+                else if (!(tela is frmPrincipal || tela is frmDownloadFile))
+                    Programa.Clicar(tela, DialogResult.No);
+            }))
+            {
+                Programa.Controle<Button>(principal, "fblAtualizarAplicacao").PerformClick();
+                Programa.Esperar(() => Programa.Controle<Label>(principal, "lblVersaoAtual").Text == "2.1.0", 60);
+            }
 
             Assert.Equal("ERP 2.1.0", File.ReadAllText(Path.Combine(sistema, "bin", "ERP.dll")));
             Assert.Equal("2.1.0", (await aplicativos.BuscarPorCodAsync(aplicativo.Cod)).VersaoSistema);
@@ -76,5 +119,41 @@ namespace Mivilin.Tests
             Assert.Equal("2.1.0", (string)informado["Versao"]);
             Directory.Delete(sistema, true);
         });
+
+        /// <summary>The processes running an executable of that folder, by their command line.</summary>
+        private static int[] Processos(string pasta) => Directory.GetDirectories("/proc").Select(Path.GetFileName).Where(p => p.All(char.IsDigit))
+            .Where(p => { try { return File.ReadAllText($"/proc/{p}/cmdline").Contains(pasta + "/"); } catch (IOException) { return false; } })
+            .Select(int.Parse).ToArray();
+
+        [Fact]
+        public void AutoAtualizacao_ReiniciaDaCopiaEmOldVersion_DescompactaAVersaoNova_E_ReiniciaOPrograma()
+        {
+            using var provider = Programa.Novo();
+            var pasta = Path.Combine(Path.GetTempPath(), "mivilin-auto-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(pasta);
+            foreach (var arquivo in Directory.GetFiles(Path.Combine(Programa.Pasta, "..", "..", "..", "..", "..", "006_Mivilin", "bin", "Debug", "net48")))
+                File.Copy(arquivo, Path.Combine(pasta, Path.GetFileName(arquivo)));
+            var versao = Path.Combine(Programa.DadosStubs, "portal", "versoes", "11", "[9.9.9]Mivilin.zip");
+            Directory.CreateDirectory(Path.GetDirectoryName(versao));
+            using (var zip = new Ionic.Zip.ZipFile())
+            {
+                zip.AddEntry("novo.txt", "9.9.9");
+                zip.Save(versao);
+            }
+            try
+            {
+                var primeiro = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("mono", $"\"{pasta}/Mivilin.exe\"") { UseShellExecute = false, WorkingDirectory = pasta });
+                // The tasks timer's first cycle (30 s) finds 9.9.9: the copy in Old_Version takes over, unzips into the folder and starts Mivilin.exe again.
+                Programa.Esperar(() => File.Exists(Path.Combine(pasta, "novo.txt")) && Processos(pasta).Any(p => p != primeiro.Id && File.ReadAllText($"/proc/{p}/cmdline").Contains("Mivilin.exe")), 150);
+                Assert.True(primeiro.HasExited);
+                Assert.Contains("<Versao>9.9.9</Versao>", File.ReadAllText(Path.Combine(pasta, "Configuracao.xml")));
+            }
+            finally
+            {
+                foreach (var processo in Processos(pasta))
+                    System.Diagnostics.Process.GetProcessById(processo).Kill();
+                File.Delete(versao);
+            }
+        }
     }
 }

@@ -40,6 +40,8 @@ namespace Mivilin.Tests
         {
             Environment.SetEnvironmentVariable("MIVILIN_PORTAL_URL", $"http://127.0.0.1:{Environment.GetEnvironmentVariable("PORTAL_PORT") ?? "8085"}/Portal");
             Environment.SetEnvironmentVariable("MIVILIN_DROPBOX_URL", $"http://127.0.0.1:{Environment.GetEnvironmentVariable("PORTAL_PORT") ?? "8085"}/dropbox");
+            foreach (var principal in _principais)
+                PararTimers(principal);
             // The service manager's command sc is the stand-in in stubs/sc.
             var sc = Path.GetFullPath(Path.Combine(Pasta, "..", "..", "..", "..", "..", "stubs", "sc"));
             if (!Environment.GetEnvironmentVariable("PATH").StartsWith(sc))
@@ -90,9 +92,16 @@ namespace Mivilin.Tests
             public void Dispose() => _acao();
         }
 
-        /// <summary>Stops ucPrincipal's timers so no background cycle runs into the next test.</summary>
+        private static readonly System.Collections.Generic.List<ucPrincipal> _principais = new System.Collections.Generic.List<ucPrincipal>();
+
+        /// <summary>
+        /// Stops ucPrincipal's timers so no background cycle runs into the next test; Novo stops
+        /// them again, as the screen's actions turn them back on when they end.
+        /// </summary>
         public static void PararTimers(ucPrincipal uc)
         {
+            if (!_principais.Contains(uc))
+                _principais.Add(uc);
             foreach (var nome in new[] { "ServerTimer_Backup", "ServerTimer_Taredas", "ServerTimer_FireAndForget" })
                 ((System.Timers.Timer)typeof(ucPrincipal).GetField(nome, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(uc)).Enabled = false;
         }
@@ -151,6 +160,27 @@ namespace Mivilin.Tests
             }
             fim.Task.GetAwaiter().GetResult();
         }
+
+        /// <summary>
+        /// Answers each window that comes on top (a dialog, a message box) once, from a UI timer,
+        /// as the user would.
+        /// </summary>
+        public static IDisposable Responder(Action<Form> resposta)
+        {
+            var respondidas = new System.Collections.Generic.HashSet<Form>();
+            var timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                var topo = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
+                if (topo != null && respondidas.Add(topo))
+                    topo.BeginInvoke(new Action(() => resposta(topo)));
+            };
+            timer.Start();
+            return new Desfazer(timer.Dispose);
+        }
+
+        /// <summary>Clicks a message box's button (Mono's are named as the result).</summary>
+        public static void Clicar(Form mensagem, DialogResult botao) => mensagem.Controls.OfType<Button>().First(b => b.Text == botao.ToString()).PerformClick();
 
         /// <summary>Waits, with the UI pumping, until the condition holds or the time runs out.</summary>
         public static void Esperar(Func<bool> condicao, int segundos = 10)

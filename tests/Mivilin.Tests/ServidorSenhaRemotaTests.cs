@@ -44,7 +44,7 @@ namespace Mivilin.Tests
             frm.Show();
             var tela = provider.GetRequiredService<ucServidorLiberacaoRemota>();
             Programa.Controle<Button>(frm, "fblServidorLiberacaoRemota").PerformClick();
-            Programa.Esperar(() => tela.Visible && Programa.Controle<ComboBox>(tela, "cmbAplicativo").Items.Count == 1);
+            Programa.Esperar(() => tela.Visible && Programa.Controle<ComboBox>(tela, "cmbAplicativo").Items.Count == 1 && Programa.Controle<ListBox>(tela, "lstServidores").DataSource != null);
 
             Programa.Controle<TextBox>(tela, "txtVersao").Text = "1.0.0";
             Programa.Controle<TextBox>(tela, "txtDescricao").Text = "Liberação Loja";
@@ -81,8 +81,17 @@ namespace Mivilin.Tests
             Assert.Equal("RUNNING", (string)servico["estado"]);
             Assert.EndsWith("ServidorLiberacaoRemota.exe", (string)servico["binPath"]);
 
-            // Deleting the server removes its service (the screen asks first).
-            provider.GetRequiredService<IInstalacaoService>().RemoverServicoWindowsServidorLiberacaoRemota(servidor);
+            // Deleting the server, after the user says yes, removes it and its service.
+            var lista = Programa.Controle<ListBox>(tela, "lstServidores");
+            lista.DataSource = null;
+            Programa.Controle<Button>(frm, "fblServidorLiberacaoRemota").PerformClick();
+            Programa.Esperar(() => tela.Visible && lista.Items.Count == 1);
+            lista.SelectedIndex = 0;
+            using (Programa.Responder(mensagem => { if (mensagem.GetType().Name == "MessageBoxForm") Programa.Clicar(mensagem, DialogResult.Yes); }))
+            {
+                Programa.Controle<Button>(tela, "fblExcluir").PerformClick();
+                Programa.Esperar(() => lista.Items.Count == 0);
+            }
             Assert.Null(Servicos()["ServidorLiberacaoRemota" + servidor.Cod]);
             Directory.Delete(pasta, true);
         });

@@ -67,7 +67,7 @@ namespace Mivilin.Tests
             frm.Show();
             var tela = provider.GetRequiredService<ucAplicativos>();
             Programa.Controle<Button>(frm, "fblAplicativos").PerformClick();
-            Programa.Esperar(() => tela.Visible && Programa.Controle<ComboBox>(tela, "cmbServidorSQL").Items.Count == 2);
+            Programa.Esperar(() => tela.Visible && Programa.Controle<ComboBox>(tela, "cmbServidorSQL").Items.Count == 2 && Programa.Controle<ListBox>(tela, "lstAplicativos").DataSource != null);
 
             var serial = "15-" + (System.DateTime.Now.Ticks % 100 + 2);
             Digitar(tela, "txtSerial", serial);

@@ -39,14 +39,18 @@ namespace Mivilin.RegrasDeNegocio
 			_verificaVersaoService = verificaVersaoService;
 		}
 
+		/// <summary>
+		/// Starts the program in the main folder, then exits: called from a timer thread, whose
+		/// work ends with the process once Application.Exit lets Main return.
+		/// </summary>
 		private void AbreMivilin()
 		{
-			Application.Exit();
 			Thread.Sleep(2000);
 
 			Process abreMivilin = new Process();
 			abreMivilin.StartInfo.FileName = FilePaths.DiretorioMivilinExe;
 			abreMivilin.Start();
+			Application.Exit();
 		}
 
 		public async Task<bool> VerificarAtualizacaoMivilin()
@@ -119,7 +123,8 @@ namespace Mivilin.RegrasDeNegocio
 			Application.Exit();
 
 			Process temp = new Process();
-			temp.StartInfo.FileName = AppDomain.CurrentDomain.BaseDirectory + "\\Old_Version\\MivilinTemp.exe";
+			// Combined, so that under Mono too the copy starts with Old_Version as its folder.
+			temp.StartInfo.FileName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Old_Version", "MivilinTemp.exe");
 			temp.Start();
 
 			return false;

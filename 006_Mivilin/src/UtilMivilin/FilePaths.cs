@@ -13,12 +13,12 @@ public static class FilePaths
     private static string BasePath => AppDomain.CurrentDomain.BaseDirectory;
 
     /// <summary>
-    /// Stripping \Old_Version lets a copy running from that subfolder still point at the main
-    /// folder for these paths.
+    /// Stripping \Old_Version (/Old_Version under Mono) lets a copy running from that subfolder
+    /// still point at the main folder for these paths.
     /// </summary>
-    public static string DiretorioMivilin => BasePath.Replace("\\Old_Version", "");
+    public static string DiretorioMivilin => BasePath.Replace(Path.DirectorySeparatorChar + "Old_Version", "");
 
-    public static string DiretorioMivilinExe => Path.Combine(BasePath.Replace("\\Old_Version", ""), "Mivilin.exe");
+    public static string DiretorioMivilinExe => Path.Combine(BasePath.Replace(Path.DirectorySeparatorChar + "Old_Version", ""), "Mivilin.exe");
 
     public static string DiretorioDownload => Path.Combine(DiretorioMivilin, "Download");
 
