@@ -112,6 +112,14 @@ namespace Mivilin.Tests
             await Salvar("", "8443", pfx, "senha123");
             Assert.Equal("Sevidor de liberação remota já cadastrado para as configurações informadas.", (await Assert.ThrowsAsync<RegraDeNegocioException>(() => Salvar("8096", "", "", "", "Outro"))).Message);
 
+            // The main screen's update refuses an ERP that does not use the remote server, and any other application.
+            var atualizacao = provider.GetRequiredService<IAtualizacaoAplicativoService>();
+            Assert.Equal("Controle de senha de liberação não está configurado para utilizar senha remota no ERP360.",
+                (await Assert.ThrowsAsync<RegraDeNegocioException>(() => atualizacao.AtualizarServidorSenhaRemotaOnline(aplicativo, true))).Message);
+            aplicativo.CodAplicativo = 15;
+            Assert.Equal("Não é possível atualizar o servidor pois o aplicativo selecionado não é do tipo ERP360.",
+                (await Assert.ThrowsAsync<RegraDeNegocioException>(() => atualizacao.AtualizarServidorSenhaRemotaOnline(aplicativo, true))).Message);
+
             // HTTPS: the PFX is imported and the binding carries its hash; a folder without an executable is an error after IIS.
             Iis();
             var servidor = (await servidores.BuscarTodosAsync()).Single();
