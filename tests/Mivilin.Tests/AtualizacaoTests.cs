@@ -37,9 +37,10 @@ namespace Mivilin.Tests
         }
 
         [Fact]
-        public async Task AtualizacaoPorArquivo_VersaoDoNome_E_DataNovaSemOWebServiceDoBanco()
+        public void AtualizacaoPorArquivo_VersaoDoNome_E_DataNovaSemOWebServiceDoBanco() => Programa.NaTela(async () =>
         {
             using var provider = Programa.Novo();
+            await provider.GetRequiredService<IConfiguracaoManager>().InitializeCacheAsync();
             var aplicativo = await Programa.InstalacaoErp(provider);
             var aplicativos = provider.GetRequiredService<IAplicativoManager>();
             var sistema = Path.Combine(Path.GetTempPath(), "erp-" + Guid.NewGuid().ToString("N"));
@@ -60,13 +61,38 @@ namespace Mivilin.Tests
             File.Copy(semVersao, arquivo, true);
             int ChamadasWebService() => File.Exists(Path.Combine(Programa.DadosStubs, "portal", "recebido", "ws_atualizacao.jsonl")) ? Programa.Recebidos("ws_atualizacao").Count() : 0;
             var chamadas = ChamadasWebService();
-            await servico.AtualizarAplicativo(aplicativo.Cod, null, false, UtilMivilin.MotivoAtualizacao.AtualizacaoPorDemanda, arquivo);
+            var principal = provider.GetRequiredService<ucPrincipal>();
+            Programa.PararTimers(principal);
+            using var frm = provider.GetRequiredService<frmPrincipal>();
+            frm.Show();
+            Programa.Esperar(() => Programa.Controle<ComboBox>(principal, "cmbAplicativo").Items.Count == 2);
+            Programa.Controle<ComboBox>(principal, "cmbAplicativo").SelectedValue = aplicativo.Cod.ToString();
+            // The user picks the zip in the file dialog (Mono's), gives the reason and does not back up again.
+            using (Programa.Responder(tela =>
+            {
+                if (tela.GetType().FullName == "System.Windows.Forms.CommonDialog+DialogForm")
+                {
+                    tela.Controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.Text == "").Text = arquivo;
+                    tela.Controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
+                }
+                else if (tela is frmMotivoAtualizacao motivo)
+                {
+                    Programa.Controle<RadioButton>(motivo, "rblAtualizacaoDemanda").Checked = true;
+                    Programa.Controle<Button>(motivo, "fblOK").PerformClick();
+                }
+                else if (tela.GetType().Name == "MessageBoxForm")
+                    Programa.Clicar(tela, DialogResult.No);
+            }))
+            {
+                Programa.Controle<Button>(principal, "fblAtualizarAplicacaoArquivo").PerformClick();
+                Programa.Esperar(() => Programa.Controle<Label>(principal, "lblVersaoAtual").Text == "2024.01.10.10.00.00.00001", 60);
+            }
 
             Assert.Equal("ERP 2.1.0", File.ReadAllText(Path.Combine(sistema, "bin", "ERP.dll")));
             Assert.Equal("2024.01.10.10.00.00.00001", (await aplicativos.BuscarPorCodAsync(aplicativo.Cod)).VersaoSistema);
             Assert.Equal(chamadas, ChamadasWebService());
             Directory.Delete(sistema, true);
-        }
+        });
 
         [Fact]
         public void AtualizacaoOnline_PelaTela_EscolheVersaoEMotivo_BaixaDescompactaInstalaEInformaOPortal() => Programa.NaTela(async () =>

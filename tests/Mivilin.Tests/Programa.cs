@@ -40,8 +40,6 @@ namespace Mivilin.Tests
         {
             Environment.SetEnvironmentVariable("MIVILIN_PORTAL_URL", $"http://127.0.0.1:{Environment.GetEnvironmentVariable("PORTAL_PORT") ?? "8085"}/Portal");
             Environment.SetEnvironmentVariable("MIVILIN_DROPBOX_URL", $"http://127.0.0.1:{Environment.GetEnvironmentVariable("PORTAL_PORT") ?? "8085"}/dropbox");
-            foreach (var principal in _principais)
-                PararTimers(principal);
             // The service manager's command sc is the stand-in in stubs/sc.
             var sc = Path.GetFullPath(Path.Combine(Pasta, "..", "..", "..", "..", "..", "stubs", "sc"));
             if (!Environment.GetEnvironmentVariable("PATH").StartsWith(sc))
@@ -92,18 +90,18 @@ namespace Mivilin.Tests
             public void Dispose() => _acao();
         }
 
-        private static readonly System.Collections.Generic.List<ucPrincipal> _principais = new System.Collections.Generic.List<ucPrincipal>();
-
         /// <summary>
-        /// Stops ucPrincipal's timers so no background cycle runs into the next test; Novo stops
-        /// them again, as the screen's actions turn them back on when they end.
+        /// Stops ucPrincipal's timers so no background cycle runs into the next test; as the screen's
+        /// actions turn them back on when they end, their interval becomes longer than any run.
         /// </summary>
         public static void PararTimers(ucPrincipal uc)
         {
-            if (!_principais.Contains(uc))
-                _principais.Add(uc);
             foreach (var nome in new[] { "ServerTimer_Backup", "ServerTimer_Taredas", "ServerTimer_FireAndForget" })
-                ((System.Timers.Timer)typeof(ucPrincipal).GetField(nome, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(uc)).Enabled = false;
+            {
+                var timer = (System.Timers.Timer)typeof(ucPrincipal).GetField(nome, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(uc);
+                timer.Enabled = false;
+                timer.Interval = int.MaxValue;
+            }
         }
 
         /// <summary>
