@@ -30,7 +30,7 @@ namespace PortalStub
     {
         private static string _dados;
         private static int _porta;
-        private static readonly object _trava = new object();
+        /// <summary>Requests are handled one at a time, so the data files need no other lock.</summary>
         private static readonly object _atendimento = new object();
 
         public static void Main(string[] args)
@@ -265,13 +265,10 @@ namespace PortalStub
         {
             Registrar("tarefa_alterada", corpo);
             var alterada = JObject.Parse(corpo);
-            lock (_trava)
-            {
-                var tarefas = Lista("tarefas.json");
-                foreach (var tarefa in tarefas.Where(t => (long?)t["Cod"] == (long?)alterada["Cod"]))
-                    tarefa["Mensagem"] = alterada["Mensagem"];
-                File.WriteAllText(Path.Combine(_dados, "tarefas.json"), tarefas.ToString());
-            }
+            var tarefas = Lista("tarefas.json");
+            foreach (var tarefa in tarefas.Where(t => (long?)t["Cod"] == (long?)alterada["Cod"]))
+                tarefa["Mensagem"] = alterada["Mensagem"];
+            File.WriteAllText(Path.Combine(_dados, "tarefas.json"), tarefas.ToString());
         }
 
         #endregion
@@ -458,22 +455,16 @@ namespace PortalStub
 
         private static void Remover(string nome, string campo, long? valor)
         {
-            lock (_trava)
-            {
-                var lista = Lista(nome);
-                foreach (var item in lista.Where(i => (long?)i[campo] == valor).ToList())
-                    item.Remove();
-                File.WriteAllText(Path.Combine(_dados, nome), lista.ToString());
-            }
+            var lista = Lista(nome);
+            foreach (var item in lista.Where(i => (long?)i[campo] == valor).ToList())
+                item.Remove();
+            File.WriteAllText(Path.Combine(_dados, nome), lista.ToString());
         }
 
         private static void Registrar(string nome, string corpo)
         {
-            lock (_trava)
-            {
-                Directory.CreateDirectory(Path.Combine(_dados, "recebido"));
-                File.AppendAllText(Path.Combine(_dados, "recebido", nome + ".jsonl"), corpo.Replace("\r", "").Replace("\n", " ") + Environment.NewLine);
-            }
+            Directory.CreateDirectory(Path.Combine(_dados, "recebido"));
+            File.AppendAllText(Path.Combine(_dados, "recebido", nome + ".jsonl"), corpo.Replace("\r", "").Replace("\n", " ") + Environment.NewLine);
         }
 
         private static int ConversorInt(string texto) => int.TryParse((texto ?? "").Trim('"'), out var n) ? n : 0;

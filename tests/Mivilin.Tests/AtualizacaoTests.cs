@@ -14,12 +14,35 @@ namespace Mivilin.Tests
 {
     public class AtualizacaoTests
     {
+        /// <summary>
+        /// The ERP installation, on the sample database, in a folder of its own that holds a system
+        /// (Web.config and Bin), with its update web service on the portal stand-in.
+        /// </summary>
+        private static async Task<(Entidades.Aplicativo, string)> InstalacaoComSistema(ServiceProvider provider)
+        {
+            await provider.GetRequiredService<IConfiguracaoManager>().InitializeCacheAsync();
+            var aplicativo = await Programa.InstalacaoErp(provider);
+            var sistema = Path.Combine(Path.GetTempPath(), "erp-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(sistema, "Bin"));
+            File.WriteAllText(Path.Combine(sistema, "Web.config"), "antigo");
+            await provider.GetRequiredService<IAplicativoManager>().SalvarAplicativoAsync(aplicativo.Cod, "15-1", "ERP Loja", "2.0.0", sistema,
+                aplicativo.CodConfiguracaoServicoBanco, "ERP", "ERP", "08:00", Programa.UrlWebService);
+            return (aplicativo, sistema);
+        }
+
+        /// <summary>The user's reason for an update: on demand.</summary>
+        private static void PorDemanda(frmMotivoAtualizacao motivo)
+        {
+            Programa.Controle<RadioButton>(motivo, "rblAtualizacaoDemanda").Checked = true;
+            Programa.Controle<Button>(motivo, "fblOK").PerformClick();
+        }
+
         [Fact]
         public async Task AtualizarBanco_SoAOperacaoAntigaResponde_OProgramaGravaAVersao()
         {
             using var provider = Programa.Novo();
             var aplicativo = await Programa.InstalacaoErp(provider);
-            aplicativo.URLWebServiceAtualizacao = $"http://127.0.0.1:{Environment.GetEnvironmentVariable("PORTAL_PORT") ?? "8085"}/ws/WS_Atualizacao.asmx";
+            aplicativo.URLWebServiceAtualizacao = Programa.UrlWebService;
             var versao = "3." + DateTime.Now.Ticks % 1000;
             var servico = provider.GetRequiredService<IAtualizacaoAplicativoService>();
 
@@ -40,14 +63,8 @@ namespace Mivilin.Tests
         public void AtualizacaoPorArquivo_VersaoDoNome_E_DataNovaSemOWebServiceDoBanco() => Programa.NaTela(async () =>
         {
             using var provider = Programa.Novo();
-            await provider.GetRequiredService<IConfiguracaoManager>().InitializeCacheAsync();
-            var aplicativo = await Programa.InstalacaoErp(provider);
+            var (aplicativo, sistema) = await InstalacaoComSistema(provider);
             var aplicativos = provider.GetRequiredService<IAplicativoManager>();
-            var sistema = Path.Combine(Path.GetTempPath(), "erp-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(sistema);
-            File.WriteAllText(Path.Combine(sistema, "Web.config"), "antigo");
-            await aplicativos.SalvarAplicativoAsync(aplicativo.Cod, "15-1", "ERP Loja", "2.0.0", sistema, aplicativo.CodConfiguracaoServicoBanco, "ERP", "ERP", "08:00",
-                $"http://127.0.0.1:{Environment.GetEnvironmentVariable("PORTAL_PORT") ?? "8085"}/ws/WS_Atualizacao.asmx");
             var servico = provider.GetRequiredService<IAtualizacaoAplicativoService>();
 
             var semVersao = Path.Combine(Path.GetTempPath(), "ERP-sem-versao.zip");
@@ -65,8 +82,7 @@ namespace Mivilin.Tests
             Programa.PararTimers(principal);
             using var frm = provider.GetRequiredService<frmPrincipal>();
             frm.Show();
-            Programa.Esperar(() => Programa.Controle<ComboBox>(principal, "cmbAplicativo").Items.Count == 2);
-            Programa.Controle<ComboBox>(principal, "cmbAplicativo").SelectedValue = aplicativo.Cod.ToString();
+            Programa.Escolher(principal, aplicativo.Cod);
             // The user picks the zip in the file dialog (Mono's), gives the reason and does not back up again.
             using (Programa.Responder(tela =>
             {
@@ -76,10 +92,7 @@ namespace Mivilin.Tests
                     tela.Controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
                 }
                 else if (tela is frmMotivoAtualizacao motivo)
-                {
-                    Programa.Controle<RadioButton>(motivo, "rblAtualizacaoDemanda").Checked = true;
-                    Programa.Controle<Button>(motivo, "fblOK").PerformClick();
-                }
+                    PorDemanda(motivo);
                 else if (tela.GetType().Name == "MessageBoxForm")
                     Programa.Clicar(tela, DialogResult.No);
             }))
@@ -98,22 +111,15 @@ namespace Mivilin.Tests
         public void AtualizacaoOnline_PelaTela_EscolheVersaoEMotivo_BaixaDescompactaInstalaEInformaOPortal() => Programa.NaTela(async () =>
         {
             using var provider = Programa.Novo();
-            await provider.GetRequiredService<IConfiguracaoManager>().InitializeCacheAsync();
-            var aplicativo = await Programa.InstalacaoErp(provider);
+            var (aplicativo, sistema) = await InstalacaoComSistema(provider);
             var aplicativos = provider.GetRequiredService<IAplicativoManager>();
-            var sistema = Path.Combine(Path.GetTempPath(), "erp-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(sistema, "Bin"));
-            File.WriteAllText(Path.Combine(sistema, "Web.config"), "antigo");
-            await aplicativos.SalvarAplicativoAsync(aplicativo.Cod, "15-1", "ERP Loja", "2.0.0", sistema, aplicativo.CodConfiguracaoServicoBanco, "ERP", "ERP", "08:00",
-                $"http://127.0.0.1:{Environment.GetEnvironmentVariable("PORTAL_PORT") ?? "8085"}/ws/WS_Atualizacao.asmx");
             var principal = provider.GetRequiredService<ucPrincipal>();
             Programa.PararTimers(principal);
             using var frm = provider.GetRequiredService<frmPrincipal>();
             frm.Show();
             if (File.Exists(Path.Combine(UtilMivilin.FilePaths.DiretorioDownload, "[2.1.0]ERP.zip")))
                 File.Delete(Path.Combine(UtilMivilin.FilePaths.DiretorioDownload, "[2.1.0]ERP.zip"));
-            Programa.Esperar(() => Programa.Controle<ComboBox>(principal, "cmbAplicativo").Items.Count == 2);
-            Programa.Controle<ComboBox>(principal, "cmbAplicativo").SelectedValue = aplicativo.Cod.ToString();
+            Programa.Escolher(principal, aplicativo.Cod);
 
             // The user picks the offered version, gives the reason and does not back up again.
             using (Programa.Responder(tela =>
@@ -126,10 +132,7 @@ namespace Mivilin.Tests
                     Programa.Controle<Button>(versoes, "fblAtualizar").PerformClick();
                 }
                 else if (tela is frmMotivoAtualizacao motivo)
-                {
-                    Programa.Controle<RadioButton>(motivo, "rblAtualizacaoDemanda").Checked = true;
-                    Programa.Controle<Button>(motivo, "fblOK").PerformClick();
-                }
+                    PorDemanda(motivo);
                 else if (!(tela is frmPrincipal || tela is frmDownloadFile))
                     Programa.Clicar(tela, DialogResult.No);
             }))

@@ -28,8 +28,7 @@ namespace Mivilin.Tests
             Programa.PararTimers(ucPrincipal);
             using var frm = provider.GetRequiredService<frmPrincipal>();
             frm.Show();
-            Programa.Esperar(() => Programa.Controle<ComboBox>(ucPrincipal, "cmbAplicativo").Items.Count == 2);
-            Programa.Controle<ComboBox>(ucPrincipal, "cmbAplicativo").SelectedValue = aplicativo.Cod.ToString();
+            Programa.Escolher(ucPrincipal, aplicativo.Cod);
 
             void Backup()
             {

@@ -29,8 +29,7 @@ namespace Mivilin.Tests
             frm.Show();
             var tela = provider.GetRequiredService<ucManutencao>();
             Programa.Controle<Button>(frm, "fblManutencao").PerformClick();
-            Programa.Esperar(() => tela.Visible && Programa.Controle<ComboBox>(tela, "cmbAplicativo").Items.Count == 2);
-            Programa.Controle<ComboBox>(tela, "cmbAplicativo").SelectedValue = aplicativo.Cod.ToString();
+            Programa.Escolher(tela, aplicativo.Cod);
 
             Programa.Controle<Button>(tela, "fblIniciar").PerformClick();
             var log = Programa.Controle<TextBox>(tela, "txtLogManutencaoBanco");

@@ -63,7 +63,7 @@ namespace Mivilin.Tests
             var aplicativo = new Aplicativo
             {
                 Cod = 1, CodAplicativo = 1, Descricao = "ERP", BancoDados = "ERP",
-                URLWebServiceAtualizacao = $"http://127.0.0.1:{System.Environment.GetEnvironmentVariable("PORTAL_PORT") ?? "8085"}/ws/WS_Atualizacao.asmx"
+                URLWebServiceAtualizacao = Programa.UrlWebService
             };
 
             await provider.GetRequiredService<IAtualizacaoAplicativoService>().AtualizarBancoDados(aplicativo, "2.1.0", false);

@@ -30,6 +30,9 @@ namespace Mivilin.Tests
         /// <summary>The stand-ins' data folder (stubs/servers.sh).</summary>
         public static string DadosStubs => Environment.GetEnvironmentVariable("STUBS_DADOS") ?? "/tmp/mivilin-stubs";
 
+        /// <summary>The update web service of an installation, on the portal stand-in.</summary>
+        public static string UrlWebService => $"http://127.0.0.1:{Environment.GetEnvironmentVariable("PORTAL_PORT") ?? "8085"}/ws/WS_Atualizacao.asmx";
+
         /// <summary>The SQL Server stand-in's address and login (stubs/servers.sh).</summary>
         public static string ServidorSql => $"127.0.0.1,{Environment.GetEnvironmentVariable("SQLSERVER_PORT") ?? "14330"}";
         public const string UsuarioSql = "sa";
@@ -213,6 +216,13 @@ namespace Mivilin.Tests
 
         /// <summary>Calls from a pool thread, as the timers and the jobs do.</summary>
         public static void EmOutraThread(Action acao) => Task.Run(acao).Wait();
+
+        /// <summary>Waits for the screen to list the one installation, and chooses it.</summary>
+        public static void Escolher(Control tela, int cod)
+        {
+            Esperar(() => tela.Visible && Controle<ComboBox>(tela, "cmbAplicativo").Items.Count == 2);
+            Controle<ComboBox>(tela, "cmbAplicativo").SelectedValue = cod.ToString();
+        }
 
         public static T Controle<T>(Control pai, string nome) where T : Control => (T)pai.Controls.Find(nome, true)[0];
     }

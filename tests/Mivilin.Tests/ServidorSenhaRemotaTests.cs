@@ -61,8 +61,7 @@ namespace Mivilin.Tests
             {
                 var principal = provider.GetRequiredService<ucPrincipal>();
                 Programa.Controle<Button>(frm, "fblPrincipal").PerformClick();
-                Programa.Esperar(() => principal.Visible && Programa.Controle<ComboBox>(principal, "cmbAplicativo").Items.Count == 2);
-                Programa.Controle<ComboBox>(principal, "cmbAplicativo").SelectedValue = aplicativo.Cod.ToString();
+                Programa.Escolher(principal, aplicativo.Cod);
                 principal.MostrarSenhaRemota();
                 Programa.Controle<Button>(principal, "fblAtualizarServidorSenhaRemota").PerformClick();
                 Programa.Esperar(() => File.Exists(Path.Combine(pasta, "ServidorLiberacaoRemota.exe")) && File.Exists(Path.Combine(Programa.DadosStubs, "servicos.json"))

@@ -51,8 +51,7 @@ namespace Mivilin.Tests
                     Assert.Same(frm, ((ContainerControl)provider.GetRequiredService(tela)).ParentForm);
 
                 // Job: choosing the installation shows its version and dates.
-                Programa.Esperar(() => Programa.Controle<ComboBox>(ucPrincipal, "cmbAplicativo").Items.Count == 2);
-                Programa.Controle<ComboBox>(ucPrincipal, "cmbAplicativo").SelectedValue = "3";
+                Programa.Escolher(ucPrincipal, 3);
                 Programa.Esperar(() => Programa.Controle<Label>(ucPrincipal, "lblVersaoAtual").Text == "2.0.0");
 
                 // Job: the Logs screen, shown from the menu, lists Log.xml newest first.

@@ -39,9 +39,11 @@ namespace Mivilin.RegrasDeNegocio
                 _iisService.CriarAppPool(nome).GetAwaiter().GetResult();
 
             var site = new SiteInfo { Nome = nome, CaminhoFisico = aplicSenhaRemota.Local, ApplicationPool = nome };
-            if (ConversorHelper.Int(aplicSenhaRemota.Porta) > 0)
-                site.Bindings.Add(new SiteBindingInfo { Protocolo = "http", Porta = ConversorHelper.Int(aplicSenhaRemota.Porta) });
-            if (ConversorHelper.Int(aplicSenhaRemota.PortaHttps) > 0)
+            var portaHttp = ConversorHelper.Int(aplicSenhaRemota.Porta);
+            var portaHttps = ConversorHelper.Int(aplicSenhaRemota.PortaHttps);
+            if (portaHttp > 0)
+                site.Bindings.Add(new SiteBindingInfo { Protocolo = "http", Porta = portaHttp });
+            if (portaHttps > 0)
             {
                 var pfx = string.IsNullOrEmpty(diretorioCertificado)
                     ? aplicSenhaRemota.ArquivoCertificado
@@ -50,7 +52,7 @@ namespace Mivilin.RegrasDeNegocio
                 site.Bindings.Add(new SiteBindingInfo
                 {
                     Protocolo = "https",
-                    Porta = ConversorHelper.Int(aplicSenhaRemota.PortaHttps),
+                    Porta = portaHttps,
                     CertificateHash = new X509Certificate2(pfx, aplicSenhaRemota.SenhaCertificado).GetCertHash()
                 });
             }
