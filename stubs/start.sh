@@ -20,5 +20,5 @@ cd 006_Mivilin/bin/Debug/net48
 if [[ -n "${DISPLAY:-}" ]]; then
   exec mono Mivilin.exe
 else
-  exec xvfb-run -a -s "-screen 0 1600x1000x24" mono Mivilin.exe
+  exec xvfb-run -a -s "-screen 0 1920x1080x24" mono Mivilin.exe
 fi

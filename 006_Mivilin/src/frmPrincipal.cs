@@ -45,6 +45,7 @@ namespace Mivilin
             foreach (var tela in new Control[] { _ucPrincipal, _ucManutencao, _ucLogs, _ucAplicativos, _ucConfiguracao, _ucServidorLiberacaoRemota })
             {
                 tela.Visible = tela == _ucPrincipal;
+                tela.Dock = DockStyle.Fill;
                 pnlConteudo.Controls.Add(tela);
             }
 

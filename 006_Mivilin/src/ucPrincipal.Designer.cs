@@ -45,7 +45,7 @@ namespace Mivilin
             this.lblDataBackupDB.Location = new System.Drawing.Point(345, 224);
             this.lblDataBackupDB.Margin = new System.Windows.Forms.Padding(4, 0, 4, 0);
             this.lblDataBackupDB.Name = "lblDataBackupDB";
-            this.lblDataBackupDB.Size = new System.Drawing.Size(549, 29);
+            this.lblDataBackupDB.Size = new System.Drawing.Size(549, 36);
             this.lblDataBackupDB.TabIndex = 89;
             this.lblDataBackupDB.Text = "lblDataBackupDB";
             this.lblDataBackupDB.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
@@ -95,7 +95,7 @@ namespace Mivilin
             this.lblDataAtualizacao.Location = new System.Drawing.Point(345, 159);
             this.lblDataAtualizacao.Margin = new System.Windows.Forms.Padding(4, 0, 4, 0);
             this.lblDataAtualizacao.Name = "lblDataAtualizacao";
-            this.lblDataAtualizacao.Size = new System.Drawing.Size(549, 29);
+            this.lblDataAtualizacao.Size = new System.Drawing.Size(549, 36);
             this.lblDataAtualizacao.TabIndex = 87;
             this.lblDataAtualizacao.Text = "lblDataAtualizacao";
             this.lblDataAtualizacao.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
@@ -107,7 +107,7 @@ namespace Mivilin
             this.lblVersaoAtual.Location = new System.Drawing.Point(339, 96);
             this.lblVersaoAtual.Margin = new System.Windows.Forms.Padding(4, 0, 4, 0);
             this.lblVersaoAtual.Name = "lblVersaoAtual";
-            this.lblVersaoAtual.Size = new System.Drawing.Size(555, 29);
+            this.lblVersaoAtual.Size = new System.Drawing.Size(555, 36);
             this.lblVersaoAtual.TabIndex = 86;
             this.lblVersaoAtual.Text = "lblVersaoAtual";
             this.lblVersaoAtual.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
@@ -392,7 +392,7 @@ namespace Mivilin
             this.lblDataManutencao.Location = new System.Drawing.Point(345, 285);
             this.lblDataManutencao.Margin = new System.Windows.Forms.Padding(4, 0, 4, 0);
             this.lblDataManutencao.Name = "lblDataManutencao";
-            this.lblDataManutencao.Size = new System.Drawing.Size(549, 29);
+            this.lblDataManutencao.Size = new System.Drawing.Size(549, 36);
             this.lblDataManutencao.TabIndex = 185;
             this.lblDataManutencao.Text = "lblDataManutencao";
             this.lblDataManutencao.TextAlign = System.Drawing.ContentAlignment.MiddleRight;

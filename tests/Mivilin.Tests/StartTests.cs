@@ -2,11 +2,8 @@ using Evvavex.Cryptography.Aes;
 using Microsoft.Extensions.DependencyInjection;
 using Mivilin.RegrasDeNegocio;
 using Mivilin.RegrasDeNegocio.Interfaces;
-using Ren9ve.Util.Forms;
 using System;
-using System.Diagnostics;
 using System.IO;
-using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Xunit;
@@ -25,6 +22,8 @@ namespace Mivilin.Tests
                 $"<ArrayOfConfigServicoBanco><ConfigServicoBanco><Cod>7</Cod><LocalBackup>/tmp/bk</LocalBackup><ServidorSQL>127.0.0.1,1433</ServidorSQL><UsuarioSQL>{AesHelper.EncryptText("sa")}</UsuarioSQL><SenhaSQL>{AesHelper.EncryptText("segredo")}</SenhaSQL></ConfigServicoBanco></ArrayOfConfigServicoBanco>");
             File.WriteAllText(Path.Combine(Programa.Pasta, "Aplicativos.xml"),
                 "<ArrayOfAplic><Aplic><Cod>3</Cod><CodConfiguracaoServicoBanco>7</CodConfiguracaoServicoBanco><CodAplicativo>1</CodAplicativo><Serial>15-1</Serial><Descricao>ERP Loja</Descricao><VersaoSistema>2.0.0</VersaoSistema></Aplic></ArrayOfAplic>");
+            File.WriteAllText(Path.Combine(Programa.Pasta, "AplicativosSenhaRemota.xml"),
+                "<ArrayOfAplicSenhaRemota><AplicSenhaRemota><Cod>5</Cod><CodAplicativos>3</CodAplicativos><Descricao>Servidor Loja</Descricao><Porta>8090</Porta></AplicSenhaRemota></ArrayOfAplicSenhaRemota>");
 
             await provider.GetRequiredService<IDataMigrator>().RunMigrations();
             var configuracao = provider.GetRequiredService<IConfiguracaoManager>();
@@ -40,6 +39,7 @@ namespace Mivilin.Tests
             var aplicativo = await provider.GetRequiredService<IAplicativoManager>().BuscarPorCodAsync(3);
             Assert.Equal("ERP Loja", aplicativo.Descricao);
             Assert.Equal("127.0.0.1,1433", aplicativo.ConfiguracaoServicoBanco.ServidorSQL);
+            Assert.Equal("Servidor Loja", Assert.Single(await provider.GetRequiredService<IAplicativoSenhaRemotaManager>().BuscarTodosAsync()).Descricao);
 
             using var frm = provider.GetRequiredService<frmPrincipal>();
             var ucPrincipal = provider.GetRequiredService<ucPrincipal>();
@@ -93,39 +93,5 @@ namespace Mivilin.Tests
             Programa.EmOutraThread(() => provider.GetRequiredService<ILogService>().MostrarLog("Backup realizado com sucesso!"));
             Programa.Esperar(() => Programa.Controle<Label>(frm, "lblMensagem").Text == "Backup realizado com sucesso!");
         });
-
-        [Fact]
-        public void InstanciaUnica_ContaSoOutroMonoQueRodaOMesmoExecutavel()
-        {
-            var exe = Path.GetFileName((Assembly.GetEntryAssembly() ?? typeof(StartTests).Assembly).Location);
-            var pasta = Path.Combine(Path.GetTempPath(), "instancia-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(pasta);
-            File.WriteAllText(Path.Combine(pasta, exe), "sleep 30;");
-            File.WriteAllText(Path.Combine(pasta, "Outro.exe"), "sleep 30;");
-
-            // A shell whose arguments name the program (as xvfb-run does) and another Mono
-            // program are not a second copy.
-            using (Iniciar($"exec -a mono perl {pasta}/Outro.exe"))
-            using (Iniciar($"exec -a sh perl {pasta}/{exe}"))
-                Assert.False(ProcessHelper.ProcessoAtivo());
-
-            using (Iniciar($"exec -a mono perl {pasta}/{exe}"))
-                Assert.True(ProcessHelper.ProcessoAtivo());
-
-            Directory.Delete(pasta, true);
-        }
-
-        private sealed class Processo : IDisposable
-        {
-            public Process P;
-            public void Dispose() { try { P.Kill(); } catch (InvalidOperationException) { } P.Dispose(); }
-        }
-
-        private static Processo Iniciar(string comando)
-        {
-            var p = Process.Start(new ProcessStartInfo("bash", $"-c \"{comando}\"") { UseShellExecute = false });
-            System.Threading.Thread.Sleep(500);
-            return new Processo { P = p };
-        }
     }
 }

@@ -293,7 +293,7 @@ namespace Mivilin.RegrasDeNegocio
         public void MigrateRenomearTagsAplicativosSenhaRemovaRapido()
         {
             string diretorioBase = AppDomain.CurrentDomain.BaseDirectory;
-            string arquivoNovo = Path.Combine(diretorioBase, "AplicativosSenhasRemotas.xml");
+            string arquivoNovo = Path.Combine(diretorioBase, "AplicativosSenhaRemota.xml");
 
             // Verifica existência
             if (!File.Exists(arquivoNovo))
@@ -310,7 +310,7 @@ namespace Mivilin.RegrasDeNegocio
                 if (xmlContent.Contains("<ArrayOfAplicativoSenhaRemota>"))
                     return;
 
-                Console.WriteLine("[MIGRAÇÃO] Renomeando tags de AplicativosSenhasRemotas (Modo Rápido)...");
+                Console.WriteLine("[MIGRAÇÃO] Renomeando tags de AplicativosSenhaRemota (Modo Rápido)...");
 
                 string conteudoCorrigido = xmlContent
                     // --- 1. Correção da Classe Pai (Lista) ---
@@ -330,7 +330,7 @@ namespace Mivilin.RegrasDeNegocio
             catch (Exception ex)
             {
                 // Loga o erro, mas não interrompe as demais migrações
-                Console.WriteLine($"Erro na migração rápida AplicativosSenhasRemotas:  {ex.Message}");
+                Console.WriteLine($"Erro na migração rápida AplicativosSenhaRemota:  {ex.Message}");
             }
 
         }
