@@ -147,7 +147,10 @@ namespace PortalStub
                     Json(contexto, Cifrado(Configuracao()["Ftp"]));
                     return;
                 case "GET /api/v2/configuradorgeral":
-                    Json(contexto, Cifrado(Configuracao()["ConfiguradorGeral"]));
+                    // A relative shared version folder lies in the data folder, made on demand.
+                    var geral = Configuracao()["ConfiguradorGeral"];
+                    geral["DiretorioVersaoCompartilhada"] = Directory.CreateDirectory(Path.Combine(_dados, (string)geral["DiretorioVersaoCompartilhada"])).FullName;
+                    Json(contexto, Cifrado(geral));
                     return;
                 case "GET /api/v2/dropboxcredencial":
                     Envelope(contexto, Configuracao()["Dropbox"]);

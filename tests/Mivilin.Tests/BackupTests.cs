@@ -48,6 +48,8 @@ namespace Mivilin.Tests
 
             using (Programa.Portal(p => p["Dropbox"]["DropboxEnviarBackupClientes"] = true))
             {
+                // The zip's name carries the minute: the first goes, so the one left is the second backup's.
+                File.Delete(zip);
                 Backup();
                 zip = Directory.GetFiles(aplicativo.LocalSistema, "15_DB_ERP_Backup_*.zip").Single();
                 Assert.True(File.Exists(Path.Combine(Programa.DadosStubs, "portal", "dropbox", "BackupsFila", Path.GetFileName(zip))));

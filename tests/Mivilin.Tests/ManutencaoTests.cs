@@ -5,6 +5,8 @@ using Mivilin.RegrasDeNegocio;
 using Mivilin.RegrasDeNegocio.Interfaces;
 using Newtonsoft.Json.Linq;
 using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -44,6 +46,14 @@ namespace Mivilin.Tests
             Programa.Controle<Button>(tela, "fblLimpar").PerformClick();
             Programa.Esperar(() => log.Text.Length == 0);
         });
+
+        [Fact]
+        public async Task VariasEtapas_UmaEtapaQueFalhaDesfazTodas()
+        {
+            var antes = await Erp.PegaCampoAsync("TAB_ConfiguradorGeral", "VersaoAtual", "1");
+            await Assert.ThrowsAsync<SqlException>(() => Erp.VariasEtapasSQLAsync(new List<string> { "Update TAB_ConfiguradorGeral Set VersaoAtual = 'x'", "Update TabelaQueNaoExiste Set A = 1" }));
+            Assert.Equal(antes, await Erp.PegaCampoAsync("TAB_ConfiguradorGeral", "VersaoAtual", "1"));
+        }
 
         [Fact]
         public async Task TimerDeIndices_ManutencaoNaHoraConfigurada_E_ProcedimentoDeIdentityCache()

@@ -51,6 +51,9 @@ namespace Mivilin.Tests
                 File.Delete(Path.Combine(Pasta, arquivo));
             // The portal stand-in's settings start from the sample each time.
             File.Copy(Path.Combine(Pasta, "..", "..", "..", "..", "..", "stubs", "Portal", "dados", "portal.json"), Path.Combine(DadosStubs, "portal", "portal.json"), true);
+            // Each test sees only what the program sent during it.
+            if (Directory.Exists(Path.Combine(DadosStubs, "portal", "recebido")))
+                Directory.Delete(Path.Combine(DadosStubs, "portal", "recebido"), true);
             if (Directory.Exists(Path.Combine(Pasta, "Backup_Migracao")))
                 Directory.Delete(Path.Combine(Pasta, "Backup_Migracao"), true);
 

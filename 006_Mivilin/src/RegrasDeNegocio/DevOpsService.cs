@@ -53,8 +53,8 @@ namespace Mivilin.RegrasDeNegocio
             _logService.MostrarLog("Verificando TFS...");
             var AplicativoVersaoBuild = await _aplicativoBuildService.Buscar();
             var servidor = (await _configuracaoServicoBancoManager.BuscarTodosAsync()).FirstOrDefault();
-            // The general portal configuration is only fetched when at least one application is
-            // listed.
+            // Nothing is done, and the portal's general configuration is not fetched, unless the
+            // portal lists an application build and a SQL server entry exists.
             if (AplicativoVersaoBuild.Count() > 0 && servidor != null)
             {
                 var modiDB = new MOD_DB(servidor, baseDadosTFS);
@@ -157,7 +157,7 @@ namespace Mivilin.RegrasDeNegocio
                                 /*Sobe a versao para server de versoes*/
                                 File.Copy(localArquivoCompactado, string.Format(@"{0}\{1}", configGeralPortal.DiretorioVersaoCompartilhada, nomeVersao));
 
-                                // The cloud copy now goes to Dropbox, with a shared link, when the
+                                // The cloud copy goes to Dropbox, with a shared link, when the
                                 // portal's Dropbox credentials say so.
                                 string link = string.Empty;
                                 try
