@@ -13,6 +13,9 @@ export MONO_IOMAP=all
 export LANG=pt_BR.UTF-8
 export MIVILIN_PORTAL_URL="${MIVILIN_PORTAL_URL:-http://127.0.0.1:$PORTAL_PORT/Portal}"
 export MIVILIN_DROPBOX_URL="${MIVILIN_DROPBOX_URL:-http://127.0.0.1:$PORTAL_PORT/dropbox}"
+# Key (Base64) of the TripleDES encryption of an installation's conn.xml; this sample key is for
+# trying the program here, a real install sets its own.
+export EVVAVEX_CHAVE_TRIPLEDES="${EVVAVEX_CHAVE_TRIPLEDES:-AQIDBAUGBwgJCgsMDQ4PEA==}"
 # The service manager's command sc (stubs/sc) for the remote password-release server.
 export PATH="$top/stubs/sc:$PATH"
 

@@ -215,13 +215,13 @@ namespace Evvavex.Util
             else if (Int(valoresDepoisVirgula.Substring(2, 1)) < 5)
                 return Decimal(Decimal(retorno.Substring(0, retorno.Length - 2)).ToString("0.00"));
             else if (Int(valoresDepoisVirgula.Substring(2, 1)) > 5)
-                return Decimal((Decimal(retorno.Substring(0, retorno.Length - 2)) + Decimal(0.01)).ToString("0.00"));
+                return Decimal((Decimal(retorno.Substring(0, retorno.Length - 2)) + (value < 0 ? -0.01M : 0.01M)).ToString("0.00"));
             else if (Bool(Long(valoresDepoisVirgula.Substring(1, 1)) % 2))
-                return Decimal((Decimal(retorno.Substring(0, retorno.Length - 2)) + Decimal(0.01)).ToString("0.00"));
+                return Decimal((Decimal(retorno.Substring(0, retorno.Length - 2)) + (value < 0 ? -0.01M : 0.01M)).ToString("0.00"));
             else if (Int(valoresDepoisVirgula.Substring(3, 1)) == 0)
                 return Decimal(Decimal(retorno.Substring(0, retorno.Length - 2)).ToString("0.00"));
 
-            return Decimal((Decimal(retorno.Substring(0, retorno.Length - 2)) + Decimal(0.01)).ToString("0.00"));
+            return Decimal((Decimal(retorno.Substring(0, retorno.Length - 2)) + (value < 0 ? -0.01M : 0.01M)).ToString("0.00"));
         }
 
         #endregion
@@ -699,7 +699,7 @@ namespace Evvavex.Util
                         retorno += extenso[Int(resultado)];
                 }
 
-                if (resultado == 1)
+                if (Int(valor / 1000000) == 1)
                     retorno += "MILHÃO ";
                 else
                     retorno += "MILHÕES ";
@@ -822,9 +822,9 @@ namespace Evvavex.Util
 
             if (valorMonetario)
             {
-                // Exactly 1 uses the singular "REAL ". Any other value uses the currency word
-                // chosen by the highest group present. It stays empty when the integer part is 0.
-                if (valor == 1)
+                // An integer part of 1 uses the singular "REAL ". Any other value uses the currency
+                // word chosen by the highest group present. It stays empty when the integer part is 0.
+                if (Int(valor) == 1)
                     retorno += "REAL ";
                 else
                     retorno += moeda;
@@ -861,7 +861,7 @@ namespace Evvavex.Util
                         retorno += extenso[Int(resultado)];
                 }
 
-                if (resultado == 1)
+                if (Int(Math.Round(Math.Round(valor - Int(valor), 2) * 100)) == 1)
                     retorno += "CENTAVO ";
                 else
                     retorno += "CENTAVOS ";

@@ -1,13 +1,23 @@
 using Evvavex.Compression;
 using Evvavex.Cryptography.Aes;
+using Evvavex.Cryptography.Xml;
 using Evvavex.Http.Helpers;
+using Evvavex.Http.Services;
 using Evvavex.Serialization.Json;
 using Evvavex.Serialization.Xml;
+using Evvavex.Util;
+using Microsoft.Extensions.DependencyInjection;
 using Mivilin.Entidades;
+using Newtonsoft.Json;
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
+using System.Threading;
+using System.Xml;
 using Xunit;
 
 namespace Mivilin.Tests
@@ -24,6 +34,25 @@ namespace Mivilin.Tests
             // The stored SQL password goes through the same helper in ConfiguracaoServicoBanco.
             var config = new ConfiguracaoServicoBanco("/tmp", "127.0.0.1,1433", "sa", "s3nh@");
             Assert.Equal("s3nh@", config.SenhaSQL);
+        }
+
+        [Fact]
+        public async System.Threading.Tasks.Task ArquivoDeConexao_CifradoComAChaveDaConfiguracao_E_UmIVPorGravacao()
+        {
+            using var provider = Programa.Novo();
+            var aplicativo = await Programa.InstalacaoErp(provider);
+            var aplicativos = provider.GetRequiredService<RegrasDeNegocio.IAplicativoManager>();
+            var arquivo = Path.Combine(aplicativo.LocalSistema, "conn.xml");
+
+            await aplicativos.CriarArquivoConexaoBancoAsync(aplicativo);
+            var primeiro = File.ReadAllText(arquivo);
+            await aplicativos.CriarArquivoConexaoBancoAsync(aplicativo);
+            Assert.NotEqual(primeiro, File.ReadAllText(arquivo));
+
+            var conexao = new XmlDocument();
+            conexao.Load(arquivo);
+            conexao.DecryptXml();
+            Assert.Equal(Programa.ServidorSql, conexao.SelectSingleNode("//Server").InnerText);
         }
 
         [Fact]
@@ -100,6 +129,95 @@ namespace Mivilin.Tests
             var deXml = xml.Deserialize<Log>();
             Assert.Equal("stack", deXml.StackTrace);
             Assert.Equal("13/12/2026 10:00:00", deXml.Data);
+
+            // A path whose middle is null or a value leaves the property as it was.
+            var caminho = JsonConvert.DeserializeObject<Caminho>("{\"dados\":{\"cliente\":null,\"codigo\":7}}");
+            Assert.Equal("padrão", caminho.Nome);
+            Assert.Equal(7, caminho.Codigo);
+        }
+
+        [JsonConverter(typeof(JsonConverterHelper))]
+        public class Caminho
+        {
+            [JsonProperty("dados/cliente/nome")]
+            public string Nome { get; set; } = "padrão";
+
+            [JsonProperty("dados/codigo")]
+            public int Codigo { get; set; }
+        }
+
+        [Fact]
+        public void ValorPorExtenso_CentavosEMilhoesNoPlural()
+        {
+            Assert.EndsWith("VINTE E UM CENTAVOS", ConversorHelper.ValorExtenso(21.21M).Trim());
+        }
+
+        /// <summary>A UI thread that is blocked: what is posted to it never runs.</summary>
+        private class ContextoBloqueado : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state) { }
+        }
+
+        private static bool TerminaNaThreadDaTela(Action acao)
+        {
+            var thread = new Thread(() =>
+            {
+                SynchronizationContext.SetSynchronizationContext(new ContextoBloqueado());
+                acao();
+            }) { IsBackground = true };
+            thread.Start();
+            return thread.Join(TimeSpan.FromSeconds(30));
+        }
+
+        private static string Portal => $"http://127.0.0.1:{Environment.GetEnvironmentVariable("PORTAL_PORT") ?? "8085"}";
+
+        [Fact]
+        public void Http_MesmoBuilderPostDepoisGet_ChamadaSincronaDaTela()
+        {
+            var livre = new TcpListener(IPAddress.Loopback, 0);
+            livre.Start();
+            var url = $"http://127.0.0.1:{((IPEndPoint)livre.LocalEndpoint).Port}/";
+            livre.Stop();
+            using var servidor = new HttpListener();
+            servidor.Prefixes.Add(url);
+            servidor.Start();
+            var comCorpo = new List<string>();
+            System.Threading.Tasks.Task.Run(() =>
+            {
+                while (servidor.IsListening)
+                {
+                    var contexto = servidor.GetContext();
+                    if (contexto.Request.HasEntityBody)
+                        comCorpo.Add(contexto.Request.HttpMethod);
+                    var texto = Encoding.UTF8.GetBytes("true");
+                    contexto.Response.OutputStream.Write(texto, 0, texto.Length);
+                    contexto.Response.Close();
+                }
+            });
+
+            var builder = new HttpClientService().Request();
+            Assert.True(builder.Post<bool>(url, new { Serial = "15-1" }).Success);
+            Evvavex.Http.Models.ApiResponse<bool> resposta = null;
+            Assert.True(TerminaNaThreadDaTela(() => resposta = builder.Get<bool>(url)));
+            Assert.True(resposta.Success, resposta.ErrorMessage);
+            Assert.Equal(new[] { "POST" }, comCorpo);
+        }
+
+        [Fact]
+        public void Soap_StatusDoServidor_ConexaoRecusada_E_ChamadaSincronaDaTela()
+        {
+            var corpo = new XmlDocument();
+            corpo.LoadXml("<Envelope />");
+            Evvavex.Http.Models.ApiResponse<XmlDocument> Enviar(string url)
+                => new SoapClientService().Request().WithUrl(url).WithBody(corpo).Send();
+
+            Evvavex.Http.Models.ApiResponse<XmlDocument> naoEncontrado = null;
+            Assert.True(TerminaNaThreadDaTela(() => naoEncontrado = Enviar(Portal + "/naoexiste")));
+            Assert.Equal(HttpStatusCode.NotFound, naoEncontrado.StatusCode);
+
+            var recusada = Enviar("http://127.0.0.1:1/ws.asmx");
+            Assert.False(recusada.Success);
+            Assert.Equal(HttpStatusCode.ServiceUnavailable, recusada.StatusCode);
         }
     }
 }

@@ -43,6 +43,8 @@ namespace Mivilin.Tests
         {
             Environment.SetEnvironmentVariable("MIVILIN_PORTAL_URL", $"http://127.0.0.1:{Environment.GetEnvironmentVariable("PORTAL_PORT") ?? "8085"}/Portal");
             Environment.SetEnvironmentVariable("MIVILIN_DROPBOX_URL", $"http://127.0.0.1:{Environment.GetEnvironmentVariable("PORTAL_PORT") ?? "8085"}/dropbox");
+            // The key of the installations' conn.xml, as stubs/start.sh gives it.
+            Environment.SetEnvironmentVariable("EVVAVEX_CHAVE_TRIPLEDES", "AQIDBAUGBwgJCgsMDQ4PEA==");
             // The service manager's command sc is the stand-in in stubs/sc.
             var sc = Path.GetFullPath(Path.Combine(Pasta, "..", "..", "..", "..", "..", "stubs", "sc"));
             if (!Environment.GetEnvironmentVariable("PATH").StartsWith(sc))

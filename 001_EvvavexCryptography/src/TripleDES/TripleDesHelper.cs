@@ -8,8 +8,8 @@ namespace Evvavex.Cryptography.TripleDES
 {
     public class TripleDesHelper
     {
-        //Chave para criptografia TripleDES
-        static private byte[] Key_TripleDES = new byte[16];
+        //Chave para criptografia TripleDES, em Base64 na variável de ambiente EVVAVEX_CHAVE_TRIPLEDES
+        static private byte[] Key_TripleDES = Convert.FromBase64String(Environment.GetEnvironmentVariable("EVVAVEX_CHAVE_TRIPLEDES") ?? "");
         static private byte[] IV_TripleDES = new byte[8];
 
         /// <summary>
@@ -103,17 +103,13 @@ namespace Evvavex.Cryptography.TripleDES
                     cipherBytes = new byte[intLenDat];
                     memStream.Read(cipherBytes, 0, intLenDat);
 
-                    string newStr = "";
-                    for (int intLoop = 0; intLoop <= (intLenDat - 1); intLoop++)
-                    {
-                        newStr += ((char)cipherBytes[intLoop]).ToString();
-                    }
-                    return newStr; ;
+                    //Mesma codificação usada em EncryptText
+                    return System.Text.Encoding.Default.GetString(cipherBytes, 0, intLenDat);
                 }
             }
             finally
             {
-                descStream.Close();
+                descStream?.Close();
                 memStream.Close();
             }
 

@@ -7,8 +7,8 @@ namespace Evvavex.Cryptography.Xml
 {
     public static class XmlHelper
     {
-        //Chave para criptografia TripleDES
-        static private byte[] Key_TripleDES = new byte[16];
+        //Chave para criptografia TripleDES, em Base64 na variável de ambiente EVVAVEX_CHAVE_TRIPLEDES
+        static private byte[] Key_TripleDES = Convert.FromBase64String(Environment.GetEnvironmentVariable("EVVAVEX_CHAVE_TRIPLEDES") ?? "");
         static private byte[] IV_TripleDES = new byte[8];
 
         public static void EncryptXml(this XmlDocument Doc, string ElementToEncrypt)
@@ -24,7 +24,8 @@ namespace Evvavex.Cryptography.Xml
             using (TripleDESCryptoServiceProvider tdes = new TripleDESCryptoServiceProvider())
             {
                 tdes.Key = Key_TripleDES;
-                tdes.IV = IV_TripleDES;
+                //Um IV novo a cada criptografia; ele vai junto dos dados cifrados
+                tdes.GenerateIV();
 
                 //Busca o element a ser criptografado dentro do documento XML
                 XmlElement elementToEncrypt = Doc.GetElementsByTagName(ElementToEncrypt)[0] as XmlElement;

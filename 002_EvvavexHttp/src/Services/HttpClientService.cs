@@ -113,11 +113,11 @@ namespace Evvavex.Http.Services
             {
                 // No cancellation token is passed through, so only the client timeout can cancel
                 // the call; that cancellation is reported as 408.
-                var response = await action(client, CancellationToken.None);
+                var response = await action(client, CancellationToken.None).ConfigureAwait(false);
 
                 // The body is read for both success and error; on error the raw text becomes
                 // ErrorMessage.
-                var stringContent = await response.Content.ReadAsStringAsync();
+                var stringContent = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
 
                 // Data is deserialized from JSON regardless of MediaType; invalid JSON throws here
                 // and falls into the generic catch as 500.

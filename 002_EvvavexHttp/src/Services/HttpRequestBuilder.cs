@@ -7,7 +7,7 @@ namespace Evvavex.Http.Services
 {
     /// <summary>
     /// Fluent builder holding one options instance; state persists, so reusing a builder carries
-    /// over headers, auth and the last body.
+    /// over headers and auth, and each call sets its own body.
     /// </summary>
     public class HttpRequestBuilder
     {
@@ -105,10 +105,9 @@ namespace Evvavex.Http.Services
         // ===============================
         public Task<ApiResponse<T>> GetAsync<T>(string url)
         {
-            // GET leaves _body unchanged, so a body from an earlier call on this builder is still
-            // sent.
             _method = HttpMethod.Get;
             _url = url;
+            _body = null;
             return SendInternalAsync<T>();
         }
 

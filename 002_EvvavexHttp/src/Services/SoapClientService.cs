@@ -58,19 +58,22 @@ namespace Evvavex.Http.Services
             // 🔹 Payload SOAP
             var payload = Encoding.UTF8.GetBytes(options.Body.InnerXml);
 
-            // Failures while opening or writing the request stream are outside the try and
-            // propagate as exceptions.
-            using (var stream = await request.GetRequestStreamAsync())
-            {
-                await stream.WriteAsync(payload, 0, payload.Length, cancellationToken);
-            }
-
+            // HttpWebRequest.Timeout only applies to synchronous calls, so the request is aborted
+            // when the timeout passes.
+            var timeout = new CancellationTokenSource(options.Timeout);
             try
             {
-                using (var response = (HttpWebResponse)await request.GetResponseAsync())
+                using (timeout.Token.Register(request.Abort))
+                using (var stream = await request.GetRequestStreamAsync().ConfigureAwait(false))
+                {
+                    await stream.WriteAsync(payload, 0, payload.Length, cancellationToken).ConfigureAwait(false);
+                }
+
+                using (timeout.Token.Register(request.Abort))
+                using (var response = (HttpWebResponse)await request.GetResponseAsync().ConfigureAwait(false))
                 using (var reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
                 {
-                    var result = await reader.ReadToEndAsync();
+                    var result = await reader.ReadToEndAsync().ConfigureAwait(false);
 
                     var xmlResponse = new XmlDocument();
                     // A non-XML success body throws XmlException, which is not caught here.
@@ -91,13 +94,13 @@ namespace Evvavex.Http.Services
                 if (ex.Response is HttpWebResponse errorResponse)
                 {
                     // An HTTP error response such as a SOAP fault returns its body as the message,
-                    // but always with status 503.
+                    // with the response's status.
                     string errorMessage = ex.Message;
                     if (ex.Response != null)
                     {
                         using (var respReader = new StreamReader(ex.Response.GetResponseStream()))
                         {
-                            var respText = await respReader.ReadToEndAsync();
+                            var respText = await respReader.ReadToEndAsync().ConfigureAwait(false);
                             if (!string.IsNullOrWhiteSpace(respText))
                                 errorMessage = respText;
                         }
@@ -106,14 +109,14 @@ namespace Evvavex.Http.Services
                     return new ApiResponse<XmlDocument>
                     {
                         Success = false,
-                        StatusCode = HttpStatusCode.ServiceUnavailable,
+                        StatusCode = errorResponse.StatusCode,
                         ErrorMessage = errorMessage,
                         Exception = ex
                     };
                 }
 
                 // Erros de conexão, DNS, timeout etc.
-                switch (ex.Status)
+                switch (timeout.IsCancellationRequested ? WebExceptionStatus.Timeout : ex.Status)
                 {
                     case WebExceptionStatus.Timeout:
                         return new ApiResponse<XmlDocument>

@@ -18,8 +18,8 @@ namespace Evvavex.Serialization.Json
         public override bool CanConvert(Type objectType)
         {
             return objectType.GetCustomAttributes(true)
-                .OfType<JsonConverterHelper>()
-                .Any();
+                .OfType<JsonConverterAttribute>()
+                .Any(attribute => attribute.ConverterType == GetType());
         }
 
 
@@ -61,15 +61,15 @@ namespace Evvavex.Serialization.Json
 
                     jToken = jToken == null
                         ? jsonObject.GetValue(name, StringComparison.OrdinalIgnoreCase)
-                        : ((JObject) jToken).GetValue(name, StringComparison.OrdinalIgnoreCase);
+                        : (jToken as JObject)?.GetValue(name, StringComparison.OrdinalIgnoreCase);
                     if (jToken == null)
                     {
                         break;
                     }
 
-                    // Values and arrays are converted wherever they are met. An object is
-                    // converted only at the last segment; met midway, it is just descended into.
-                    if (jToken is JValue || jToken is JArray || jToken is JObject && isLastName)
+                    // Only the last segment is converted; an object met midway is descended into,
+                    // and a value or array met midway ends the walk with no value.
+                    if (isLastName)
                     {
                         value = jToken.ToObject(propertyInfo.PropertyType, serializer);
                     }
