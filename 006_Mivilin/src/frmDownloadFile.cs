@@ -73,7 +73,7 @@ namespace Mivilin
         public bool DownloadEmProcesso = false;
         public bool DownloadConcluido = false;
 
-        private WebClient wc = new WebClient();
+        private WebClient wc;
 
         public void DownloadViaHTTP()
         {
@@ -112,6 +112,7 @@ namespace Mivilin
             }
             catch (Exception ex)
             {
+                wc?.Dispose();
                 DownloadEmProcesso = false;
                 logService.SalvarArquivo("Download de Arquivo", ex);
                 MensagemRetorno =string.Format("Erro durante a realização do Download: {0}", ex.Message);
@@ -129,6 +130,7 @@ namespace Mivilin
                     break;
                 }
             }
+            wc.Dispose();
 
             if (erroDownload != null)
             {

@@ -101,6 +101,10 @@ namespace Mivilin
             {
                 new Notificator().asButtonOK().notification(reg);
             }
+            catch (Exception ex)
+            {
+                new Notificator().asButtonOK().asError().notification(ex.Message);
+            }
             finally
             {
                 fblIniciar.Enabled = true;

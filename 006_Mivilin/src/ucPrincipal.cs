@@ -49,6 +49,10 @@ namespace Mivilin
 
         private readonly HashSet<string> _tarefasFireAndForgetProcessando = new HashSet<string>();
 
+        // True while a manual operation has the timers paused, so a cycle that ends meanwhile
+        // leaves its timer off.
+        private volatile bool _operacaoManual;
+
         public ucPrincipal(
             ILogService logService,
             IConfiguracaoServicoBancoManager configuracaoServicoBancoManager,
@@ -76,8 +80,9 @@ namespace Mivilin
 
             // All three timers use AutoReset = false with a 30000 ms (30 s) interval and start
             // counting here, before Load runs. Each Elapsed handler sets Enabled back to true when
-            // it ends. So a Backup or Tarefas cycle never overlaps itself, and the next one starts
-            // 30 s after the previous one finishes.
+            // it ends, unless a manual operation has paused the timers. So a Backup or Tarefas
+            // cycle never overlaps itself, and the next one starts 30 s after the previous one
+            // finishes.
             ServerTimer_Backup = new System.Timers.Timer();
             ServerTimer_Backup.Interval = 30000D;
             ServerTimer_Backup.Elapsed += new ElapsedEventHandler(ServerTimer_Backup_Elapsed);
@@ -199,6 +204,7 @@ namespace Mivilin
                 // Disabling only stops new ticks; a cycle already running carries on. Setting
                 // Enabled back to true in finally restarts the 30 s count, so background cycles
                 // resume 30 s after the operation ends.
+                _operacaoManual = true;
                 ServerTimer_Backup.Enabled = false;
                 ServerTimer_Taredas.Enabled = false;
                 ServerTimer_FireAndForget.Enabled = false;
@@ -224,6 +230,7 @@ namespace Mivilin
             finally
             {
                 this.ControlsEnabled(true);
+                _operacaoManual = false;
                 ServerTimer_Backup.Enabled = true;
                 ServerTimer_Taredas.Enabled = true;
                 ServerTimer_FireAndForget.Enabled = true;
@@ -260,6 +267,7 @@ namespace Mivilin
             {
                 // Same timer and control lockout as the database update, undone in finally so a
                 // failure or a cancelled dialog still restores them.
+                _operacaoManual = true;
                 ServerTimer_Backup.Enabled = false;
                 ServerTimer_Taredas.Enabled = false;
                 ServerTimer_FireAndForget.Enabled = false;
@@ -322,6 +330,7 @@ namespace Mivilin
             finally
             {
                 this.ControlsEnabled(true);
+                _operacaoManual = false;
                 ServerTimer_Backup.Enabled = true;
                 ServerTimer_Taredas.Enabled = true;
                 ServerTimer_FireAndForget.Enabled = true;
@@ -332,6 +341,7 @@ namespace Mivilin
         {
             try
             {
+                _operacaoManual = true;
                 ServerTimer_Backup.Enabled = false;
                 ServerTimer_Taredas.Enabled = false;
                 ServerTimer_FireAndForget.Enabled = false;
@@ -376,9 +386,14 @@ namespace Mivilin
             {
                 new Notificator().asButtonOK().asError().notification(ex);
             }
+            catch (Exception ex)
+            {
+                new Notificator().asButtonOK().asError().notification(ex.Message);
+            }
             finally
             {
                 this.ControlsEnabled(true);
+                _operacaoManual = false;
                 ServerTimer_Backup.Enabled = true;
                 ServerTimer_Taredas.Enabled = true;
                 ServerTimer_FireAndForget.Enabled = true;
@@ -389,6 +404,7 @@ namespace Mivilin
         {
             try
             {
+                _operacaoManual = true;
                 ServerTimer_Backup.Enabled = false;
                 ServerTimer_Taredas.Enabled = false;
                 ServerTimer_FireAndForget.Enabled = false;
@@ -409,12 +425,17 @@ namespace Mivilin
             {
                 new Notificator().asButtonOK().asError().notification(ex);
             }
+            catch (Exception ex)
+            {
+                new Notificator().asButtonOK().asError().notification(ex.Message);
+            }
             finally
             {
                 // The send-to-support box is cleared after every attempt, successful or not, so
                 // each backup must opt in again.
                 chkEnviarBackupSuporte.Checked = false;
                 ControlsEnabled(true);
+                _operacaoManual = false;
                 ServerTimer_Backup.Enabled = true;
                 ServerTimer_Taredas.Enabled = true;
                 ServerTimer_FireAndForget.Enabled = true;
@@ -467,7 +488,7 @@ namespace Mivilin
             finally
             {
                 frm?.AtualizarStatusSemaforo(frmPrincipal.TipoProcesso.Backup, false, "");
-                ServerTimer_Backup.Enabled = true;
+                ServerTimer_Backup.Enabled = !_operacaoManual;
             }
         }
 
@@ -521,7 +542,7 @@ namespace Mivilin
             finally
             {
                 frm?.AtualizarStatusSemaforo(frmPrincipal.TipoProcesso.Tarefas, false, "");
-                ServerTimer_Taredas.Enabled = true;
+                ServerTimer_Taredas.Enabled = !_operacaoManual;
             }
         }
 
@@ -558,7 +579,7 @@ namespace Mivilin
                 "MonitorarBackupClientes"
             );
 
-            ServerTimer_FireAndForget.Enabled = true;
+            ServerTimer_FireAndForget.Enabled = !_operacaoManual;
         }
 
         /// <summary>
@@ -634,6 +655,10 @@ namespace Mivilin
             catch (RegraDeNegocioException ex)
             {
                 new Notificator().asButtonOK().notification(ex);
+            }
+            catch (Exception ex)
+            {
+                new Notificator().asButtonOK().asError().notification(ex.Message);
             }
             finally
             {

@@ -55,6 +55,16 @@ namespace Mivilin.Tests
                 Assert.True(File.Exists(Path.Combine(Programa.DadosStubs, "portal", "dropbox", "BackupsFila", Path.GetFileName(zip))));
                 Assert.Equal(true, (bool)JObject.Parse(Programa.Recebido("backup_fim"))["Dropbox"]);
             }
+
+            // A server error (the database is not there) is shown as a message.
+            await provider.GetRequiredService<IAplicativoManager>().SalvarAplicativoAsync(aplicativo.Cod, "15-1", "ERP Loja", "2.0.0", aplicativo.LocalSistema, aplicativo.CodConfiguracaoServicoBanco, "NaoExiste", "ERP", "08:00|20:00", "");
+            string mensagem = null;
+            using (Programa.Responder(f => { if (f.GetType().Name == "MessageBoxForm") { mensagem = f.Text; Programa.Clicar(f, DialogResult.OK); } }))
+            {
+                Programa.Controle<Button>(ucPrincipal, "fblIniciarBackupBanco").PerformClick();
+                Programa.Esperar(() => mensagem != null, 30);
+            }
+            Assert.Equal("Erro", mensagem);
         });
 
         [Fact]
@@ -109,6 +119,11 @@ namespace Mivilin.Tests
             Assert.Equal(DateTime.Today, salvo.DataBackupDB.Date);
             Assert.Equal(DateTime.Today, salvo.DataBackupDBAuditoria.Date);
             Assert.Equal(DateTime.Today, (await provider.GetRequiredService<IConfiguracaoServicoBancoManager>().BuscarPorCodAsync(salvo.CodConfiguracaoServicoBanco)).DataBackupBancosAux.Date);
+
+            // Both auxiliary backups failing leaves them due.
+            var semPasta = new Entidades.ConfiguracaoServicoBanco("/tmp/nao-existe-" + Guid.NewGuid().ToString("N"), Programa.ServidorSql, Programa.UsuarioSql, Programa.SenhaSql);
+            await provider.GetRequiredService<IConfiguracaoServicoBancoManager>().GerarBackupBancosAuxiliaresAsync(semPasta);
+            Assert.Equal(DateTime.MinValue, semPasta.DataBackupBancosAux);
         }
 
         [Fact]
@@ -187,6 +202,13 @@ namespace Mivilin.Tests
             Assert.False(File.Exists(Path.Combine(pasta, "backup", "9_DB.zip")));
             Assert.Equal("9", Programa.Recebido("backup_arquivo_excluido").Trim('"'));
             Assert.Equal("[]", File.ReadAllText(Path.Combine(portal, "backup_fila.json")).Replace("\n", "").Replace(" ", ""));
+
+            // The queue is looked at once a minute.
+            File.WriteAllText(Path.Combine(pasta, "recebido", "10_DB.zip"), "ftp");
+            File.WriteAllText(Path.Combine(portal, "backup_fila.json"), new JArray(
+                new JObject { ["Cod"] = 10, ["NomeArquivo"] = "10_DB.zip", ["Dropbox"] = false, ["DiretorioBackupRecebido"] = pasta + "/recebido", ["DiretorioBackup"] = pasta + "/backup", ["DiretorioBackupCopia"] = pasta + "/copia" }).ToString());
+            await provider.GetRequiredService<IMonitoramentoWorker>().MonitorarFilaBackupClientesWorkerAsync();
+            Assert.True(File.Exists(Path.Combine(pasta, "recebido", "10_DB.zip")));
         }
     }
 }

@@ -45,6 +45,21 @@ namespace Mivilin.Tests
 
             Programa.Controle<Button>(tela, "fblLimpar").PerformClick();
             Programa.Esperar(() => log.Text.Length == 0);
+
+            // An error that is no business rule (the installation's SQL server entry is gone) is shown.
+            await provider.GetRequiredService<IConfiguracaoServicoBancoManager>().ExcluirPorCodAsync(aplicativo.CodConfiguracaoServicoBanco);
+            string mensagem = null;
+            using (Programa.Responder(f =>
+            {
+                if (f.GetType().Name != "MessageBoxForm") return;
+                mensagem = f.Text + ": " + f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)?.GetValue(f);
+                Programa.Clicar(f, DialogResult.OK);
+            }))
+            {
+                Programa.Controle<Button>(tela, "fblIniciar").PerformClick();
+                Programa.Esperar(() => mensagem != null);
+            }
+            Assert.StartsWith("Erro: Não foi configurado a Configuração do serviço de Banco", mensagem);
         });
 
         [Fact]
@@ -52,6 +67,10 @@ namespace Mivilin.Tests
         {
             var antes = await Erp.PegaCampoAsync("TAB_ConfiguradorGeral", "VersaoAtual", "1");
             await Assert.ThrowsAsync<SqlException>(() => Erp.VariasEtapasSQLAsync(new List<string> { "Update TAB_ConfiguradorGeral Set VersaoAtual = 'x'", "Update TabelaQueNaoExiste Set A = 1" }));
+            Assert.Equal(antes, await Erp.PegaCampoAsync("TAB_ConfiguradorGeral", "VersaoAtual", "1"));
+            // The error of a step after one that returns rows, and a step after a line comment.
+            await Assert.ThrowsAsync<SqlException>(() => Erp.VariasEtapasSQLAsync(new List<string> { "Update TAB_ConfiguradorGeral Set VersaoAtual = 'x'", "Select VersaoAtual From TAB_ConfiguradorGeral", "Update TabelaQueNaoExiste Set A = 1" }));
+            await Assert.ThrowsAsync<SqlException>(() => Erp.VariasEtapasSQLAsync(new List<string> { "Update TAB_ConfiguradorGeral Set VersaoAtual = 'x' -- versão", "Update TabelaQueNaoExiste Set A = 1" }));
             Assert.Equal(antes, await Erp.PegaCampoAsync("TAB_ConfiguradorGeral", "VersaoAtual", "1"));
         }
 

@@ -135,6 +135,13 @@ namespace Mivilin.Tests
             Assert.Equal(1000, salvo.CodCliente);
             Assert.Equal(1, salvo.CodAplicativo);
             Assert.Equal("ERP_AUDIT", salvo.BancoDadosAuditoria);
+
+            // An unreadable file is an error, and a new entry does not replace its records.
+            var arquivo = Path.Combine(Programa.Pasta, "Aplicativos.xml");
+            File.WriteAllText(arquivo, File.ReadAllText(arquivo).Replace("</ArrayOfAplicativo>", ""));
+            var conteudo = File.ReadAllText(arquivo);
+            await Assert.ThrowsAnyAsync<System.Exception>(() => aplicativos.SalvarAplicativoAsync(0, "1000-1", "ERP 2", "1.0", "/srv/erp2", 1, "ERP2", "ERP2_AUDIT", "08:00", ""));
+            Assert.Equal(conteudo, File.ReadAllText(arquivo));
         }
     }
 }

@@ -260,9 +260,9 @@ namespace Mivilin.RegrasDeNegocio
             catch (Exception ex)
             {
                 await _logService.SalvarArquivo($"Erro inesperado na manutenção de {aplicativo.BancoDados}", ex).ConfigureAwait(false);
-                // Unexpected errors are wrapped so callers see only RegraDeNegocioException; only
-                // the inner exception of the original is kept, not the original itself.
-                throw new Ren9ve.Util.Forms.Menssagens.RegraDeNegocioException(ex.Message, ex.InnerException);
+                // Unexpected errors are wrapped so callers see only RegraDeNegocioException, with
+                // the original as the inner exception.
+                throw new Ren9ve.Util.Forms.Menssagens.RegraDeNegocioException(ex.Message, ex);
             }
         }
 

@@ -38,9 +38,8 @@ namespace Mivilin.RegrasDeNegocio
                 using (ZipFile zip = ZipFile.Read(arquivo))
                 {
                     zip.StatusMessageTextWriter = Console.Out;
-                    // With InvokeExtractProgressEvent, files that already exist are left to the
-                    // progress event; no handler is attached here.
-                    zip.ExtractAll(pastaDestino, ExtractExistingFileAction.InvokeExtractProgressEvent);
+                    // Files that already exist are replaced.
+                    zip.ExtractAll(pastaDestino, ExtractExistingFileAction.OverwriteSilently);
                 }
             }
             catch (Exception ex)
@@ -56,7 +55,8 @@ namespace Mivilin.RegrasDeNegocio
         ///</summary>
         public void CompactaArquivo(string arquivoOrigem, string arquivoDestino)
         {
-            using (ZipFile zip = new ZipFile(arquivoDestino))
+            // A new archive each time; an existing file at the destination is replaced on Save.
+            using (ZipFile zip = new ZipFile())
             {
                 zip.CompressionLevel = CompressionLevel.Level3;
                 // Minus one turns off parallel deflate so the file is compressed on a single
@@ -137,9 +137,9 @@ namespace Mivilin.RegrasDeNegocio
                                         }
 
                                         // Entry names use "/" as separator; "logs" matches a file
-                                        // named logs or anything under a "logs/" folder at any
-                                        // depth.
-                                        if (NomeArquivo.Equals(Excessao) || entry.FileName.Contains(string.Format("{0}/", Excessao)))
+                                        // named logs or anything under a folder named exactly "logs"
+                                        // at any depth.
+                                        if (NomeArquivo.Equals(Excessao) || ("/" + entry.FileName).Contains(string.Format("/{0}/", Excessao)))
                                         {
                                             ArquivoValido = true;
                                             break;
@@ -237,7 +237,7 @@ namespace Mivilin.RegrasDeNegocio
                 ftpRequest.Proxy = null;
                 ftpRequest.Method = "STOR";
 
-                localFile = new FileStream(arquivoLocal, FileMode.Open);
+                localFile = new FileStream(arquivoLocal, FileMode.Open, FileAccess.Read);
                 // Progress is counted in whole KB; a 10,000 byte file shows a total of 9.
                 bytesTotal = ConversorHelper.Int(localFile.Length / 1024);
 
@@ -255,9 +255,10 @@ namespace Mivilin.RegrasDeNegocio
                     strFtp.Write(buffer, 0, bytesRead);
                 } while (bytesRead > 0);
 
-                ftpRequest.Abort();
-
                 strFtp.Close();
+
+                // The upload is complete once the server answers after the stream is closed.
+                ftpRequest.GetResponse().Close();
 
                 lblMSN.Text = " Upload Concluído";
                 Application.DoEvents();
@@ -266,6 +267,8 @@ namespace Mivilin.RegrasDeNegocio
             {
                 lblMSN.Text = " Erro: " + ex.Message;
                 Application.DoEvents();
+                // Releases the request stream and its data connection.
+                ftpRequest?.Abort();
 
                 LogHelper.Salvar("Upload de Arquivo", ex.Message + " Arquivo Remoto: " + arquivoRemoto);
 

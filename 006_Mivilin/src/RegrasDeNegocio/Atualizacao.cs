@@ -234,7 +234,7 @@ namespace Mivilin.RegrasDeNegocio
                     this.msn.Text = "Efetuando download da versão: " + versao;
                     Application.DoEvents();
 
-                    frmDownloadFile frmDownload = new frmDownloadFile(UrlVersao, "", "", "", "", "");
+                    using frmDownloadFile frmDownload = new frmDownloadFile(UrlVersao, "", "", "", "", "");
                     frmDownload.ShowDialog();
                     if (frmDownload.DialogResult != DialogResult.OK) throw new RegraDeNegocioException(frmDownload.MensagemRetorno);
 
@@ -374,6 +374,7 @@ namespace Mivilin.RegrasDeNegocio
                             }
                         }
 
+                        soapClient.Close();
                         if (retorno.Contains("Erro:"))
                         {
                             throw new RegraDeNegocioException(retorno);
@@ -482,12 +483,12 @@ namespace Mivilin.RegrasDeNegocio
                 DirectoryInfo dirOrigem = new DirectoryInfo(diretorioOrigem);
                 foreach (var dir in dirOrigem.GetDirectories())
                 {
-                    CriarDiretorios(diretorioOrigem + dir.Name + @"\", diretorioDestino + dir.Name + @"\");
+                    CriarDiretorios(diretorioOrigem + dir.Name + @"\", Path.Combine(diretorioDestino, dir.Name) + @"\");
                 }
 
                 foreach (var file in dirOrigem.GetFiles())
                 {
-                    File.Copy(diretorioOrigem + file.Name, diretorioDestino + file.Name, true);
+                    File.Copy(diretorioOrigem + file.Name, Path.Combine(diretorioDestino, file.Name), true);
                 }
             }
             catch (Exception ex)

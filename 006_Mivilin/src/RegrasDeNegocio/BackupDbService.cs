@@ -134,9 +134,9 @@ namespace Mivilin.RegrasDeNegocio
 						string acao = "REBUILD";
 						DateTime inicioIndice = DateTime.Now;
 
-						string comandoSQL = "IF EXISTS (SELECT * FROM sys.indexes WHERE name = '" + EscaparTexto(indexName) + "' AND type IN (5,6)) ";
+						string comandoSQL = "IF EXISTS (SELECT * FROM sys.indexes WHERE name = '" + EscaparTexto(indexName) + "' AND object_id = OBJECT_ID('" + EscaparTexto("[" + EscaparIdentificador(schemaName) + "].[" + EscaparIdentificador(tableName) + "]") + "') AND type IN (5,6)) ";
 						comandoSQL += "ALTER INDEX [" + EscaparIdentificador(indexName) + "] ON [" + EscaparIdentificador(schemaName) + "].[" + EscaparIdentificador(tableName) + "] REBUILD; ";
-						comandoSQL += "ELSE ALTER INDEX [" + EscaparIdentificador(indexName) + "] ON [" + EscaparIdentificador(schemaName) + "].[" + EscaparIdentificador(tableName) + "] REBUILD WITH (FILLFACTOR = 90, SORT_IN_TEMPDB = ON, STATISTICS_NORECOMPUTE = ON);";
+						comandoSQL += "ELSE ALTER INDEX [" + EscaparIdentificador(indexName) + "] ON [" + EscaparIdentificador(schemaName) + "].[" + EscaparIdentificador(tableName) + "] REBUILD WITH (FILLFACTOR = 90, SORT_IN_TEMPDB = ON, STATISTICS_NORECOMPUTE = OFF);";
 
 						Stopwatch sw = Stopwatch.StartNew();
 

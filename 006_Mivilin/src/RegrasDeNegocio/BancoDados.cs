@@ -191,12 +191,11 @@ namespace Mivilin.RegrasDeNegocio
                                 strSQL = " IF EXISTS (Select * from sys.indexes ";
                                 // Types 5 and 6 are columnstore indexes, which get a plain rebuild
                                 // without the options in the other branch. The lookup filters by
-                                // name alone, so an index with the same name on another table can
-                                // decide which branch runs.
-                                strSQL += "            Where name = '" + TextoSQL(dr["IndexName"]?.ToString()) + "' And type in(5,6)) ";
+                                // name and table.
+                                strSQL += "            Where name = '" + TextoSQL(dr["IndexName"]?.ToString()) + "' And object_id = OBJECT_ID('" + TextoSQL(NomeSQL(dr["SchemaName"]?.ToString()) + "." + NomeSQL(dr["TableName"]?.ToString())) + "') And type in(5,6)) ";
                                 strSQL += " 	Alter index " + NomeSQL(dr["IndexName"]?.ToString()) + " on " + NomeSQL(dr["SchemaName"]?.ToString()) + "." + NomeSQL(dr["TableName"]?.ToString()) + " rebuild ";
                                 strSQL += " Else ";
-                                strSQL += " 	Alter index " + NomeSQL(dr["IndexName"]?.ToString()) + " on " + NomeSQL(dr["SchemaName"]?.ToString()) + "." + NomeSQL(dr["TableName"]?.ToString()) + " rebuild WITH (FILLFACTOR = 95, SORT_IN_TEMPDB = ON, STATISTICS_NORECOMPUTE = ON) ";
+                                strSQL += " 	Alter index " + NomeSQL(dr["IndexName"]?.ToString()) + " on " + NomeSQL(dr["SchemaName"]?.ToString()) + "." + NomeSQL(dr["TableName"]?.ToString()) + " rebuild WITH (FILLFACTOR = 95, SORT_IN_TEMPDB = ON, STATISTICS_NORECOMPUTE = OFF) ";
                             }
                             else
                             {

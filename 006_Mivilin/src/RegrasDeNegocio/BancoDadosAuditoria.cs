@@ -134,7 +134,7 @@ namespace Mivilin.RegrasDeNegocio
 
                 string ArquivoCompacto = string.Format("{0}.zip", arquivo);
 
-                msn.Text = string.Format("Compactando backup... [{0}]", aplic.BancoDados);
+                msn.Text = string.Format("Compactando backup... [{0}]", aplic.BancoDadosAuditoria);
 
                 Application.DoEvents();
 

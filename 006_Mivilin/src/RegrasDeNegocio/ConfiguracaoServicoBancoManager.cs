@@ -135,6 +135,7 @@ namespace Mivilin.RegrasDeNegocio
         public async Task GerarBackupBancosAuxiliaresAsync(ConfiguracaoServicoBanco configServicoBanco)
         {
             var listaBancos = new List<string> { "msdb", "master" };
+            bool backupRealizado = false;
 
             foreach (var nomeBancoDados in listaBancos)
             {
@@ -165,14 +166,17 @@ namespace Mivilin.RegrasDeNegocio
                     // The raw backup is deleted only after compression succeeded; if zipping
                     // throws, the backup file is left in place.
                     File.Delete(arquivoBackup);
+                    backupRealizado = true;
                 }
                 catch (Exception e)
                 {
-                    // The date is updated below even when both databases failed, so a failing
-                    // backup is not retried for another 30 days.
+                    // The date is updated below only when a database was backed up, so when both
+                    // fail the backup is retried on the next check.
                     await _logService.SalvarArquivo("Erro no backup do banco de dados " + nomeBancoDados + ".", e).ConfigureAwait(false);
                 }
             }
+
+            if (!backupRealizado) return;
 
             //Atualiza data do último backup
             configServicoBanco.AtualizaDataBackupBancosAux();

@@ -299,8 +299,6 @@ namespace Mivilin.RegrasDeNegocio
             if (!File.Exists(arquivoNovo))
                 return;
 
-            FazerBackupArquivo(arquivoNovo);
-
             try
             {
                 // 1. Lê todo o conteúdo do arquivo na memória
@@ -309,6 +307,9 @@ namespace Mivilin.RegrasDeNegocio
                 // 2. Verifica se já não existe a tag nova (para não fazer desnecessariamente)
                 if (xmlContent.Contains("<ArrayOfAplicativoSenhaRemota>"))
                     return;
+
+                // Backup only before a real migration, so a later start keeps the original copy.
+                FazerBackupArquivo(arquivoNovo);
 
                 Console.WriteLine("[MIGRAÇÃO] Renomeando tags de AplicativosSenhaRemota (Modo Rápido)...");
 
@@ -346,14 +347,15 @@ namespace Mivilin.RegrasDeNegocio
             if (!File.Exists(arquivoNovo))
                 return;
 
-            FazerBackupArquivo(arquivoNovo);
-
             try
             {
                 string xmlContent = File.ReadAllText(arquivoNovo);
 
                 if (xmlContent.Contains("<ArrayOfAplicativo>"))
                     return;
+
+                // Backup only before a real migration, so a later start keeps the original copy.
+                FazerBackupArquivo(arquivoNovo);
 
                 Console.WriteLine("[MIGRAÇÃO] Renomeando tags de Aplicativos (Modo Rápido)...");
 

@@ -144,12 +144,13 @@ namespace Mivilin.RegrasDeNegocio
 
                                 try
                                 {
-                                    // A business error while zipping is swallowed and the steps
-                                    // below still run.
                                     await _arquivoService.CompactaDiretorio(localDropBuildsTFSVersao, localArquivoCompactado, "Empacotando o Sistema...", excecoesCompactar);
                                 }
                                 catch (RegraDeNegocioException)
                                 {
+                                    // A failed zip stops here, before anything is copied,
+                                    // published or deleted; the worker logs the error.
+                                    throw;
                                 }
 
                                 _logService.MostrarLog("Copiando versão para o servidor...");

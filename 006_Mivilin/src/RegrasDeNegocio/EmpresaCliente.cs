@@ -72,6 +72,8 @@ namespace Mivilin.RegrasDeNegocio
                         // Date and time are sent here, so only rows changed at or after the saved
                         // instant are read again.
                         select += " Where emp.DataUltimaAlteracao >= Convert(datetime, '" + FormatHelper.DataHora(aplic.DataEnvioEmpresasJalritor) + "', 103) ";
+                        // Taken before the query, so a change made while the send runs is read again.
+                        DateTime dataConsulta = DateTime.Now;
                         DataTable data = ora.GeraTabela(select, "tab");
                         if (data.Rows.Count == 0) continue;
                         listCliente = new List<Servicos.Empresa.EmpresaCliente>();
@@ -123,7 +125,7 @@ namespace Mivilin.RegrasDeNegocio
                         }
                         objRen9velocity.Enviar(aplic.CodCliente, listCliente);
                         // Saved only after a successful send.
-                        aplic.DataEnvioEmpresasJalritor = DateTime.Now;
+                        aplic.DataEnvioEmpresasJalritor = dataConsulta;
                         Aplicativo.Save();
                     }
                     msn.Text = "";

@@ -74,9 +74,9 @@ namespace Mivilin.RegrasDeNegocio
                         select += "        or (natG.ComplementoDePreco = 1 and nt.Tipo = 1)  ";
                         select += "        or (natg.DevolucaoVenda = 1 and nt.Tipo = 0)) ";
                         select += " And nt.Situacao = 'N' ";
-                        // dtEnviar.ToString() follows the machine culture while style 103 expects
-                        // dd/mm/yyyy, so this depends on the locale the process runs under.
-                        select += " And nt.DataEmissao >= CONVERT(datetime, '" + dtEnviar.ToString() + "', 103) ";
+                        // Style 103 expects dd/mm/yyyy, so the date is written in that form
+                        // whatever the machine culture.
+                        select += " And nt.DataEmissao >= CONVERT(datetime, '" + dtEnviar.ToString("dd/MM/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "', 103) ";
                         select += " Group By nt.CodEmpresas, ";
                         select += "  		 Month(nt.DataEmissao), ";
                         select += " 		 Year(nt.DataEmissao) ";

@@ -54,12 +54,19 @@ namespace Mivilin.RegrasDeNegocio
         }
 
         /// <summary>
-        /// Does not take the semaphore, so a clear can race with an add in progress and be
-        /// overwritten by its save.
+        /// Takes the same semaphore as an add, so an add in progress cannot undo the clear.
         /// </summary>
         public async Task LimparLogsAsync()
         {
-            await _repository.SalvarAsync(new List<Log>()).ConfigureAwait(false);
+            await _logManagerMutex.WaitAsync().ConfigureAwait(false);
+            try
+            {
+                await _repository.SalvarAsync(new List<Log>()).ConfigureAwait(false);
+            }
+            finally
+            {
+                _logManagerMutex.Release();
+            }
         }
     }
 }

@@ -34,7 +34,7 @@ namespace Mivilin.RegrasDeNegocio
                 if (_bufferLogs.Count > 0)
                 {
                     if (_txtLog.InvokeRequired)
-                        _txtLog.Invoke(new Action(() => _txtLog.Clear()));
+                        _txtLog.BeginInvoke(new Action(() => _txtLog.Clear()));
                     else
                         _txtLog.Clear();
 
@@ -42,7 +42,7 @@ namespace Mivilin.RegrasDeNegocio
                     string historico = string.Join(Environment.NewLine, _bufferLogs) + Environment.NewLine;
 
                     if (_txtLog.InvokeRequired)
-                        _txtLog.Invoke(new Action(() =>
+                        _txtLog.BeginInvoke(new Action(() =>
                         {
                             _txtLog.AppendText(historico);
                             RolarParaFinal();
@@ -130,7 +130,7 @@ namespace Mivilin.RegrasDeNegocio
             if (_txtLog != null)
             {
                 if (_txtLog.InvokeRequired)
-                    _txtLog.Invoke(new Action(() => _txtLog.Clear()));
+                    _txtLog.BeginInvoke(new Action(() => _txtLog.Clear()));
                 else
                     _txtLog.Clear();
             }

@@ -157,7 +157,10 @@ namespace Mivilin.RegrasDeNegocio
                     if (aplicativo == null)
                     {
                         tarefas.RemoveAt(i);
-                        await _repository.SalvarAsync(tarefas);
+                        // Re-read, so a task queued earlier in this pass is kept.
+                        var restantes = await _repository.BuscarTodosAsync();
+                        restantes.RemoveAll(t => t.Funcao == tarefa.Funcao && t.Cod == tarefa.Cod && t.Arquivo == tarefa.Arquivo);
+                        await _repository.SalvarAsync(restantes);
                         continue;
                     }
 

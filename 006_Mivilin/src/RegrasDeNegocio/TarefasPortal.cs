@@ -27,10 +27,10 @@ namespace Mivilin.RegrasDeNegocio
                 {
                     foreach (var tarefa in listaTarefa)
                     {
-                        // Tasks are matched to applications by Serial; with no match aplic is null
-                        // and the dereferences below throw outside the per-task catch, ending the
-                        // whole run.
+                        // Tasks are matched to applications by Serial; with no match the task is
+                        // left untouched on the portal and the run goes on with the next.
                         var aplic = Aplicativo.listAplicativo.Where(x => x.Serial == tarefa.Serial).FirstOrDefault();
+                        if (aplic == null) continue;
 
                         switch (tarefa.Tarefa)
                         {

@@ -94,11 +94,9 @@ namespace Mivilin.Repositorio
             SqlDataAdapter adaptador = new SqlDataAdapter(cmd);
             try
             {
-                // Errors from Fill are not rethrown, so the caller gets whatever rows were loaded,
-                // possibly none.
+                // Errors from Fill reach the caller, so a failed query is not taken for no data.
                 adaptador.Fill(MyTable);
             }
-            catch (Exception) { }
             finally
             {
                 if (MyConnection.State == System.Data.ConnectionState.Open)

@@ -27,7 +27,7 @@ public class ComboBox : IComboBox
         // order the manager returns.
         var aplicativos = await _aplicativoManager.BuscarTodosAsync();
 
-        ComboBoxHelper.MontaCombo(
+        Ren9ve.Util.Forms.ComboBoxHelper.MontaCombo(
             Combo,
             aplicativos.OrderBy(x => x.Descricao).ToList(),
             primeiraLinhaEmBranco,
@@ -40,7 +40,7 @@ public class ComboBox : IComboBox
     {
         var configuracaoServicoBanco = await _configuracaoServicoBancoManager.BuscarTodosAsync();
 
-        ComboBoxHelper.MontaCombo(
+        Ren9ve.Util.Forms.ComboBoxHelper.MontaCombo(
             Combo,
             configuracaoServicoBanco,
             primeiraLinhaEmBranco,

@@ -12,9 +12,9 @@ namespace Mivilin.UtilMivilin
         /// Fills the combo from Aplicativo.listAplicativo, using Cod as the value and Descricao as
         /// the displayed text.
         /// </summary>
-        public static void MontaComboAplicativos(ComboBox Combo, bool primeiraLinhaEmBranco = true)
+        public static void MontaComboAplicativos(System.Windows.Forms.ComboBox Combo, bool primeiraLinhaEmBranco = true)
         {
-            Ren9ve.Util.Forms.ComboBoxHelper.MontaCombo<Aplic>(Combo, Aplicativo.listAplicativo, primeiraLinhaEmBranco, "Cod", "Descricao");
+            Ren9ve.Util.Forms.ComboBoxHelper.MontaCombo<Aplic>(Combo, RegrasDeNegocio.Aplicativo.listAplicativo, primeiraLinhaEmBranco, "Cod", "Descricao");
         }
 
     }

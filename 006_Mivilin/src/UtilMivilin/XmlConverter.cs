@@ -19,7 +19,7 @@ public static class XmlConverter
         try
         {
             var serializer = new XmlSerializer(typeof(T));
-            using (var stream = new FileStream(filePath, FileMode.Open))
+            using (var stream = new FileStream(filePath, FileMode.Open, FileAccess.Read))
             {
                 return (T)serializer.Deserialize(stream);
             }
@@ -27,7 +27,8 @@ public static class XmlConverter
         catch (Exception ex)
         {
             Console.WriteLine($"Erro ao desserializar objeto único em {filePath}: {ex.Message}");
-            return new T();
+            // Rethrown after logging so callers know the read failed.
+            throw;
         }
     }
 

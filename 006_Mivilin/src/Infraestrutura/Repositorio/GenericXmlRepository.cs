@@ -76,14 +76,16 @@ namespace Mivilin.Infraestrutura.Repositorio
                             return (List<T>)_serializer.Deserialize(ms);
                         }
                     }
-                    catch (InvalidOperationException) { return new List<T>(); }
-                    catch (XmlException) { return new List<T>(); }
+                    // A malformed file is an error, not an empty list, so no write replaces its
+                    // records.
+                    catch (InvalidOperationException) { throw; }
+                    catch (XmlException) { throw; }
                 }).ConfigureAwait(false);
             }
             catch (Exception ex)
             {
                 Console.WriteLine($"[ERRO CRÍTICO] Não foi possível ler {_caminhoArquivo}: {ex.Message}");
-                return new List<T>();
+                throw;
             }
         }
 
@@ -152,29 +154,36 @@ namespace Mivilin.Infraestrutura.Repositorio
 
         /// <summary>
         /// Replaces the first item whose Cod equals the given one; an unknown Cod is ignored and
-        /// nothing is saved. The read happens outside the lock, so a concurrent add between read
-        /// and save can be overwritten.
+        /// nothing is saved. Read and save happen under the lock, like an add.
         /// </summary>
         public async Task AtualizarAsync(T item)
         {
-            var lista = await BuscarTodosAsync().ConfigureAwait(false);
-
-            var codProp = GetCodProperty();
-            if (codProp == null) throw new InvalidOperationException("A Entidade deve ter a propriedade pública 'Cod'.");
-
-            var itemCod = codProp.GetValue(item);
-            var index = lista.FindIndex(i =>
+            await _arquivoMutex.WaitAsync().ConfigureAwait(false);
+            try
             {
-                var iCod = codProp.GetValue(i);
-                // Equals on the boxed values requires the same runtime type; an int Cod never
-                // matches a long.
-                return iCod != null && iCod.Equals(itemCod);
-            });
+                var lista = await BuscarTodosAsync().ConfigureAwait(false);
 
-            if (index != -1)
+                var codProp = GetCodProperty();
+                if (codProp == null) throw new InvalidOperationException("A Entidade deve ter a propriedade pública 'Cod'.");
+
+                var itemCod = codProp.GetValue(item);
+                var index = lista.FindIndex(i =>
+                {
+                    var iCod = codProp.GetValue(i);
+                    // Equals on the boxed values requires the same runtime type; an int Cod never
+                    // matches a long.
+                    return iCod != null && iCod.Equals(itemCod);
+                });
+
+                if (index != -1)
+                {
+                    lista[index] = item;
+                    await SalvarSemLockAsync(lista).ConfigureAwait(false);
+                }
+            }
+            finally
             {
-                lista[index] = item;
-                await SalvarAsync(lista).ConfigureAwait(false);
+                _arquivoMutex.Release();
             }
         }
 
@@ -184,19 +193,27 @@ namespace Mivilin.Infraestrutura.Repositorio
         /// </summary>
         public async Task ExcluirAsync(object cod)
         {
-            var lista = await BuscarTodosAsync().ConfigureAwait(false);
-            var codProp = GetCodProperty();
-            if (codProp == null) throw new InvalidOperationException("A Entidade deve ter a propriedade pública 'Cod'.");
-
-            var countRemoved = lista.RemoveAll(i =>
+            await _arquivoMutex.WaitAsync().ConfigureAwait(false);
+            try
             {
-                var iCod = codProp.GetValue(i);
-                return iCod != null && iCod.Equals(cod);
-            });
+                var lista = await BuscarTodosAsync().ConfigureAwait(false);
+                var codProp = GetCodProperty();
+                if (codProp == null) throw new InvalidOperationException("A Entidade deve ter a propriedade pública 'Cod'.");
 
-            if (countRemoved > 0)
+                var countRemoved = lista.RemoveAll(i =>
+                {
+                    var iCod = codProp.GetValue(i);
+                    return iCod != null && iCod.Equals(cod);
+                });
+
+                if (countRemoved > 0)
+                {
+                    await SalvarSemLockAsync(lista).ConfigureAwait(false);
+                }
+            }
+            finally
             {
-                await SalvarAsync(lista).ConfigureAwait(false);
+                _arquivoMutex.Release();
             }
         }
     }

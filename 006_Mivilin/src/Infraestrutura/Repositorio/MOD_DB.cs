@@ -216,14 +216,14 @@ namespace Mivilin.Infraestrutura.Repositorio
             {
                 if (!string.IsNullOrWhiteSpace(sql))
                 {
-                    // A separator is appended so statements don't run together. For example, ["A",
-                    // "B;"] becomes "A; B; ".
+                    // A separator is appended so statements don't run together, on a new line so a
+                    // trailing line comment ends there. For example, ["A", "B;"] becomes "A;\nB;\n".
                     queryBuilder.Append(sql);
                     // Add semicolon if the query doesn't already end with one
                     if (!sql.TrimEnd().EndsWith(";"))
-                        queryBuilder.Append("; ");
+                        queryBuilder.Append(";\n");
                     else
-                        queryBuilder.Append(" ");
+                        queryBuilder.Append("\n");
                 }
             }
 
@@ -248,10 +248,13 @@ namespace Mivilin.Infraestrutura.Repositorio
                             cmd.CommandTimeout = 9999;
                             cmd.CommandText = finalQuery;
 
-                            object consulta = await cmd.ExecuteScalarAsync();
-                            if (consulta != null && !Convert.IsDBNull(consulta))
+                            // Every result set is read, so an error from a later statement is thrown
+                            // here and the transaction is rolled back.
+                            using (var reader = await cmd.ExecuteReaderAsync())
                             {
-                                retorno = consulta.ToString();
+                                if (await reader.ReadAsync() && !reader.IsDBNull(0))
+                                    retorno = reader[0].ToString();
+                                while (await reader.NextResultAsync()) { }
                             }
                         }
 

@@ -194,12 +194,17 @@ namespace Mivilin.Infraestrutura.Servicos
             // Lock para Backup Clientes
             if (!await _mutexMonitorarBackupClientes.WaitAsync(0).ConfigureAwait(false)) return;
 
-            // Deletions are processed before the queue. Both inner methods catch their own
-            // exceptions, so the Release below is reached on their failures.
-            await MonitorarBackupExcluirWorkerAsync().ConfigureAwait(false);
-            await MonitorarBackupClientesWorkerAsync().ConfigureAwait(false);
-
-            _mutexMonitorarBackupClientes.Release();
+            // Deletions are processed before the queue; the lock is released whatever they throw.
+            try
+            {
+                await MonitorarBackupExcluirWorkerAsync().ConfigureAwait(false);
+                await MonitorarBackupClientesWorkerAsync().ConfigureAwait(false);
+                MarcarExecutado(ref _dataVerificarBackupClientes);
+            }
+            finally
+            {
+                _mutexMonitorarBackupClientes.Release();
+            }
         }
 
         private async Task MonitorarBackupClientesWorkerAsync()

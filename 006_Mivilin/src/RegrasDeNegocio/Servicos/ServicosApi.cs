@@ -3,8 +3,8 @@ namespace Mivilin.RegrasDeNegocio.Servicos
     abstract class ServicosApi
     {
         public string ErroCoumunicacaoApi { get => "Serviço indisponível! Não foi possível comunicar com a api do servidor."; }
-        public string UrlAppPortal { get => "http://remoto.portal.example/portal"; }
-        public string UrlAppPortal_Alternativa { get => "http://remoto2.portal.example/portal"; }
+        public string UrlAppPortal { get => "https://remoto.portal.example/portal"; }
+        public string UrlAppPortal_Alternativa { get => "https://remoto2.portal.example/portal"; }
         public string UrlTeste { get => "/api/TesteComunicacao"; }
         public string UrlVersao { get => "/api/v2/Versao"; }
         public string UrlIniciarBackup { get => "/api/v2/Backup/Iniciar"; }

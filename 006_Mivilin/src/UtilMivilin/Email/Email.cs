@@ -11,7 +11,8 @@ using System.Text;
 namespace Mivilin.UtilMivilin.Email
 {
     /// <summary>
-    /// Sends one HTML message per call through the fixed SMTP settings held in the fields below.
+    /// Sends one HTML message per call through the SMTP settings held in the fields below; the
+    /// password comes from the MIVILIN_SMTP_SENHA environment variable.
     /// </summary>
     public class Email
     {
@@ -19,7 +20,7 @@ namespace Mivilin.UtilMivilin.Email
         // Caso contrário, verificar as configurações do servidor de email.  
         private string email = "mail@empresa.example";
         private string usuario = "mail@empresa.example";
-        private string senha = "SENHA_SMTP";
+        private string senha = Environment.GetEnvironmentVariable("MIVILIN_SMTP_SENHA");
         private string smtp = "smtp.empresa.example";
         private int porta = 587;
 
@@ -27,7 +28,7 @@ namespace Mivilin.UtilMivilin.Email
         /// When true, SSL is switched on before sending; the credentials are attached whether it is
         /// set or not.
         /// </summary>
-        private bool servidorRequerAutenticacao = false;
+        private bool servidorRequerAutenticacao = true;
 
         public Email()
         {
@@ -50,7 +51,7 @@ namespace Mivilin.UtilMivilin.Email
                 throw new RegraDeNegocioException("Para que possa ser enviado e-mail, o configurador de e-mail deve estar configurado corretamente. Verifique!");
             try
             {
-                MailMessage msg = new MailMessage();
+                using MailMessage msg = new MailMessage();
                 msg.From = new MailAddress(email);
 
                 if (EmailDestinatario != "")
@@ -131,7 +132,7 @@ namespace Mivilin.UtilMivilin.Email
                 // A zero port falls back to 587, and the field keeps that value for later calls.
                 if (porta == 0)
                     porta = 587;
-                SmtpClient client = new SmtpClient(smtp, porta);
+                using SmtpClient client = new SmtpClient(smtp, porta);
                 client.UseDefaultCredentials = false;
                 NetworkCredential cred = new NetworkCredential();
                 cred.UserName = usuario;
@@ -169,7 +170,7 @@ namespace Mivilin.UtilMivilin.Email
             string espacoEmBranco = "<p style='line-height: 150%; margin: 0;'><span>&nbsp;</span></p>";
 
             string head = string.Empty;
-            head += "<table border='0' cellpadding='0' cellspacing='0' style='font-family: Helvetica, sans-serif; font-size: 12px; color: #333; background-color: #EAF0F6; line-height: 1; width: 100%;' ";
+            head += "<table border='0' cellpadding='0' cellspacing='0' style='font-family: Helvetica, sans-serif; font-size: 12px; color: #333; background-color: #EAF0F6; line-height: 1; width: 100%;'> ";
             head += "   <tr> ";
             head += "       <td> ";
             head += espacoEmBranco;

@@ -32,6 +32,8 @@ namespace Mivilin.Infraestrutura.ServicosExternos.Portal
 
         public string UrlPortal_ManutencaoBancoBackup => UrlApiPortal + $"/api/v2/ManutencaoBanco";
 
+        public string UrlPortal_Serial => UrlApiPortal + $"/api/v2/Serial";
+
         public string UrlPortal_HorasBakcupLocal => UrlApiPortal + $"/api/v2/HorasBackupLocal";
 
         public string UrlPortal_EmpresasCliente => UrlApiPortal + $"/api/EmpresasCliente";

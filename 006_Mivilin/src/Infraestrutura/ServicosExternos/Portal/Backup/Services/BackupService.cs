@@ -145,8 +145,8 @@ namespace Mivilin.Infraestrutura.ServicosExternos.Portal.Backup.Services
             {
                 var token = _portalEndpoints.GerarTokenPortal(CodCliente);
 
-                // The serial and file name go into the query string unescaped.
-                var url = $"{_portalEndpoints.UrlPortal_BackupIniciar}?serial={Serial}&arquivo={Arquivo}&forcarEnvio={ForcarEnvio}";
+                // The serial and file name are escaped for the query string.
+                var url = $"{_portalEndpoints.UrlPortal_BackupIniciar}?serial={Uri.EscapeDataString(Serial)}&arquivo={Uri.EscapeDataString(Arquivo)}&forcarEnvio={ForcarEnvio}";
 
                 var response = await _httpClient.Request()
                     .WithBasic(token)

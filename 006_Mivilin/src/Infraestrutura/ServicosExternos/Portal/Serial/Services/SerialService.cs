@@ -33,9 +33,8 @@ namespace Mivilin.Infraestrutura.ServicosExternos.Portal.Serial.Services
                     return string.Empty;
 
                 string token = _portalEndpoints.GerarTokenPortal(codCliente);
-                // Uses the maintenance/backup endpoint with codCliente and codAplicativo as query
-                // parameters.
-                string url = $"{_portalEndpoints.UrlPortal_ManutencaoBancoBackup}?codCliente={codCliente}&codAplicativo={codAplicativo}";
+                // Uses the serial endpoint with codCliente and codAplicativo as query parameters.
+                string url = $"{_portalEndpoints.UrlPortal_Serial}?codCliente={codCliente}&codAplicativo={codAplicativo}";
 
                 ApiResponse<PortalApiResponse> response = await _httpClient.Request()
                                                                     .WithBasic(token)
