@@ -60,16 +60,15 @@ namespace Evvavex.Http.Services
 
             // HttpWebRequest.Timeout only applies to synchronous calls, so the request is aborted
             // when the timeout passes.
-            var timeout = new CancellationTokenSource(options.Timeout);
+            using var timeout = new CancellationTokenSource(options.Timeout);
+            using var abortar = timeout.Token.Register(request.Abort);
             try
             {
-                using (timeout.Token.Register(request.Abort))
                 using (var stream = await request.GetRequestStreamAsync().ConfigureAwait(false))
                 {
                     await stream.WriteAsync(payload, 0, payload.Length, cancellationToken).ConfigureAwait(false);
                 }
 
-                using (timeout.Token.Register(request.Abort))
                 using (var response = (HttpWebResponse)await request.GetResponseAsync().ConfigureAwait(false))
                 using (var reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8))
                 {

@@ -67,19 +67,13 @@ namespace Mivilin.Infraestrutura.Repositorio
                 if (fileBytes.Length == 0) return new List<T>();
 
                 // O Deserializar do XML é CPU-bound (processamento), movemos pro ThreadPool usando Task.Run
+                // A malformed file is an error, not an empty list, so no write replaces its records.
                 return await Task.Run(() =>
                 {
-                    try
+                    using (var ms = new MemoryStream(fileBytes))
                     {
-                        using (var ms = new MemoryStream(fileBytes))
-                        {
-                            return (List<T>)_serializer.Deserialize(ms);
-                        }
+                        return (List<T>)_serializer.Deserialize(ms);
                     }
-                    // A malformed file is an error, not an empty list, so no write replaces its
-                    // records.
-                    catch (InvalidOperationException) { throw; }
-                    catch (XmlException) { throw; }
                 }).ConfigureAwait(false);
             }
             catch (Exception ex)
