@@ -157,10 +157,7 @@ namespace Mivilin.RegrasDeNegocio
                     if (aplicativo == null)
                     {
                         tarefas.RemoveAt(i);
-                        // Re-read, so a task queued earlier in this pass is kept.
-                        var restantes = await _repository.BuscarTodosAsync();
-                        restantes.RemoveAll(t => t.Funcao == tarefa.Funcao && t.Cod == tarefa.Cod && t.Arquivo == tarefa.Arquivo);
-                        await _repository.SalvarAsync(restantes);
+                        await RemoverDaFilaAsync(tarefa);
                         continue;
                     }
 
@@ -171,10 +168,7 @@ namespace Mivilin.RegrasDeNegocio
                         if (concluido)
                         {
                             tarefas.RemoveAt(i);
-                            // Re-read, so a task that this one queued (zip, then send) is kept.
-                            var atuais = await _repository.BuscarTodosAsync();
-                            atuais.RemoveAll(t => t.Funcao == tarefa.Funcao && t.Cod == tarefa.Cod && t.Arquivo == tarefa.Arquivo);
-                            await _repository.SalvarAsync(atuais);
+                            await RemoverDaFilaAsync(tarefa);
                         }
                     }
                     catch (Exception ex)
@@ -189,6 +183,16 @@ namespace Mivilin.RegrasDeNegocio
             {
                 await _logService.SalvarArquivo("Erro geral no processamento de tarefas locais", ex).ConfigureAwait(false);
             }
+        }
+
+        /// <summary>
+        /// Re-reads the file before saving, so a task queued meanwhile (a send after a zip) is kept.
+        /// </summary>
+        private async Task RemoverDaFilaAsync(Tarefa tarefa)
+        {
+            var atuais = await _repository.BuscarTodosAsync();
+            atuais.RemoveAll(t => t.Funcao == tarefa.Funcao && t.Cod == tarefa.Cod && t.Arquivo == tarefa.Arquivo);
+            await _repository.SalvarAsync(atuais);
         }
 
         /// <summary>
