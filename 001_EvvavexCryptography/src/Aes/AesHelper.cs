@@ -18,7 +18,7 @@ namespace Evvavex.Cryptography.Aes
         /// <returns>Texto Criptografado</returns>
         public static string EncryptText(string textoSimples)
         {
-            byte[] decryptedBytes;
+            byte[] encryptedBytes;
 
             using (var aesAlg = new AesCryptoServiceProvider())
             {
@@ -29,22 +29,22 @@ namespace Evvavex.Cryptography.Aes
                 ICryptoTransform encryptor = aesAlg.CreateEncryptor(aesAlg.Key, aesAlg.IV);
 
                 // Create the streams used for encryption.
-                using (MemoryStream msDecrypt = new MemoryStream())
+                using (MemoryStream msEncrypt = new MemoryStream())
                 {
-                    using (CryptoStream csDecrypt = new CryptoStream(msDecrypt, encryptor, CryptoStreamMode.Write))
+                    using (CryptoStream csEncrypt = new CryptoStream(msEncrypt, encryptor, CryptoStreamMode.Write))
                     {
-                        using (StreamWriter swDecrypt = new StreamWriter(csDecrypt))
+                        using (StreamWriter swEncrypt = new StreamWriter(csEncrypt))
                         {
                             //Write all data to the stream.
-                            swDecrypt.Write(textoSimples);
+                            swEncrypt.Write(textoSimples);
                         }
-                        decryptedBytes = msDecrypt.ToArray();
+                        encryptedBytes = msEncrypt.ToArray();
                     }
                 }
             }
 
             // Return the encrypted bytes from the memory stream.
-            return Convert.ToBase64String(decryptedBytes, 0, decryptedBytes.Length);
+            return Convert.ToBase64String(encryptedBytes, 0, encryptedBytes.Length);
         }
 
         /// <summary>
@@ -68,7 +68,7 @@ namespace Evvavex.Cryptography.Aes
                 aesAlg.Key = Key_AES;
                 aesAlg.IV = IV_AES;
 
-                // Create a decrytor to perform the stream transform.
+                // Create a decryptor to perform the stream transform.
                 ICryptoTransform decryptor = aesAlg.CreateDecryptor(aesAlg.Key, aesAlg.IV);
 
                 // Create the streams used for decryption.

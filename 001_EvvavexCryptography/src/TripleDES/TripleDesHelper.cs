@@ -49,7 +49,7 @@ namespace Evvavex.Cryptography.TripleDES
                         memStream.Position = 0;
                         cipherBytes = new byte[(Convert.ToInt32(memStream.Length)) + 1];
                         memStream.Read(cipherBytes, 0, Convert.ToInt32(memStream.Length));
-                        return Convert.ToBase64String(cipherBytes, 0, cipherBytes.Length); ;
+                        return Convert.ToBase64String(cipherBytes, 0, cipherBytes.Length);
                     }
                 }
                 finally
@@ -87,13 +87,13 @@ namespace Evvavex.Cryptography.TripleDES
 
                 using (TripleDESCryptoServiceProvider tDes = new TripleDESCryptoServiceProvider())
                 {
-                    ICryptoTransform iEncrypt = null;
+                    ICryptoTransform iDecrypt = null;
 
                     //Cria Chave
-                    iEncrypt = tDes.CreateDecryptor(Key_TripleDES, IV_TripleDES);
+                    iDecrypt = tDes.CreateDecryptor(Key_TripleDES, IV_TripleDES);
 
-                    //Realiza a converso 
-                    descStream = new CryptoStream(memStream, iEncrypt, CryptoStreamMode.Write);
+                    //Realiza a conversão
+                    descStream = new CryptoStream(memStream, iDecrypt, CryptoStreamMode.Write);
                     descStream.Write(cipherBytes, 0, cipherBytes.Length - 1);
                     descStream.FlushFinalBlock();
 
@@ -127,7 +127,7 @@ namespace Evvavex.Cryptography.TripleDES
             byte[] encodedBytes;
 
             //strings são convertidas para bytes antes de serem criptografadas
-            byte[] bytesABeEncrypted = System.Text.Encoding.UTF8.GetBytes(textoSimples);
+            byte[] bytesToBeEncrypted = System.Text.Encoding.UTF8.GetBytes(textoSimples);
 
             using(MD5CryptoServiceProvider md5Provider = new MD5CryptoServiceProvider())
             {
@@ -143,7 +143,7 @@ namespace Evvavex.Cryptography.TripleDES
                 {
                     ICryptoTransform encryptor = tdesAlg.CreateEncryptor();
 
-                    encodedBytes = encryptor.TransformFinalBlock(bytesABeEncrypted, 0, bytesABeEncrypted.Length);
+                    encodedBytes = encryptor.TransformFinalBlock(bytesToBeEncrypted, 0, bytesToBeEncrypted.Length);
                 }
             }
 

@@ -54,7 +54,7 @@ namespace Evvavex.Cryptography.Xml
         {
             //Verifica argumentos da classe
             if (Doc == null)
-                throw new ArgumentNullException("Doc"); ;
+                throw new ArgumentNullException("Doc");
 
             //Inicializa a classe de descriptografia
             using (TripleDESCryptoServiceProvider tdes = new TripleDESCryptoServiceProvider())
