@@ -23,7 +23,6 @@ namespace Evvavex.Http.Services
         /// </summary>
         private readonly HttpClient _httpClientProvided;
         private readonly bool _clientProvided;
-        private bool _disposed;
 
         public HttpClientService()
         {
@@ -56,7 +55,6 @@ namespace Evvavex.Http.Services
                 ? HttpContentHelper.ToHttpContent(body, options.MediaType, options.Encoding)
                 : null;
 
-            // ✅ faz BuildRequest ser chamado dentro da action (SendAsync)
             return SendAsync<T>(async (client, token) =>
             {
                 // Building the request inside the action means header and auth failures are caught

@@ -24,7 +24,7 @@ namespace Evvavex.Http.Services
         internal HttpRequestBuilder(HttpClientService client) => _client = client;
 
         // ===============================
-        // 🔐 AUTH
+        // AUTH
         // ===============================
         public HttpRequestBuilder WithBearer(string token)
         {
@@ -57,7 +57,7 @@ namespace Evvavex.Http.Services
         }
 
         // ===============================
-        // ⚙️ CONFIGURAÇÃO
+        // CONFIGURAÇÃO
         // ===============================
         public HttpRequestBuilder AddHeader(string key, string value)
         {
@@ -101,7 +101,7 @@ namespace Evvavex.Http.Services
         }
 
         // ===============================
-        // 🚀 REQUISIÇÕES ASSÍNCRONAS (EXISTENTES)
+        // REQUISIÇÕES ASSÍNCRONAS
         // ===============================
         public Task<ApiResponse<T>> GetAsync<T>(string url)
         {
@@ -145,7 +145,7 @@ namespace Evvavex.Http.Services
         }
 
         // ===============================
-        // 🚀 REQUISIÇÕES SÍNCRONAS (NOVAS)
+        // REQUISIÇÕES SÍNCRONAS
         // ===============================
         public ApiResponse<T> Get<T>(string url)
             => GetAsync<T>(url).GetAwaiter().GetResult();

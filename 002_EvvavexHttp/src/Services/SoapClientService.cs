@@ -55,7 +55,7 @@ namespace Evvavex.Http.Services
             if (options.Proxy != null)
                 request.Proxy = options.Proxy;
 
-            // 🔹 Payload SOAP
+            // Payload SOAP
             var payload = Encoding.UTF8.GetBytes(options.Body.InnerXml);
 
             // HttpWebRequest.Timeout only applies to synchronous calls, so the request is aborted

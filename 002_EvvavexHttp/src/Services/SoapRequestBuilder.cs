@@ -16,49 +16,49 @@ namespace Evvavex.Http.Services
 
         internal SoapRequestBuilder(SoapClientService client) => _client = client;
 
-        // 🔹 Seta a URL do serviço SOAP
+        // Seta a URL do serviço SOAP
         public SoapRequestBuilder WithUrl(string url)
         {
             _options.Url = url;
             return this;
         }
 
-        // 🔹 Define o corpo SOAP
+        // Define o corpo SOAP
         public SoapRequestBuilder WithBody(XmlDocument body)
         {
             _options.Body = body;
             return this;
         }
 
-        // 🔹 SOAPAction obrigatória pelo serviço
+        // SOAPAction obrigatória pelo serviço
         public SoapRequestBuilder WithSoapAction(string action)
         {
             _options.SoapAction = action;
             return this;
         }
 
-        // 🔹 Tipo de conteúdo
+        // Tipo de conteúdo
         public SoapRequestBuilder WithContentType(string type)
         {
             _options.ContentType = type;
             return this;
         }
 
-        // 🔹 Certificado SSL/mTLS
+        // Certificado SSL/mTLS
         public SoapRequestBuilder WithCertificate(System.Security.Cryptography.X509Certificates.X509Certificate2 cert)
         {
             _options.Certificate = cert;
             return this;
         }
 
-        // 🔹 Proxy, se necessário
+        // Proxy, se necessário
         public SoapRequestBuilder WithProxy(WebProxy proxy)
         {
             _options.Proxy = proxy;
             return this;
         }
 
-        // 🔹 Headers adicionais
+        // Headers adicionais
         public SoapRequestBuilder AddHeader(string key, string value)
         {
             // The Headers indexer overwrites an existing key instead of adding a duplicate.
@@ -66,7 +66,7 @@ namespace Evvavex.Http.Services
             return this;
         }
 
-        // 🔹 Timeout customizado
+        // Timeout customizado
         public SoapRequestBuilder WithTimeout(int ms)
         {
             // Value is in milliseconds and is assigned to HttpWebRequest.Timeout.
@@ -74,11 +74,11 @@ namespace Evvavex.Http.Services
             return this;
         }
 
-        // 🔹 Envia a requisição SOAP de forma assíncrona
+        // Envia a requisição SOAP de forma assíncrona
         public Task<ApiResponse<XmlDocument>> SendAsync()
             => _client.SendInternalAsync(_options);
 
-        // 🔹 Envia de forma síncrona (bloqueante)
+        // Envia de forma síncrona (bloqueante)
         public ApiResponse<XmlDocument> Send()
             => SendAsync().GetAwaiter().GetResult();
     }
