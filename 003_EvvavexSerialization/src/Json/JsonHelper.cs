@@ -92,11 +92,7 @@ namespace Evvavex.Serialization.Json
                 }
                 return true;
             }
-            catch (JsonReaderException exception)
-            {
-                return false;
-            }
-            catch (System.Exception exception)
+            catch (System.Exception)
             {
                 return false;
             }
@@ -110,8 +106,7 @@ namespace Evvavex.Serialization.Json
 
         public static T DeserializeObject<T>(this string value)
         {
-            T t = JsonConvert.DeserializeObject<T>(value);
-            return t;
+            return JsonConvert.DeserializeObject<T>(value);
         }
 
         public static List<T> DeserializeObjectList<T>(object value)
@@ -122,8 +117,7 @@ namespace Evvavex.Serialization.Json
         public static List<T> DeserializeObjectList<T>(string value)
         {
             // The JSON must be an array, and each element becomes one T.
-            List<T> list = JsonConvert.DeserializeObject<List<T>>(value);
-            return list;
+            return JsonConvert.DeserializeObject<List<T>>(value);
         }
     }
 }

@@ -38,8 +38,7 @@ namespace Evvavex.Serialization.Xml
                 // serializer to read.
                 xmlDoc.Save(ms);
                 ms.Position = 0;
-                T t = (T) xml.Deserialize(ms);
-                return t;
+                return (T) xml.Deserialize(ms);
             }
         }
     }
