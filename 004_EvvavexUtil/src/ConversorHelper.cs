@@ -760,10 +760,7 @@ namespace Evvavex.Util
                 retorno += "MIL ";
             }
 
-            resultado = Int(valor);
-            resultado = Int(valor) - Int(valor / 1000000) * 1000000;
-            // Only this last assignment is used: the units group, 0–999. For 1.234.567 this is
-            // 1234567 − 1234·1000 = 567.
+            // The units group, 0–999. For 1.234.567 this is 1234567 − 1234·1000 = 567.
             resultado = Int(valor) - Int(valor / 1000) * 1000;
 
             if (resultado > 0)
@@ -1212,7 +1209,7 @@ namespace Evvavex.Util
             if (string.IsNullOrEmpty(coordenada))
                 return decimal.Zero;
 
-            // Expects space-separated text: hemisphere letter, degrees, then two more parts. For
+            // Expects space-separated text: hemisphere letter, degrees, minutes and seconds. For
             // example, "S 23 30 15" gives -(23 + 30/60 + 15/3600) = -23,5041…. Fewer than four
             // parts throws IndexOutOfRangeException.
             string[] coordenadaAux = coordenada.Split(' ');
@@ -1224,12 +1221,10 @@ namespace Evvavex.Util
                 polaridade = decimal.MinusOne;
 
             decimal coordenadaDecimal = Decimal(coordenadaAux[1]);
-            // The third part is divided by 60 and the fourth by 3600, whatever the variable names
-            // say.
-            decimal coordenadaSegundos = Decimal(coordenadaAux[2]) / 60;
-            decimal coordenadaMinutos = Decimal(coordenadaAux[3]) / 3600;
+            decimal coordenadaMinutos = Decimal(coordenadaAux[2]) / 60;
+            decimal coordenadaSegundos = Decimal(coordenadaAux[3]) / 3600;
 
-            return polaridade * (coordenadaDecimal + coordenadaSegundos + coordenadaMinutos);
+            return polaridade * (coordenadaDecimal + coordenadaMinutos + coordenadaSegundos);
         }
 
         #endregion
