@@ -29,8 +29,6 @@ namespace Mivilin
 {
     public partial class ucPrincipal : UserControl
     {
-        MOD_DB _modiDB;
-
         private readonly ILogService _logService;
         private IConfiguracaoServicoBancoManager _configuracaoServicoBancoManager;
         private readonly IAplicativoManager _aplicativoManager;
@@ -44,7 +42,7 @@ namespace Mivilin
         private readonly ITaskService _taskService;
 
         private System.Timers.Timer ServerTimer_Backup;
-        private System.Timers.Timer ServerTimer_Taredas;
+        private System.Timers.Timer ServerTimer_Tarefas;
         private System.Timers.Timer ServerTimer_FireAndForget;
 
         private readonly HashSet<string> _tarefasFireAndForgetProcessando = new HashSet<string>();
@@ -89,11 +87,11 @@ namespace Mivilin
             ServerTimer_Backup.AutoReset = false;
             ServerTimer_Backup.Enabled = true;
 
-            ServerTimer_Taredas = new System.Timers.Timer();
-            ServerTimer_Taredas.Interval = 30000D;
-            ServerTimer_Taredas.Elapsed += new ElapsedEventHandler(ServerTimerTarefas_Elapsed);
-            ServerTimer_Taredas.AutoReset = false;
-            ServerTimer_Taredas.Enabled = true;
+            ServerTimer_Tarefas = new System.Timers.Timer();
+            ServerTimer_Tarefas.Interval = 30000D;
+            ServerTimer_Tarefas.Elapsed += new ElapsedEventHandler(ServerTimerTarefas_Elapsed);
+            ServerTimer_Tarefas.AutoReset = false;
+            ServerTimer_Tarefas.Enabled = true;
 
             ServerTimer_FireAndForget = new System.Timers.Timer();
             ServerTimer_FireAndForget.Interval = 30000D;
@@ -206,7 +204,7 @@ namespace Mivilin
                 // resume 30 s after the operation ends.
                 _operacaoManual = true;
                 ServerTimer_Backup.Enabled = false;
-                ServerTimer_Taredas.Enabled = false;
+                ServerTimer_Tarefas.Enabled = false;
                 ServerTimer_FireAndForget.Enabled = false;
                 this.ControlsEnabled(false);
 
@@ -232,7 +230,7 @@ namespace Mivilin
                 this.ControlsEnabled(true);
                 _operacaoManual = false;
                 ServerTimer_Backup.Enabled = true;
-                ServerTimer_Taredas.Enabled = true;
+                ServerTimer_Tarefas.Enabled = true;
                 ServerTimer_FireAndForget.Enabled = true;
             }
         }
@@ -269,7 +267,7 @@ namespace Mivilin
                 // failure or a cancelled dialog still restores them.
                 _operacaoManual = true;
                 ServerTimer_Backup.Enabled = false;
-                ServerTimer_Taredas.Enabled = false;
+                ServerTimer_Tarefas.Enabled = false;
                 ServerTimer_FireAndForget.Enabled = false;
                 this.ControlsEnabled(false);
 
@@ -332,7 +330,7 @@ namespace Mivilin
                 this.ControlsEnabled(true);
                 _operacaoManual = false;
                 ServerTimer_Backup.Enabled = true;
-                ServerTimer_Taredas.Enabled = true;
+                ServerTimer_Tarefas.Enabled = true;
                 ServerTimer_FireAndForget.Enabled = true;
             }
         }
@@ -343,7 +341,7 @@ namespace Mivilin
             {
                 _operacaoManual = true;
                 ServerTimer_Backup.Enabled = false;
-                ServerTimer_Taredas.Enabled = false;
+                ServerTimer_Tarefas.Enabled = false;
                 ServerTimer_FireAndForget.Enabled = false;
                 this.ControlsEnabled(false);
 
@@ -395,7 +393,7 @@ namespace Mivilin
                 this.ControlsEnabled(true);
                 _operacaoManual = false;
                 ServerTimer_Backup.Enabled = true;
-                ServerTimer_Taredas.Enabled = true;
+                ServerTimer_Tarefas.Enabled = true;
                 ServerTimer_FireAndForget.Enabled = true;
             }
         }
@@ -406,7 +404,7 @@ namespace Mivilin
             {
                 _operacaoManual = true;
                 ServerTimer_Backup.Enabled = false;
-                ServerTimer_Taredas.Enabled = false;
+                ServerTimer_Tarefas.Enabled = false;
                 ServerTimer_FireAndForget.Enabled = false;
                 ControlsEnabled(false);
 
@@ -437,7 +435,7 @@ namespace Mivilin
                 ControlsEnabled(true);
                 _operacaoManual = false;
                 ServerTimer_Backup.Enabled = true;
-                ServerTimer_Taredas.Enabled = true;
+                ServerTimer_Tarefas.Enabled = true;
                 ServerTimer_FireAndForget.Enabled = true;
             }
         }
@@ -542,7 +540,7 @@ namespace Mivilin
             finally
             {
                 frm?.AtualizarStatusSemaforo(frmPrincipal.TipoProcesso.Tarefas, false, "");
-                ServerTimer_Taredas.Enabled = !_operacaoManual;
+                ServerTimer_Tarefas.Enabled = !_operacaoManual;
             }
         }
 

@@ -104,7 +104,7 @@ namespace Mivilin.Tests
         /// </summary>
         public static void PararTimers(ucPrincipal uc)
         {
-            foreach (var nome in new[] { "ServerTimer_Backup", "ServerTimer_Taredas", "ServerTimer_FireAndForget" })
+            foreach (var nome in new[] { "ServerTimer_Backup", "ServerTimer_Tarefas", "ServerTimer_FireAndForget" })
             {
                 var timer = (System.Timers.Timer)typeof(ucPrincipal).GetField(nome, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(uc);
                 timer.Enabled = false;

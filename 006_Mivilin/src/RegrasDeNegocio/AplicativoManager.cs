@@ -175,7 +175,7 @@ namespace Mivilin.RegrasDeNegocio
 
             // Only application code 1 keeps an audit database; for every other code the audit name
             // is cleared so a stale value is not saved.
-            if (codAplicativo == 1)
+            if (codAplicativo == (int)Aplicativo._ERP)
             {
                 if (string.IsNullOrEmpty(bancoAuditoria)) throw new Ren9ve.Util.Forms.Menssagens.RegraDeNegocioException("Banco de dados da auditoria não informado.");
             }

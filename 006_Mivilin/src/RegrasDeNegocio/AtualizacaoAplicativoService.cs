@@ -27,7 +27,7 @@
           private readonly ILogService _logService;
           private readonly IConfiguracaoManager _configuracaoManager;
           private readonly IAplicativoManager _aplicativoManager;
-          private readonly IAplicativoSenhaRemotaManager _aplicativoSenhaRemonaManager;
+          private readonly IAplicativoSenhaRemotaManager _aplicativoSenhaRemotaManager;
           private readonly IArquivoService _arquivoService;
           private readonly IBackupDbService _backupDbService;
           private readonly IVerificaVersaoService _verificaVersaoService;
@@ -35,13 +35,13 @@
           private readonly IInstalacaoService _instalacaoService;
           private readonly IDownloadService _downloadService;
   
-          public AtualizacaoAplicativoService(HttpClientService httpClient, ILogService logService, IConfiguracaoManager configuracaoManager, IAplicativoManager aplicativoManager, IAplicativoSenhaRemotaManager aplicativoSenhaRemonaManager, IArquivoService arquivoService, IBackupDbService backupDbService, IVerificaVersaoService verificaVersaoService, IAtualizacaoVersaoService atualizacaoVersaoService, IInstalacaoService instalacaoService, IDownloadService downloadService)
+          public AtualizacaoAplicativoService(HttpClientService httpClient, ILogService logService, IConfiguracaoManager configuracaoManager, IAplicativoManager aplicativoManager, IAplicativoSenhaRemotaManager aplicativoSenhaRemotaManager, IArquivoService arquivoService, IBackupDbService backupDbService, IVerificaVersaoService verificaVersaoService, IAtualizacaoVersaoService atualizacaoVersaoService, IInstalacaoService instalacaoService, IDownloadService downloadService)
           {
               _httpClient = httpClient;
               _logService = logService;
               _configuracaoManager = configuracaoManager;
               _aplicativoManager = aplicativoManager;
-              _aplicativoSenhaRemonaManager = aplicativoSenhaRemonaManager;
+              _aplicativoSenhaRemotaManager = aplicativoSenhaRemotaManager;
               _arquivoService = arquivoService;
               _backupDbService = backupDbService;
               _verificaVersaoService = verificaVersaoService;
@@ -290,7 +290,7 @@
                   //Excluir arquivos da versao anterior
                   _arquivoService.ExcluirVersoesAnteriores(diretorioDownload, arquivoVersao);
                   
-                  if (aplicativo.CodAplicativo == 1) // ERP
+                  if (aplicativo.AplicativoPortal == Aplicativo._ERP)
                   {
                       var wsCrm = Path.Combine(aplicativo.LocalSistema, "CRM", "WS_CRM.asmx");
                       if (File.Exists(wsCrm))
@@ -334,7 +334,7 @@
                       return;
                   }
                       
-                  var aplicativoSenhaRemota = await _aplicativoSenhaRemonaManager.BuscarPorCodAplicativoAsync(aplicativo.Cod);
+                  var aplicativoSenhaRemota = await _aplicativoSenhaRemotaManager.BuscarPorCodAplicativoAsync(aplicativo.Cod);
                   if (aplicativoSenhaRemota is null)
                   {
                       if (gerarExcecoes)
@@ -495,11 +495,11 @@
                           {
                               _modiDB = new MOD_DB(aplicativo.ConfiguracaoServicoBanco, aplicativo.BancoDados);
                               string versaoSql = versao?.Replace("'", "''");
-                              if (aplicativo.CodAplicativo == 1) // ERP
+                              if (aplicativo.AplicativoPortal == Aplicativo._ERP)
                               {
                                   await _modiDB.ExecutaSQLAsync("Update TAB_ConfiguradorGeral Set VersaoAtual = '" + versaoSql + "'");
                               }
-                              else if (aplicativo.CodAplicativo == 15) // Loja Virtual
+                              else if (aplicativo.AplicativoPortal == Aplicativo._1Clic) // Loja Virtual
                               {
                                   List<string> sqls = new List<string>();
                                   sqls.Add("Insert Into TAB_Versao (DataAtualizacao, Versao) Values(GETDATE(), '" + versaoSql + "')");
@@ -612,7 +612,7 @@
                   await _arquivoService.CopiarArquivos(AppDomain.CurrentDomain.BaseDirectory + "\\Temp\\", aplicSenhaRemota.Local);
   
                   aplicSenhaRemota.AtualizaVersao(versao);
-                  await _aplicativoSenhaRemonaManager.AtualizarAsync(aplicSenhaRemota);
+                  await _aplicativoSenhaRemotaManager.AtualizarAsync(aplicSenhaRemota);
                   
                   //Excluir arquivos da versao anterior
                   _arquivoService.ExcluirVersoesAnteriores(diretorioDownload, arquivoVersao);

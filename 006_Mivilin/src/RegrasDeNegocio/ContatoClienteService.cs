@@ -43,7 +43,7 @@ namespace Mivilin.RegrasDeNegocio
                     foreach (Entidades.Aplicativo aplic in aplicativos)
                     {
                         if (aplic.CodCliente == 1000 || aplic.CodCliente == 604) continue;
-                        if (aplic.CodAplicativo != 1) continue;
+                        if (aplic.AplicativoPortal != UtilMivilin.Aplicativo._ERP) continue;
                         if (String.IsNullOrEmpty(aplic.BancoDados)) continue;
                         // Runs every cycle with no date gap; the JalritorEnvioContato flag alone
                         // limits what is resent.

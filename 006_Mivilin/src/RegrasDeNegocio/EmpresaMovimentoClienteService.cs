@@ -42,7 +42,7 @@ namespace Mivilin.RegrasDeNegocio
                     foreach (Entidades.Aplicativo aplic in aplicativos)
                     {
                         if (aplic.CodCliente == 1000) continue;
-                        if (aplic.CodAplicativo != 1) continue;
+                        if (aplic.AplicativoPortal != UtilMivilin.Aplicativo._ERP) continue;
                         if (String.IsNullOrEmpty(aplic.BancoDados)) continue;
                         // Fifteen-day gap between sends; DateTime.MinValue means never sent and
                         // always passes.
