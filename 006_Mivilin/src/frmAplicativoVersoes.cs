@@ -63,11 +63,11 @@ namespace Mivilin
 
                 using (var frmMotivoAtualizacao = new frmMotivoAtualizacao())
                 {
-                    var blackground = new BackgroundFade(this, frmMotivoAtualizacao);
+                    var formBackground = new BackgroundFade(this, frmMotivoAtualizacao);
                     var resultDialog = frmMotivoAtualizacao.ShowDialog(this);
                     // The fade is removed as soon as the reason dialog returns, before this form
                     // closes or is reactivated.
-                    blackground.Dispose();
+                    formBackground.Dispose();
 
                     if (resultDialog == DialogResult.OK)
                     {

@@ -56,7 +56,7 @@ namespace Mivilin.RegrasDeNegocio
                         string diretorioDownload = Configuracao._diretorioMivilin + @"\Download\";
                         string arquivoVersao = string.Format("{0}{1}", diretorioDownload, Path.GetFileName(URLVersao));
 
-                        ExcluiArquivosVesaoAnteriores(diretorioDownload, arquivoVersao);
+                        ExcluiArquivosVersaoAnteriores(diretorioDownload, arquivoVersao);
 
                         this.msn.Text = "Descompactando versão...";
                         Application.DoEvents();
@@ -432,7 +432,7 @@ namespace Mivilin.RegrasDeNegocio
                 Servicos.AtualizaVersao _versao = new Servicos.AtualizaVersao();
                 _versao.Atualizar(aplic.CodCliente, aplic.Serial, versao);
 
-                ExcluiArquivosVesaoAnteriores(diretorioDownload, arquivoVersao);
+                ExcluiArquivosVersaoAnteriores(diretorioDownload, arquivoVersao);
 
                 this.msn.Text = "Atualização do Sistema " + aplic.Descricao + ". Concluída com Sucesso!";
                 Application.DoEvents();
@@ -450,7 +450,7 @@ namespace Mivilin.RegrasDeNegocio
         }
 
         //Exclui apenas o backup, o dump fica de todas as versões realizadas para caso a atualização falhe possa fazer o backup
-        private void ExcluiArquivosVesaoAnteriores(string diretorioDownload, string arquivoVersao)
+        private void ExcluiArquivosVersaoAnteriores(string diretorioDownload, string arquivoVersao)
         {
             if (!Configuracao.ManterApenasUltimoBackupBancoDados) return;
             try

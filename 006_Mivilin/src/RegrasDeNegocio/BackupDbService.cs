@@ -244,11 +244,9 @@ namespace Mivilin.RegrasDeNegocio
 				await _logService.SalvarArquivo("Erro em redimencionar o arquivo de log no banco " + nomeBanco, ex).ConfigureAwait(false);
 				throw new RegraDeNegocioException(ex.Message, ex.InnerException);
 			}
-
-			await Task.CompletedTask;
 		}
 
-		private async Task ExcluiArquivosBackup(string backupName, ConfiguracaoServicoBanco configuracaoSercicoBanco)
+		private async Task ExcluiArquivosBackup(string backupName, ConfiguracaoServicoBanco configuracaoServicoBanco)
 		{
 			if (ConversorHelper.Int(_configuracaoManager.ConfiguracaoAtual.NumeroBackupBancoDados) == 0)
 				return;
@@ -262,7 +260,7 @@ namespace Mivilin.RegrasDeNegocio
 				int numeroDeBackupsDesejado = ConversorHelper.Int(_configuracaoManager.ConfiguracaoAtual.NumeroBackupBancoDados) - 1;
 
 				// Lista os arquivos ZIP de backup
-				string[] arquivosBackup = Directory.GetFiles(configuracaoSercicoBanco.LocalBackup, searchPattern + "*.zip");
+				string[] arquivosBackup = Directory.GetFiles(configuracaoServicoBanco.LocalBackup, searchPattern + "*.zip");
 
 				// Ordena do mais antigo para o mais novo
 				string[] arquivosOrdenados = arquivosBackup.OrderBy(f => ObterDataBackup(f)).ToArray();

@@ -30,7 +30,7 @@ namespace Mivilin.RegrasDeNegocio
         {
             await MigrateSingleConfig();
             await MigrateRenomearArquivoConfigBanco();
-            MigrateRenomearTagsAplicativosSenhaRemovaRapido();
+            MigrateRenomearTagsAplicativosSenhaRemotaRapido();
             MigrateRenomearTagsAplicativosRapido();
             RemoveTempFile();
         }
@@ -290,7 +290,7 @@ namespace Mivilin.RegrasDeNegocio
         /// Renames the old list and item tags by text replacement in place; a file already
         /// containing the new list tag is left unchanged.
         /// </summary>
-        public void MigrateRenomearTagsAplicativosSenhaRemovaRapido()
+        public void MigrateRenomearTagsAplicativosSenhaRemotaRapido()
         {
             string diretorioBase = AppDomain.CurrentDomain.BaseDirectory;
             string arquivoNovo = Path.Combine(diretorioBase, "AplicativosSenhaRemota.xml");

@@ -2,7 +2,7 @@ namespace Mivilin.RegrasDeNegocio.Servicos
 {
     abstract class ServicosApi
     {
-        public string ErroCoumunicacaoApi { get => "Serviço indisponível! Não foi possível comunicar com a api do servidor."; }
+        public string ErroComunicacaoApi { get => "Serviço indisponível! Não foi possível comunicar com a api do servidor."; }
         public string UrlAppPortal { get => "https://remoto.portal.example/portal"; }
         public string UrlAppPortal_Alternativa { get => "https://remoto2.portal.example/portal"; }
         public string UrlTeste { get => "/api/TesteComunicacao"; }

@@ -223,9 +223,9 @@ namespace Mivilin.Infraestrutura.ServicosExternos.Portal.Backup.Services
                 if (!response.Success)
                     throw new Exception(response.ErrorMessage);
 
-                var resultEncripted = AesHelper.DecryptText(response.Data);
+                var resultDecrypted = AesHelper.DecryptText(response.Data);
 
-                var retorno = JsonHelper.DeserializeObject<PortalApiResponse>(resultEncripted);
+                var retorno = JsonHelper.DeserializeObject<PortalApiResponse>(resultDecrypted);
                 if (!string.IsNullOrEmpty(retorno.Erro))
                     throw new RegraDeNegocioException(retorno.Erro);
 
