@@ -42,7 +42,7 @@ namespace Mivilin
         {
             if (MessageBox.Show("Deseja remover os logs do Mivilin?", "Atenção!", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
             {
-                _logService.ReomoverLogsArquivo();
+                _logService.RemoverLogsArquivo();
                 txtLog.Clear();
             }
         }

@@ -63,7 +63,7 @@ namespace Mivilin.Entidades
                           string bancoDados,
                           string bancoDadosAuditoria,
                           string horasBackupBancoDados,
-                          string uRLWebServiceAtualizacao)
+                          string urlWebServiceAtualizacao)
         {
             CodConfiguracaoServicoBanco = codConfiguracaoServicoBanco;
             CodAplicativo = codAplicativo;
@@ -75,7 +75,7 @@ namespace Mivilin.Entidades
             HorasBackupBancoDados = horasBackupBancoDados;
             BancoDados = bancoDados;
             BancoDadosAuditoria = bancoDadosAuditoria;
-            URLWebServiceAtualizacao = uRLWebServiceAtualizacao;
+            URLWebServiceAtualizacao = urlWebServiceAtualizacao;
             // DataEnvioMovimento is explicitly reset to MinValue.
             DataEnvioMovimento = DateTime.MinValue;
         }
@@ -94,7 +94,7 @@ namespace Mivilin.Entidades
                              string bancoDados,
                              string bancoDadosAuditoria,
                              string horasBackupBancoDados,
-                             string uRLWebServiceAtualizacao
+                             string urlWebServiceAtualizacao
                            )
         {
             CodConfiguracaoServicoBanco = codConfiguracaoServicoBanco;
@@ -107,7 +107,7 @@ namespace Mivilin.Entidades
             HorasBackupBancoDados = horasBackupBancoDados;
             BancoDados = bancoDados;
             BancoDadosAuditoria = bancoDadosAuditoria;
-            URLWebServiceAtualizacao = uRLWebServiceAtualizacao;
+            URLWebServiceAtualizacao = urlWebServiceAtualizacao;
             DataEnvioMovimento = DateTime.MinValue;
         }
 

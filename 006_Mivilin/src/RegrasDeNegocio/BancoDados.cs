@@ -554,7 +554,7 @@ namespace Mivilin.RegrasDeNegocio
                         else if (Retorno.Codigo.Int() == 100)
                         {
                             //Está em processo de envio de outro backup, adiciona um agendamento para tentar o envio de novo
-                            Tarefas.AdicionarTarefaAviarBackupSuporte(aplic, arquivo, ((object)Retorno.Objeto).ToString().Data(), false);
+                            Tarefas.AdicionarTarefaEnviarBackupSuporte(aplic, arquivo, ((object)Retorno.Objeto).ToString().Data(), false);
                         }
                         else
                         {
@@ -575,7 +575,7 @@ namespace Mivilin.RegrasDeNegocio
                     }
                     else
                     {
-                        Tarefas.AdicionarTarefaAviarBackupSuporte(aplic, arquivo, DateTime.Now.AddMinutes(5), ForcarEnvio);
+                        Tarefas.AdicionarTarefaEnviarBackupSuporte(aplic, arquivo, DateTime.Now.AddMinutes(5), ForcarEnvio);
                     }
                 }
                 catch (Exception ex)
@@ -583,7 +583,7 @@ namespace Mivilin.RegrasDeNegocio
                     LogHelper.Salvar("Erro banckup do banco de dados " + aplic.BancoDados, ex);
                     // The retry is queued before the exception is rethrown, so a caller that
                     // catches it still leaves a retry in place.
-                    Tarefas.AdicionarTarefaAviarBackupSuporte(aplic, arquivo, DateTime.Now.AddMinutes(5), ForcarEnvio);
+                    Tarefas.AdicionarTarefaEnviarBackupSuporte(aplic, arquivo, DateTime.Now.AddMinutes(5), ForcarEnvio);
                     throw new RegraDeNegocioException(ex.Message, ex.InnerException);
                 }
             }

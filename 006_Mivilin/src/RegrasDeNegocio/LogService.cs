@@ -57,7 +57,7 @@ namespace Mivilin.RegrasDeNegocio
             }
         }
 
-        public async Task ReomoverLogsArquivo()
+        public async Task RemoverLogsArquivo()
         {
             await _logManager.LimparLogsAsync().ConfigureAwait(false);
         }

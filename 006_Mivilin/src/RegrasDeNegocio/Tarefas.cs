@@ -141,7 +141,7 @@ namespace Mivilin.RegrasDeNegocio
         /// Queues sending a backup to support. Any earlier send task for the same application is
         /// replaced whatever its file, so only the latest backup is sent.
         /// </summary>
-        public static void AdicionarTarefaAviarBackupSuporte(Aplic aplic, string Arquivo, DateTime Data, bool ForcarEnvio)
+        public static void AdicionarTarefaEnviarBackupSuporte(Aplic aplic, string Arquivo, DateTime Data, bool ForcarEnvio)
         {
             //Verificar se nao tem uma tarefa igual
             if (listTarefa.Count > 0)

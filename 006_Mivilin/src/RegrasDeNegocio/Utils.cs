@@ -147,7 +147,7 @@ namespace Mivilin.RegrasDeNegocio
             }
         }
 
-        public static void ReomoverLogs()
+        public static void RemoverLogs()
         {
             // The doubled slash is accepted by Windows file APIs as a single separator.
             var path = $"{Configuracao._diretorioMivilin}//{Configuracao._fileLog}";

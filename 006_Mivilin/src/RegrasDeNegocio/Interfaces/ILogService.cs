@@ -25,7 +25,7 @@ namespace Mivilin.RegrasDeNegocio.Interfaces
         /// </summary>
         Task SalvarArquivo(string Acao, string Mensagem, string InnerException, string StackTrace);
 
-        Task ReomoverLogsArquivo();
+        Task RemoverLogsArquivo();
 
         Task<string> ObterLogsArquivo();
     }

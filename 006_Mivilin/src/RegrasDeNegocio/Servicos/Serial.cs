@@ -26,11 +26,11 @@ namespace Mivilin.RegrasDeNegocio.Servicos
                 UrlSerial,
                 UrlAppPortal_Alternativa).asAuthenticationHeaderBasic(tokenPortal);
 
-                Dictionary<String, object> parans = new Dictionary<string, object>();
-                parans.Add("codCliente", codCliente);
-                parans.Add("codAplicativo", codAplicativo);
+                Dictionary<String, object> parametros = new Dictionary<string, object>();
+                parametros.Add("codCliente", codCliente);
+                parametros.Add("codAplicativo", codAplicativo);
 
-                String retorno = con.GetAsync(parans);
+                String retorno = con.GetAsync(parametros);
                 RetornoApi objRetorno = Jalritor.Util.SerializacaoHelper.JsonDeserialize<RetornoApi>(retorno);
 
                 if (!String.IsNullOrEmpty(objRetorno.Erro))

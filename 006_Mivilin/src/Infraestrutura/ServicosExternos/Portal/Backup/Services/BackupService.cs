@@ -73,17 +73,17 @@ namespace Mivilin.Infraestrutura.ServicosExternos.Portal.Backup.Services
                 if (aplicativo.CodCliente != 1000)
                 {
                     _logService.MostrarLog($"Solicitando permissão para enviar o backup ao Suporte... [{aplicativo.Descricao}]");
-                    var retornoPerimissao = await Iniciar(aplicativo.CodCliente, aplicativo.Serial, Path.GetFileName(Arquivo), ForcarEnvio).ConfigureAwait(false);
+                    var retornoPermissao = await Iniciar(aplicativo.CodCliente, aplicativo.Serial, Path.GetFileName(Arquivo), ForcarEnvio).ConfigureAwait(false);
                     // Code 101 retries in five minutes and keeps the caller's force flag.
-                    if (retornoPerimissao.Codigo == 101)//cliente com backup em liberação.
+                    if (retornoPermissao.Codigo == 101)//cliente com backup em liberação.
                     {
                         await tarefaManager.AdicionarTarefaEnviarBackupSuporteAsync(aplicativo, Arquivo, DateTime.Now.AddMinutes(5), ForcarEnvio).ConfigureAwait(false);
                     }
-                    else if (retornoPerimissao.Codigo == 100)
+                    else if (retornoPermissao.Codigo == 100)
                     {
                         // Code 100 carries the next allowed date in Objeto. The requeue drops the
                         // force flag, so the rescheduled attempt asks for permission normally.
-                        await tarefaManager.AdicionarTarefaEnviarBackupSuporteAsync(aplicativo, Arquivo, ConversorHelper.Date(retornoPerimissao.Objeto.ToString()), false).ConfigureAwait(false);
+                        await tarefaManager.AdicionarTarefaEnviarBackupSuporteAsync(aplicativo, Arquivo, ConversorHelper.Date(retornoPermissao.Objeto.ToString()), false).ConfigureAwait(false);
                     }
                     else
                     {
