@@ -55,7 +55,7 @@ namespace Mivilin
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Text = "frmDownloadFile";
-            this.Load += new System.EventHandler(this.frmProgressBar_Load);
+            this.Load += new System.EventHandler(this.frmDownloadFile_Load);
             this.Shown += new System.EventHandler(this.frmDownloadFile_Shown);
             this.ResumeLayout(false);
         }

@@ -51,7 +51,7 @@ namespace Mivilin
                 base.WndProc(ref m);
         }
 
-        private void frmProgressBar_Load(object sender, EventArgs e)
+        private void frmDownloadFile_Load(object sender, EventArgs e)
         {
             BorderHelper.BorderRadius(this, 15, Width, Height);
             if (!DesignMode)
@@ -77,8 +77,7 @@ namespace Mivilin
 
         public void DownloadViaHTTP()
         {
-            string destPath = null;
-            destPath = FilePaths.DiretorioDownload;
+            string destPath = FilePaths.DiretorioDownload;
             if (!Directory.Exists(destPath))
             { 
                 Directory.CreateDirectory(destPath);

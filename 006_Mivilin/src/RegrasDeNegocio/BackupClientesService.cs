@@ -48,7 +48,7 @@ namespace Mivilin.RegrasDeNegocio
 						if (arquivoExiste)
 						{
 							await dropboxService.MoveFile(dropboxService.DropboxCredencial.DropboxFolderBackupFila, dropboxService.DropboxCredencial.DropboxFolderBackup, backup.NomeArquivo);
-							string link = await dropboxService.CreadeSharedLink(dropboxService.DropboxCredencial.DropboxFolderBackup, backup.NomeArquivo);
+							string link = await dropboxService.CreateSharedLink(dropboxService.DropboxCredencial.DropboxFolderBackup, backup.NomeArquivo);
 							await _backupService.ArquivoCopiado(new BackupArquivoCopiado() { Cod = backup.Cod, DropboxSharedLink = link });
 							await Task.Delay(200);
 						}
@@ -57,7 +57,7 @@ namespace Mivilin.RegrasDeNegocio
 							arquivoExiste = await dropboxService.FileExist(dropboxService.DropboxCredencial.DropboxFolderBackup, backup.NomeArquivo);
 							if (arquivoExiste)
 							{
-								string link = await dropboxService.GetOrCreadeSharedLink(dropboxService.DropboxCredencial.DropboxFolderBackup, backup.NomeArquivo);
+								string link = await dropboxService.GetOrCreateSharedLink(dropboxService.DropboxCredencial.DropboxFolderBackup, backup.NomeArquivo);
 								await _backupService.ArquivoCopiado(new BackupArquivoCopiado() { Cod = backup.Cod, DropboxSharedLink = link });
 							}
 							else

@@ -168,7 +168,7 @@ namespace Mivilin.RegrasDeNegocio
                                     {
                                         _logService.MostrarLog("Copiando versão para a nuvem...");
                                         await dropbox.Upload(dropbox.DropboxCredencial.DropboxFolderVersion, localArquivoCompactado);
-                                        link = await dropbox.CreadeSharedLink(dropbox.DropboxCredencial.DropboxFolderVersion, nomeVersao);
+                                        link = await dropbox.CreateSharedLink(dropbox.DropboxCredencial.DropboxFolderVersion, nomeVersao);
                                     }
                                 }
                                 catch (RegraDeNegocioException)

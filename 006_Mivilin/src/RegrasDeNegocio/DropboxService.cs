@@ -71,7 +71,7 @@ namespace Mivilin.RegrasDeNegocio
             using (await Api("/2/files/delete_v2", new { path = Caminho(pathName, fileName) })) { }
         }
 
-        public async Task<string> CreadeSharedLink(string pathName, string fileName)
+        public async Task<string> CreateSharedLink(string pathName, string fileName)
         {
             using (var resposta = await Api("/2/sharing/create_shared_link_with_settings", new { path = Caminho(pathName, fileName) }))
                 return (string)JObject.Parse(await resposta.Content.ReadAsStringAsync())["url"];
@@ -84,8 +84,8 @@ namespace Mivilin.RegrasDeNegocio
                 return (string)JObject.Parse(await resposta.Content.ReadAsStringAsync())["links"]?.FirstOrDefault()?["url"];
         }
 
-        public async Task<string> GetOrCreadeSharedLink(string pathName, string fileName)
-            => await GetSharedLink(pathName, fileName) ?? await CreadeSharedLink(pathName, fileName);
+        public async Task<string> GetOrCreateSharedLink(string pathName, string fileName)
+            => await GetSharedLink(pathName, fileName) ?? await CreateSharedLink(pathName, fileName);
 
         /// <summary>Downloads the file into the folder localPathName.</summary>
         public async Task Download(string pathName, string fileName, string localPathName)

@@ -15,7 +15,7 @@ namespace Mivilin.RegrasDeNegocio.Interfaces
 
         Task CarregarCredenciais();
 
-        Task<string> CreadeSharedLink(string pathName, string fileName);
+        Task<string> CreateSharedLink(string pathName, string fileName);
 
         Task DeleteFile(string pathName, string fileName);
 
@@ -31,7 +31,7 @@ namespace Mivilin.RegrasDeNegocio.Interfaces
         /// <summary>
         /// Reuses an existing shared link where one exists, and otherwise creates one.
         /// </summary>
-        Task<string> GetOrCreadeSharedLink(string pathName, string fileName);
+        Task<string> GetOrCreateSharedLink(string pathName, string fileName);
 
         Task<string> GetSharedLink(string pathName, string fileName);
 
