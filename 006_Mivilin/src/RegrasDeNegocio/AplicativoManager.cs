@@ -385,7 +385,7 @@ namespace Mivilin.RegrasDeNegocio
                 string assunto = "Falha no backup: Espaço em disco insuficiente.";
                 var corpo = $"Falha ao realizar o backup do banco {aplicativo.BancoDados}, do cliente {aplicativo.CodCliente}.";
                 var config = _configuracaoManager.ConfiguracaoAtual;
-                await _emailService.EnviarAsync(aplicativo.CodCliente, aplicativo.Serial, assunto, config.EmailSuporte, config.NomeSuporte, corpo, "", (List<AnexoEmail>)null, (byte[])null, "").ConfigureAwait(false);
+                await _emailService.EnviarAsync(aplicativo.CodCliente, aplicativo.Serial, assunto, config.EmailSuporte, config.NomeSuporte, corpo, "", null, null, "").ConfigureAwait(false);
             }
             await _logService.SalvarArquivo($"Erro de espaço insuficiente no disco {nomeBanco} - Erro {ex.Number}", ex).ConfigureAwait(false);
             // Stays true until a backup succeeds, which suppresses repeat emails.

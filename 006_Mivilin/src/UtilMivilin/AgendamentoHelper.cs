@@ -34,7 +34,7 @@ public static class AgendamentoHelper
 
         DateTime agora = DateTime.Now;
 
-        // 🔴 Obrigatório: executar se passou do tempo máximo sem rodar
+        // Obrigatório: executar se passou do tempo máximo sem rodar
         if (atrasoMaximoObrigatorioHoras > 0)
         {
             // With atrasoMaximoObrigatorioHoras 24 and last run yesterday at 08:00, the task is
@@ -44,7 +44,7 @@ public static class AgendamentoHelper
                 return true;
         }
 
-        // 🟡 Verifica agendamentos dentro da janela
+        // Verifica agendamentos dentro da janela
         for (int i = -1; i <= 0; i++) // ontem e hoje
         {
             // Yesterday is checked too, so a 23:00 slot with a 2 hour window still counts at 00:30
