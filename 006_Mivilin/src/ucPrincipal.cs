@@ -4,7 +4,6 @@ using Evvavex.Util.IO;
 using Ren9ve.Util.Forms;
 using Ren9ve.Util.Forms.Menssagens;
 using Mivilin.Entidades;
-using Mivilin.Infraestrutura.Repositorio;
 using Mivilin.Infraestrutura.Servicos;
 using Mivilin.Infraestrutura.ServicosExternos.FTP.Interfaces;
 using Mivilin.Infraestrutura.ServicosExternos.Portal;

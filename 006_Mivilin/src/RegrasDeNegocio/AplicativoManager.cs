@@ -3,7 +3,6 @@ using Evvavex.Util.IO;
 using Mivilin.Infraestrutura.Repositorio;
 using Mivilin.Infraestrutura.ServicosExternos.Portal.Backup.Intefaces;
 using Mivilin.Infraestrutura.ServicosExternos.Portal.Email.Interfaces;
-using Mivilin.Infraestrutura.ServicosExternos.Portal.Email.Model;
 using Mivilin.Infraestrutura.ServicosExternos.Portal.HorasBackupLocal.Interfaces;
 using Mivilin.Infraestrutura.ServicosExternos.Portal.ManutencaoBanco.Interfaces;
 using Mivilin.RegrasDeNegocio.Interfaces;
